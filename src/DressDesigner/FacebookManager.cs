@@ -1,0 +1,197 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DressDesigner
+{
+    public class FacebookManager : MonoBehaviour
+    {
+
+        private LanguageManager languageManagerSrpit;
+        public string shareTo;
+
+
+        public static bool logedIn = false;
+
+
+        public void SetLoginButtonText()
+        {
+        }
+
+        private void Awake()
+        {
+        }
+        public GameObject priceFacebook;
+        // Use this for initialization
+        void Start()
+        {
+           
+        }
+        bool isAlreadyCallGetPermisson;
+        private bool share, isInit, callLogin;
+
+
+
+        #region <UTILS>
+
+
+
+        void OnInitComplete()
+        {
+        }
+
+
+
+
+        /// <summary>
+        /// Starts the coroutine named by the string after the delay.
+        /// </summary>
+        IEnumerator WaitAndForSecends(float numOfSeconds, string nameOfCorutine)
+        {
+            yield return new WaitForSeconds(numOfSeconds);
+            StartCoroutine(nameOfCorutine);
+        }
+
+        public void ShowFacebookLoginMessage()
+        {
+        }
+
+
+        /// <summary>
+        /// Loops while stopDailyAwards is true, each frame scheduling SetStopDailyRewords unless a
+        /// blocking menu is open or textures are pending; once that runs the loop exits and the
+        /// alert is shown.
+        /// </summary>
+        IEnumerator ShowLogIn()
+        {
+
+            while (stopDailyAwards)
+            {
+                Menu currentMenu = GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>().CurrentMenu;
+                // While any of these menus is open or texture generation is queued, the flag is
+                // held at true so the alert waits.
+                if (currentMenu.name == "GameSettings" || currentMenu.name == "Load" || currentMenu.name == "TextShare" ||
+                    currentMenu.name == "Alert" || currentMenu.name == "SharePicture" || currentMenu.name == "MainMenu" ||
+                    GameObject.Find("ScriptsHolder").GetComponent<MaterialMenager>().listForGenerateTextures.Count > 0)
+                {
+
+                    stopDailyAwards = true;
+                }
+                else
+                {
+                    Invoke("SetStopDailyRewords", 0.2f);
+                }
+                yield return new WaitForEndOfFrame();
+            }
+            // menuManagerScript is never assigned in this class, so this line depends on it being
+            // set elsewhere.
+            this.menuManagerScript.ShowAlert(0);
+
+        }
+
+        private bool stopDailyAwards = true;
+        public void SetStopDailyRewords()
+        {
+            stopDailyAwards = false;
+        }
+        private MenuMenager menuManagerScript;
+
+        #endregion
+
+
+        #region <FACEBOOK>
+        public void FacebookLogin()
+        {
+        }
+
+        #region AUTO_LOGED
+
+        /// <summary>
+        /// If initialisation is not done yet, the login is remembered in callLogin for later.
+        /// </summary>
+        public void AutoLogin()
+        {
+            if (isInit) this.UserLogin();
+            else callLogin = true;
+        }
+        #endregion
+
+
+        public void SetLogedIn()
+        {
+            
+            this.SetLoginButtonText();
+            GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>().ShowMessageOnPopup(1);
+        }
+        #region LOGING / SHARING / FEED POST with screen shot
+
+        public void UserLogin()
+        {
+            // The login state is inferred from the button text, so it depends on the current
+            // language strings.
+            if (languageManagerSrpit.logInLogOutObj.text == languageManagerSrpit.logIn)
+            {
+                this.FacebookLogin();
+            }
+            else
+            {
+                this.UserLogOut();
+            }
+            
+            SetLoginButtonText();
+        }
+
+        public void UserLogOut()
+        {
+            SetLoginButtonText();
+        }
+
+
+
+        public void UploadPhotoOnFacebook()
+        {
+        }
+
+        #endregion
+
+        #region ImagePost no screenshot
+        /// <summary>
+        /// Share
+        /// </summary>
+        /// <param name="type">
+        /// ShareTo Facebook ;
+        /// ShareTo Twitter ;
+        /// ShareTo Instagram
+        /// </param>
+        public void ShareTo(string type)
+        {
+            this.shareTo = type;
+            this.SharePost();
+        } 
+        /// <summary>
+        /// Any target other than Facebook is passed as the name of a Java method on the current
+        /// Unity activity, with the image path as its argument.
+        /// </summary>
+        public void SharePost()
+        {
+            if (this.shareTo == "ShareToFacebook")
+            {
+            }
+            else
+            {
+                Debug.Log("ShareTo: " + this.shareTo);
+                using (AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                {
+                    using (AndroidJavaObject currentActivity = cls.GetStatic<AndroidJavaObject>("currentActivity"))
+                    {
+                        currentActivity.Call(this.shareTo, ZenvirixCMS.Instance.pathTOImmage, string.Empty);
+                        
+                    }
+                }
+            }
+        }
+
+        #endregion
+        #endregion
+    }
+}
