@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using LazyLoadMenuLoad = DressDesigner.LazyLoadMenuLoad;
 
 namespace ShoeDesigner{
 /// <summary>

@@ -131,6 +131,9 @@ namespace ShoeDesigner
         /// </summary>
         void Awake()
         {
+            // Loads the coins and purchases before ModelMenagerSD's Parser.ParseXMLS prices owned
+            // models at 0.
+            SaveMenager.SetPlayer();
             menuHistory = new List<Menu>();
             sameButton = false;
 

@@ -1,0 +1,131 @@
+// The host example: does Unity's part (build list, frame loop, input) and reads typed commands.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Program
+    {
+        const int FramesPerCommand = 30;
+
+        public static void Main(string[] args)
+        {
+            Scenes.Register();
+            EngineHost.LoadScene(0);
+            EngineHost.RunFrames(120);
+            PrintOpenMenus();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line == "quit") { EngineHost.Quit(); break; }
+                Console.WriteLine("> " + line);
+                try { Run(line); }
+                catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+                PrintOpenMenus();
+            }
+        }
+
+        /// <summary>Runs one typed command and the frames after it.</summary>
+        public static void Run(string line)
+        {
+            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (w[0])
+            {
+                case "call": Call(w[1], w[2], w[3], w.Skip(4).ToArray()); break;
+                case "tap": Tap(F(w[1]), F(w[2])); break;
+                case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); return;
+                case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+                case "frames": EngineHost.RunFrames(int.Parse(w[1])); return;
+                case "show": Show(w[1]); return;
+                default: Console.WriteLine("unknown command: " + w[0]); return;
+            }
+            EngineHost.RunFrames(FramesPerCommand);
+        }
+
+        static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        public static void Tap(float x, float y)
+        {
+            EngineHost.SetMouse(new Vector3(x, y, 0), true);
+            EngineHost.RunFrames(1);
+            EngineHost.SetMouse(new Vector3(x, y, 0), false);
+        }
+
+        public static void Drag(float x1, float y1, float x2, float y2)
+        {
+            const int steps = 10;
+            for (int i = 0; i <= steps; i++)
+            {
+                EngineHost.SetMouse(new Vector3(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0), true);
+                EngineHost.RunFrames(1);
+            }
+            EngineHost.SetMouse(new Vector3(x2, y2, 0), false);
+            EngineHost.RunFrames(FramesPerCommand);
+        }
+
+        /// <summary>What a button's OnClick does: calls a public method of a component on the object.</summary>
+        public static object Call(string path, string component, string method, params string[] args)
+        {
+            GameObject go = Find(path);
+            Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component || x.GetType().FullName == component);
+            if (c == null) throw new ArgumentException("no component " + component + " on " + path);
+            MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            if (m == null) throw new ArgumentException("no method " + method + " with " + args.Length + " arguments on " + component);
+            ParameterInfo[] ps = m.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
+            return m.Invoke(c, values);
+        }
+
+        static object Convert(string s, Type t)
+        {
+            if (t == typeof(string)) return s;
+            if (t == typeof(GameObject)) return Find(s);
+            if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
+            if (t.IsEnum) return Enum.Parse(t, s);
+            return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>An object by its path from a root, active or not.</summary>
+        public static GameObject Find(string path)
+        {
+            GameObject go = EngineHost.Find(path);
+            if (go == null) throw new ArgumentException("no object " + path);
+            return go;
+        }
+
+        static void Show(string path)
+        {
+            GameObject go = Find(path);
+            Console.WriteLine(path + (go.activeInHierarchy ? " active" : " inactive"));
+            ShowTexts(go.transform);
+        }
+
+        static void ShowTexts(Transform t)
+        {
+            Text text = t.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + t.name + ": " + text.text);
+            foreach (Transform c in t) ShowTexts(c);
+        }
+
+        public static string[] OpenMenus()
+        {
+            return EngineHost.AllGameObjects().Select(g => g.GetComponent<Menu>())
+                .Where(m => m != null && m.gameObject.activeInHierarchy && m.IsOpen).Select(m => m.name).ToArray();
+        }
+
+        static void PrintOpenMenus()
+        {
+            Console.WriteLine("[" + SceneManagerName() + "] open menus: " + string.Join(", ", OpenMenus()));
+        }
+
+        static string SceneManagerName() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+    }
+}

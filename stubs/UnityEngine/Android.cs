@@ -1,0 +1,41 @@
+// Stands in for AndroidJavaObject/AndroidJavaClass (calls into Java on the device): every call is logged with its
+// arguments and answers with a default value, or a new stand-in object when an AndroidJavaObject is asked for.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        readonly string javaName;
+
+        public AndroidJavaObject(string className, params object[] args) : this(className) { Log("new " + className, args); }
+
+        protected AndroidJavaObject(string javaName) { this.javaName = javaName; }
+
+        protected static void Log(string call, object[] args)
+        {
+            Debug.Log("Android: " + call + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
+        }
+
+        T Answer<T>(string member, string what, object[] args)
+        {
+            Log(javaName + "." + what, args);
+            return typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaObject(javaName + "." + member) : default(T);
+        }
+
+        public void Call(string methodName, params object[] args) { Answer<object>(methodName, methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, methodName, args); }
+        public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName, "static " + methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, "static " + methodName, args); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, "GetStatic " + fieldName, null); }
+        public void SetStatic<T>(string fieldName, T val) { Answer<object>(fieldName, "SetStatic " + fieldName, new object[] { val }); }
+
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { Log("class " + className, null); }
+    }
+}
