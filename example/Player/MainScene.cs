@@ -56,8 +56,12 @@ namespace Player
             Ui("EditMaterial", tools, typeof(Button));
             Ui("ChangeColor", tools, typeof(Button));
             foreach (string s in new[] { "ScaleAccessories", "RotateAccessories" }) { GameObject b = Ui(s, tools); Ui("Selected", b, typeof(Button)); Ui("Deselected", b, typeof(Button)); }
-            Ui("MeasureRotate", tools, typeof(Slider));
-            Ui("MeasureScale", tools, typeof(Slider));
+            Slider rotate = Ui("MeasureRotate", tools, typeof(Slider)).GetComponent<Slider>(), scale = Ui("MeasureScale", tools, typeof(Slider)).GetComponent<Slider>();
+            rotate.maxValue = 360f;
+            scale.maxValue = 2f;
+            scale.minValue = 0.5f;
+            rotate.onValueChanged.AddListener(holder.GetComponent<DressDesigner.AccessoriesMenager>().RotateAccessories);
+            scale.onValueChanged.AddListener(holder.GetComponent<DressDesigner.AccessoriesMenager>().ScaleAccessories);
             Ui("FinishEditingAccessoriesBtn", controls, typeof(Button));
             GameObject move = Ui("MoveControls", controls);
             Ui("NextAccessories", move, typeof(Button));
@@ -67,7 +71,9 @@ namespace Player
             GameObject choose = Ui("ChooseTypeOfAccessories", M("AddAccessories", canvas));
             Mark("Rhinestones", choose);
             Mark("Ribbons", choose);
-            foreach (string s in new[] { "ChangeAccessories", "ChangeColorOfAccessories", "TutorialPattern", "CopyMenu" }) M(s, canvas);
+            foreach (string s in new[] { "ChangeAccessories", "ChangeColorOfAccessories", "TutorialPattern" }) M(s, canvas);
+            GameObject copy = M("CopyMenu", canvas);
+            foreach (string c in DressCategories) Ui("Selected", Ui(c, copy, typeof(Button))).SetActive(false);
             Menu textShare = M("TextShare", canvas).GetComponent<Menu>();
 
             GameObject bottom = Ui("BottomMenu", Ui("OtherPartsOfMenu", canvas));
@@ -182,8 +188,11 @@ namespace Player
             foreach (string type in new[] { "Ribbons", "Rhinestones" })
                 foreach (XElement e in catalogue.Element(type).Elements("item"))
                 {
-                    GameObject m = Obj("Model", Obj(Last(e, "model"), accessories), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider),
-                        typeof(DescriptionForAccessories), typeof(Animator));
+                    // Prefab templates: AccessoriesMenager instantiates and activates a copy; taps select it on layer 12.
+                    GameObject prefab = Obj(Last(e, "model"), accessories);
+                    GameObject m = Obj("Model", prefab, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(DescriptionForAccessories), typeof(Animator));
+                    m.layer = 12;
+                    prefab.SetActive(false);
                     m.GetComponent<MeshFilter>().sharedMesh = m.GetComponent<MeshCollider>().sharedMesh = small;
                     m.GetComponent<MeshCollider>().isTrigger = true;
                     m.GetComponent<MeshRenderer>().sharedMaterial = Mat(type == "Ribbons" ? "Ribbon" : "RhinestoneShader");
@@ -314,9 +323,11 @@ namespace Player
         {
             GameObject rect = Ui("ScrollRect", M("ScrollMenu", canvas), typeof(ScrollRect));
             GameObject view = Ui("Viewport", rect);
-            GameObject content = Ui("Content", view, typeof(HorizontalLayoutGroup));
+            // The content grows with its items, so the ScrollRect reports a change and the thumbnails load.
+            GameObject content = Ui("Content", view, typeof(HorizontalLayoutGroup), typeof(ContentSizeFitter));
             rect.GetComponent<RectTransform>().sizeDelta = view.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 240f);
-            content.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 240f);
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 240f);
+            content.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             content.GetComponent<HorizontalLayoutGroup>().spacing = 10f;
             ScrollRect scroll = rect.GetComponent<ScrollRect>();
             scroll.content = content.GetComponent<RectTransform>();

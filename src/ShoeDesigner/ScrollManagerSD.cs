@@ -64,6 +64,7 @@ namespace ShoeDesigner
             Vector3 position = content.localPosition;
             position.x = 0;
             content.localPosition = position;
+            // Fills the items now in view at once; the list may not have moved.
             content.parent.parent.GetComponent<LazyLoadManager>().ChangedPosition();
         }
     }

@@ -239,7 +239,8 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             float x = (2f * position.x / Screen.width - 1f) * Tan * aspect, y = (2f * position.y / Screen.height - 1f) * Tan;
-            return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
+            Vector3 d = transform.rotation * new Vector3(x, y, 1f);
+            return new Ray(transform.position + d * nearClipPlane, d);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -17,7 +16,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 string path = url.Substring(7);
@@ -41,21 +39,9 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return finished; } }
         public string error { get { return finished ? err : null; } }
         public byte[] bytes { get { return finished && data != null ? data : new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
-
-        public Texture2D texture
-        {
-            get
-            {
-                var tex = new Texture2D(2, 2);
-                LoadImageIntoTexture(tex);
-                return tex;
-            }
-        }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
