@@ -283,8 +283,7 @@ public class LanguageManager : MonoBehaviour
             Debug.Log("Error XML parssing....");
         }
 
-        // No dictionary value is "_ar", so this block does not run with the current map.
-        if (dicDugmeJezik[lan] == "_ar")
+        if (dicDugmeJezik[lan] == "_sau")
         {
             load = ArabicFixer.Fix(load, false, false);
             logIn = ArabicFixer.Fix(logIn, false, false);
@@ -300,12 +299,10 @@ public class LanguageManager : MonoBehaviour
 
             int brojac = 0;
 
-            // Inserting into the list being enumerated throws InvalidOperationException on the
-            // next step.
-            foreach (string s in listOfMessages)
+            foreach (string s in listOfMessages.ToArray())
             {
                 string fix = ArabicFixer.Fix(s, false, false);
-                listOfMessages.Insert(brojac, fix);
+                listOfMessages[brojac] = fix;
                 brojac++;
             }
         }

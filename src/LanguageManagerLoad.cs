@@ -100,8 +100,7 @@ public class LanguageManagerLoad : MonoBehaviour
 			Debug.Log("Error XML parssing....");
 		}
 		
-		// No dictionary value is "_ar", so this branch does not run with the current map.
-		if (dicDugmeJezik[lan] == "_ar")
+		if (dicDugmeJezik[lan] == "_sau")
 		{				
 			loading = ArabicFixer.Fix(loading, false, false);
 		}

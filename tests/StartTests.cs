@@ -38,6 +38,8 @@ namespace Tests
             Assert.Equal("Loading", Game.Get<Text>("Canvas/LoadingText").text);
             Game.Start(1, () => PlayerPrefs.SetString("choosenLanguage", "Germany"));
             Assert.Equal("Wird geladen", Game.Get<Text>("Canvas/LoadingText").text);
+            Game.Start(1, () => PlayerPrefs.SetString("choosenLanguage", "SaudiArabia"));
+            Assert.Contains(Game.Get<Text>("Canvas/LoadingText").text, c => c >= '\uFE70' && c <= '\uFEFF');
         }
     }
 }

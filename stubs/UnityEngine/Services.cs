@@ -16,8 +16,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
+        public static int width { get { return 1920; } }
+        public static int height { get { return 1080; } }
         public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; }
     }
