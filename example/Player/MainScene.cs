@@ -117,7 +117,7 @@ namespace Player
             Img("Sound", Ui("MusicBtn", settings, typeof(Button)));
 
             DressDesigner.MaterialMenager materials = holder.GetComponent<DressDesigner.MaterialMenager>();
-            materials.animCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            materials.animCurve = AnimationCurve.Linear(0f, 0f, 0.2f, 1f);
             MenuMenager menus = holder.GetComponent<MenuMenager>();
             menus.CurrentMenu = mainMenu.GetComponent<Menu>();
             menus.mainMenuAnimator = mainMenu.GetComponent<Animator>();
@@ -162,12 +162,12 @@ namespace Player
             // A drag on the dress turns RotationHolder (its collider is on layer "RotationHolder").
             GameObject rotation = Obj("RotationHolder", model, typeof(BoxCollider));
             rotation.layer = LayerMask.NameToLayer("RotationHolder");
-            rotation.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1.2f, 0.4f);
+            rotation.GetComponent<BoxCollider>().center = new Vector3(0f, -0.2f, 0f);
+            rotation.GetComponent<BoxCollider>().size = new Vector3(0.8f, 1f, 0.4f);
             rotation.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
             // The catalogue names each part's scene object, thumbnail model and accessory prefab by path.
             XElement catalogue = XElement.Parse((Resources.Load("DressDesigner/XML/Catalogue") as TextAsset).ToString());
             GameObject thumbs = Obj("ThumbModels", null), accessories = Obj("AccessoryModels", null);
-            accessories.transform.position = new Vector3(100f, 0f, 0f);
             for (int i = 0; i < DressCategories.Length; i++)
             {
                 GameObject category = Obj(DressCategories[i], rotation);
@@ -228,7 +228,9 @@ namespace Player
         /// </summary>
         public static void ShoeModel(GameObject rotation, int pieceLayer)
         {
-            SD.MaterialMenager materials = rotation.GetComponent<SD.MaterialMenager>();
+            // MainMenuSD keeps the shoe scripts on its SceneCamera.
+            GameObject scripts = rotation.GetComponent<SD.MaterialMenager>() != null ? rotation : GameObject.Find("SceneCamera");
+            SD.MaterialMenager materials = scripts.GetComponent<SD.MaterialMenager>();
             Material[] zones = new Material[8];
             string[] zoneNames = { "Accessory", "Heel", "Inside", "InSole", "Metal", "Outline", "Outside", "Sole" };
             for (int i = 0; i < 8; i++) zones[i] = Mat(zoneNames[i]);
@@ -237,7 +239,8 @@ namespace Player
 
             XElement shoes = XElement.Parse((Resources.Load("ShoeDesigner/XML/Shoes") as TextAsset).ToString());
             GameObject model = Obj("Shoes", rotation);
-            Mesh mesh = Box(Vector3.zero, new Vector3(1f, 0.5f, 0.8f));
+            // Uppers enclose the soles, so a tap on the shoe hits an upper (decorations stand on its first zone, Outside).
+            Mesh mesh = Box(Vector3.zero, new Vector3(1f, 0.5f, 0.8f)), upper = Box(Vector3.zero, new Vector3(1.1f, 0.6f, 0.9f));
             // Name forms (ModelMenagerSD.Set*OnModel): {0} object name, {1} height, {2} part.
             var kinds = new Dictionary<string, string[]> {
                 { "frontSole", new[] { "Front", "{0}{1}Front{2}", "Front", "{0}{1}FrontPointy{2}", "Back", "{0}{1}{2}", "Back", "{0}{1}Pointy{2}" } },
@@ -272,7 +275,7 @@ namespace Player
                         if (parent.Find(n[1]) != null) continue;
                         GameObject piece = Obj(n[1], parent.gameObject, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(Animation));
                         piece.layer = pieceLayer;
-                        piece.GetComponent<MeshFilter>().sharedMesh = piece.GetComponent<MeshCollider>().sharedMesh = mesh;
+                        piece.GetComponent<MeshFilter>().sharedMesh = piece.GetComponent<MeshCollider>().sharedMesh = e.Name.LocalName.EndsWith("Shoe") ? upper : mesh;
                         piece.GetComponent<MeshRenderer>().sharedMaterials = slots[e.Name.LocalName];
                         piece.GetComponent<MeshRenderer>().enabled = piece.GetComponent<MeshCollider>().enabled = false;
                     }
@@ -296,7 +299,7 @@ namespace Player
                 d.GetComponent<MeshRenderer>().enabled = false;
             }
             GameObject centers = Obj("Centers", rotation);
-            SD.AccessoriesMenager accessories = rotation.GetComponent<SD.AccessoriesMenager>();
+            SD.AccessoriesMenager accessories = scripts.GetComponent<SD.AccessoriesMenager>();
             accessories.center = Obj("Center", centers);
             accessories.centarOfBackShoe = Obj("CentarOfBackShoe", centers);
             accessories.centarOfBackSole = Obj("CentarOfBackSole", centers);
@@ -325,7 +328,7 @@ namespace Player
             GameObject view = Ui("Viewport", rect);
             // The content grows with its items, so the ScrollRect reports a change and the thumbnails load.
             GameObject content = Ui("Content", view, typeof(HorizontalLayoutGroup), typeof(ContentSizeFitter));
-            rect.GetComponent<RectTransform>().sizeDelta = view.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 240f);
+            rect.GetComponent<RectTransform>().sizeDelta = view.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 240f);
             content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 240f);
             content.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             content.GetComponent<HorizontalLayoutGroup>().spacing = 10f;

@@ -140,7 +140,7 @@ namespace DressDesigner
             acc.placedOnDressPart = GlobalVariables.typeOfDressPart;
 
             GameObject go = Instantiate(source.refToModel);
-            go.name = source.refToModel.name + "_" + acc.instantiateId;
+            go.name = acc.name + "_" + acc.instantiateId;
             go.transform.SetParent(part.refToModel.transform, false);
             go.SetActive(true);
             Transform model = go.transform.Find("Model");
