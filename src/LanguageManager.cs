@@ -81,6 +81,10 @@ public class LanguageManager : MonoBehaviour
     public string noSpaceAroundMess = "NO SPACE AROUND SELECTED ACCESSORY";
     public string unlockAllMess = "DO YOU WONT YO UNLCOK ALL?";
     public string savedDesignMess = "SAVED DESIGN";
+    public string removeAllDecorationsMess = "REMOVE ALL DECORATIONS?";
+
+    //--- The shoe designer's alerts by its own ids: 3 remove all decorations?, 5 no space to copy, 6 unlock all?
+    public List<string> listOfMessagesSD;
 
     void Awake ()
     {
@@ -120,6 +124,7 @@ public class LanguageManager : MonoBehaviour
         listOfMessages.Add(noSpaceAroundMess);
         listOfMessages.Add(unlockAllMess);
         listOfMessages.Add(savedDesignMess);
+        SetMessagesSD();
     }
 
 
@@ -267,6 +272,7 @@ public class LanguageManager : MonoBehaviour
 
             savedDesignMess = elements.ElementAt(17).Value;
 
+            removeAllDecorationsMess = elements.ElementAt(18).Value;
 
             // Rebuilt in the same order as in Awake so message indices keep their meaning.
             listOfMessages.Clear();
@@ -296,6 +302,7 @@ public class LanguageManager : MonoBehaviour
             removeAds = ArabicFixer.Fix(removeAds, false, false);
             ok = ArabicFixer.Fix(ok, false, false);
             unlockAll = ArabicFixer.Fix(unlockAll, false, false);
+            removeAllDecorationsMess = ArabicFixer.Fix(removeAllDecorationsMess, false, false);
 
             int brojac = 0;
 
@@ -306,6 +313,7 @@ public class LanguageManager : MonoBehaviour
                 brojac++;
             }
         }
+        SetMessagesSD();
         Font font = GetFont(dicDugmeJezik[lan]);
            
         
@@ -324,6 +332,11 @@ public class LanguageManager : MonoBehaviour
         
         RefreshOptionsMenu();
         RefreshLoadMenu();
+    }
+
+    void SetMessagesSD()
+    {
+        listOfMessagesSD = new List<string> { listOfMessages[0], listOfMessages[1], listOfMessages[2], removeAllDecorationsMess, listOfMessages[5], listOfMessages[3], listOfMessages[4] };
     }
 
     /// <summary>

@@ -13,6 +13,7 @@ namespace Player
             EngineHost.ClearScenes();
             EngineHost.RegisterScene("Loading scene", LoadingScene.Build);
             EngineHost.RegisterScene("Main scene", MainScene.Build);
+            EngineHost.RegisterScene("MainMenuSD", ShoeScene.Build);
         }
 
         /// <summary>A new object under parent (null: a root), with the given components.</summary>

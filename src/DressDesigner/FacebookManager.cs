@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace DressDesigner
@@ -12,20 +13,30 @@ namespace DressDesigner
 
 
         public static bool logedIn = false;
+        // Paid once, on the first log-in in the shoe designer.
+        const int coinsForLogIn = 100;
 
 
         public void SetLoginButtonText()
         {
+            string text = logedIn ? languageManagerSrpit.logOut : languageManagerSrpit.logIn;
+            languageManagerSrpit.logInLogOutObj.text = text;
+            languageManagerSrpit.logInLogOut1Obj.text = text;
         }
 
         private void Awake()
         {
+            languageManagerSrpit = GetComponent<LanguageManager>();
+            // Null in the shoe designer, whose popups belong to ShoeDesigner.MenuManager.
+            menuManagerScript = GetComponent<MenuMenager>();
+            Facebook.Init(OnInitComplete);
         }
         public GameObject priceFacebook;
         // Use this for initialization
         void Start()
         {
-           
+            if (PlayerPrefs.HasKey("FacebookLoged") && bool.Parse(PlayerPrefs.GetString("FacebookLoged"))) this.AutoLogin();
+            else if (menuManagerScript != null) this.ShowFacebookLoginMessage();
         }
         bool isAlreadyCallGetPermisson;
         private bool share, isInit, callLogin;
@@ -38,6 +49,9 @@ namespace DressDesigner
 
         void OnInitComplete()
         {
+            isInit = true;
+            if (callLogin) this.UserLogin();
+            callLogin = false;
         }
 
 
@@ -54,6 +68,7 @@ namespace DressDesigner
 
         public void ShowFacebookLoginMessage()
         {
+            StartCoroutine(WaitAndForSecends(60f, "ShowLogIn"));
         }
 
 
@@ -83,9 +98,7 @@ namespace DressDesigner
                 }
                 yield return new WaitForEndOfFrame();
             }
-            // menuManagerScript is never assigned in this class, so this line depends on it being
-            // set elsewhere.
-            this.menuManagerScript.ShowAlert(0);
+            if (!logedIn) this.menuManagerScript.ShowAlert(0);
 
         }
 
@@ -96,12 +109,33 @@ namespace DressDesigner
         }
         private MenuMenager menuManagerScript;
 
+        void ShowPopup(int message)
+        {
+            if (menuManagerScript != null) menuManagerScript.ShowMessageOnPopup(message);
+            else GameObject.Find("UiCanvasMainMenu").GetComponent<ShoeDesigner.MenuManager>().ShowMessageOnPopup(message);
+        }
+
         #endregion
 
 
         #region <FACEBOOK>
         public void FacebookLogin()
         {
+            Facebook.LogIn(delegate (bool accepted)
+            {
+                logedIn = accepted;
+                if (accepted)
+                {
+                    ShoeDesigner.GiftLogic giftLogic = GetComponent<ShoeDesigner.GiftLogic>();
+                    if (giftLogic != null && !PlayerPrefs.HasKey("FacebookLoged")) ShoeDesigner.SaveMenager.AddMoney(coinsForLogIn);
+                    PlayerPrefs.SetString("FacebookLoged", "True");
+                    PlayerPrefs.Save();
+                    if (giftLogic != null) giftLogic.DisableFacebookButton();
+                    this.SetLogedIn();
+                    if (share) this.UploadPhotoOnFacebook();
+                }
+                share = false;
+            });
         }
 
         #region AUTO_LOGED
@@ -121,7 +155,7 @@ namespace DressDesigner
         {
             
             this.SetLoginButtonText();
-            GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>().ShowMessageOnPopup(1);
+            ShowPopup(1);
         }
         #region LOGING / SHARING / FEED POST with screen shot
 
@@ -143,6 +177,10 @@ namespace DressDesigner
 
         public void UserLogOut()
         {
+            Facebook.LogOut();
+            logedIn = false;
+            PlayerPrefs.SetString("FacebookLoged", "False");
+            PlayerPrefs.Save();
             SetLoginButtonText();
         }
 
@@ -150,6 +188,7 @@ namespace DressDesigner
 
         public void UploadPhotoOnFacebook()
         {
+            Facebook.UploadPhoto(File.ReadAllBytes(ZenvirixCMS.Instance.pathTOImmage), delegate (bool posted) { if (posted) ShowPopup(2); });
         }
 
         #endregion
@@ -176,6 +215,13 @@ namespace DressDesigner
         {
             if (this.shareTo == "ShareToFacebook")
             {
+                // Without a session the photo is posted once the log-in succeeds.
+                if (logedIn) this.UploadPhotoOnFacebook();
+                else
+                {
+                    share = true;
+                    this.FacebookLogin();
+                }
             }
             else
             {

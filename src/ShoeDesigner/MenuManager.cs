@@ -244,14 +244,13 @@ namespace ShoeDesigner
                     if (CurrentMenu != null && CurrentMenu.name == "BuildMode3.5")
                     {
                         // Leaving the accessory screen hides its scroll, disables selection, drops
-                        // focus and zoom, and clears the name before copying the current
-                        // accessory.
+                        // focus and zoom, and clears the name and the selected accessory.
                         accessoriesMenagerScript.ShowScroll(false);
                         accessoriesMenagerScript.DisableAccessoriesSelection(true);
                         accessoriesMenagerScript.SetModelFocus(false);
                         accessoriesMenagerScript.Zoom(false);
                         accessoriesMenagerScript.ClearNameOfAccessories();
-                        accessoriesMenagerScript.CopyCurrentAccessory();
+                        accessoriesMenagerScript.ClearCurrentAccessory();
                     }
 
                     BackToLastMenu();
@@ -377,12 +376,12 @@ namespace ShoeDesigner
             // Stored so AlertClickOk knows which alert was confirmed. 3 removes all accessories, 6
             // unlocks everything, and -1 starts the social login.
             GlobalVariablesSD.currentMessageID = messageID;
-            // A non-negative ID indexes languageManagerScript.listOfMessages. A negative ID shows
+            // A non-negative ID indexes languageManagerScript.listOfMessagesSD. A negative ID shows
             // the login prompt with its image instead.
             if (messageID >= 0)
             {
                 alert.transform.Find("Panel").Find("Panel").Find("Image").GetComponent<Image>().enabled = false;
-                txtMessage.text = languageManagerScript.listOfMessages[messageID];
+                txtMessage.text = languageManagerScript.listOfMessagesSD[messageID];
 
                 // Message 5 hides both OK and CLOSE, so neither button can dismiss it.
                 if (messageID == 5)
@@ -517,7 +516,7 @@ namespace ShoeDesigner
             // closing it.
             DisablePopUp();
             Text messageTxt = popObj.transform.Find("Panel").Find("Message").GetComponent<Text>();
-            messageTxt.text = languageManagerScript.listOfMessages[message];
+            messageTxt.text = languageManagerScript.listOfMessagesSD[message];
 
             PlayStopAnimationPopupAlert(popupAnimator);
 
