@@ -203,6 +203,8 @@ namespace Player
             cameraHolder.transform.localEulerAngles = new Vector3(19f, 0f, 0f);
             GameObject camera = Obj("3DCamera", cameraHolder, typeof(Camera), typeof(Blur));
             camera.tag = "MainCamera";
+            // Moved in on a sleeve, the camera is about 0.25 from it.
+            camera.GetComponent<Camera>().nearClipPlane = 0.01f;
             camera.transform.localPosition = new Vector3(0f, -0.149f, -0.99f);
             camera.transform.LookAt(cameraHolder.transform.position);
 
@@ -330,6 +332,8 @@ namespace Player
             GameObject content = Ui("Content", view, typeof(HorizontalLayoutGroup), typeof(ContentSizeFitter));
             rect.GetComponent<RectTransform>().sizeDelta = view.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 240f);
             content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, 240f);
+            // Both pivot on the left edge, so a list at x = 0 (ScrollManagerD.Refresh) starts unscrolled.
+            view.GetComponent<RectTransform>().pivot = content.GetComponent<RectTransform>().pivot = new Vector2(0f, 0.5f);
             content.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             content.GetComponent<HorizontalLayoutGroup>().spacing = 10f;
             ScrollRect scroll = rect.GetComponent<ScrollRect>();
@@ -390,6 +394,9 @@ namespace Player
             Ui("Marker", Ui("Handlers", slider)).SetActive(false);
             Ui("Handle", Ui("Handle Slide Area", slider)).GetComponent<RectTransform>().sizeDelta = new Vector2(40f, 40f);
             slider.AddComponent<SliderMenager>();
+            // The slider's whole value is the tile: its OnValueChanged calls ScrollItemD.ChangedTile on a ScrollItemD beside it.
+            ScrollItemD tile = slider.AddComponent<ScrollItemD>();
+            s.onValueChanged.AddListener(v => tile.ChangedTile((int)v));
             GameObject buttons = Ui("ButtonsHolder", holder);
             foreach (string b in new[] { "Pattern", "NormalDetail", "Color1", "Color2", "Color3" })
             {

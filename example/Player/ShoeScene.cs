@@ -75,6 +75,11 @@ namespace Player
             Item(materialButton, "Image", "Selected");
             rect.AddComponent<LazyLoadManager>();
 
+            // Catalogue authoring fields (MaterialMenager.SaveChangedMaterial, SaveColorCombination).
+            foreach (string s in new[] { "MatPrice", "ColPrice" }) Label("Text", Ui(s, build3), "");
+            Label("TypeOfShoe", build3, "");
+            Label("GroupName", build3, "");
+
             GameObject build35 = M("BuildMode3.5", canvas);
             GameObject controls = Ui("Controls", build35, typeof(Animator));
             Slider rotate = Ui("RotateSlider", controls, typeof(Slider)).GetComponent<Slider>(), scale = Ui("ScaleSlider", controls, typeof(Slider)).GetComponent<Slider>();
@@ -105,7 +110,9 @@ namespace Player
             Btn("VisitPageButton", offers, "VISIT PAGE");
             Btn("DownloadButton", offers, "DOWNLOAD");
             GameObject loadList = Ui("Panel", Ui("Panel", Ui("Image", Ui("LoadHolder", Ui("VerticalGrid", Ui("GRID", M("Load", canvas)))))), typeof(VerticalLayoutGroup));
-            Btn("LoadButtonEmpty", loadList, "LOAD").transform.parent.gameObject.AddComponent<ScrollItem>().gameObject.SetActive(false);
+            GameObject row = Ui("LoadButtonEmpty", loadList, typeof(Button), typeof(ScrollItem));
+            Label("Text", row, "LOAD");
+            row.SetActive(false);
             GameObject popup = Ui("Popup", canvas, typeof(Animator));
             Label("Message", Ui("Panel", popup), "");
             GameObject back = Ui("LoadingLevelBack", canvas);

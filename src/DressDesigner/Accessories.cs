@@ -137,10 +137,7 @@ namespace DressDesigner
                     historyOfRotationZ.RemoveAt(maxUndo - 1);
                 }
 
-                // With one shift, ShiftRight copies each element one place later, down to index 0.
-                // Insert(0, …) then grows the list, so the net effect is a plain insert at the
-                // front.
-                ShiftRight(historyOfRotationZ, 1);
+                // The newest entry goes in at the front.
                 historyOfRotationZ.Insert(0, refToModel.transform.Find("Model").localEulerAngles.z);
                 rotationZ = refToModel.transform.Find("Model").localEulerAngles.z;
             }
@@ -155,7 +152,6 @@ namespace DressDesigner
                     historyOfRotationForLerping.RemoveAt(maxUndo - 1);
                 }
 
-                ShiftRight(historyOfRotationForLerping, 1);
                 historyOfRotationForLerping.Insert(0, refToModel.transform.localRotation);
                 rotationForLerping = refToModel.transform.localRotation;
             }
@@ -170,7 +166,6 @@ namespace DressDesigner
                     historyOfPosition.RemoveAt(maxUndo - 1);
                 }
 
-                ShiftRight(historyOfPosition, 1);
                 historyOfPosition.Insert(0, refToModel.transform.localPosition);
                 position = refToModel.transform.localPosition;
             }
@@ -187,7 +182,6 @@ namespace DressDesigner
                     historyOfScale.RemoveAt(maxUndo - 1);
                 }
 
-                ShiftRight(historyOfScale, 1);
                 historyOfScale.Insert(0, refToModel.transform.Find("Model").localScale.x);
                 scale = refToModel.transform.Find("Model").localScale.x;
             }

@@ -504,6 +504,9 @@ namespace DressDesigner
                 }
                 else
                     Debug.Log("Ne postoji putanja do xml gde se cuvaju podaci o dizajnu:  " + filePath);
+                // The shoe save leaves the shoe designer's list of saves too.
+                GlobalVariablesSD.listSaveItemSD.RemoveAll(s => s.userName + "_" + s.indexName == saveItem.nameOfShoeDesign);
+                ShoeDesigner.Parser.SaveSaveItems(null);
 
                 if (File.Exists(pathOfThumbnail))
                 {

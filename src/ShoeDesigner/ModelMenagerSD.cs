@@ -565,7 +565,9 @@ namespace ShoeDesigner
             GetComponent<AccessoriesMenager>().ResetTint();
 
             // Accessory GameObjects do not survive the scene load. Their transform, id and colour
-            // are copied into listOfAccessories so LoadDesignFromObj can recreate them.
+            // are copied into listOfAccessories so LoadDesignFromObj can recreate them; the list
+            // is emptied first, because those objects were made from its old entries.
+            GlobalVariablesSD.currentShoe.listOfAccessories.Clear();
             List<GameObject> keys = new List<GameObject>(GlobalVariablesSD.currentShoe.accessories.Keys);
             foreach (GameObject obj in keys)
             {

@@ -147,6 +147,7 @@ namespace ShoeDesigner
                 }
             }
             root.Add(xCombinations);
+            Directory.CreateDirectory(Path.GetDirectoryName(filepath));
             root.Save(filepath);
         }
 
@@ -187,6 +188,7 @@ namespace ShoeDesigner
             xmlRoot.Add(xmlMetal);
             xmlRoot.Add(xmlSole);
 
+            Directory.CreateDirectory(Path.GetDirectoryName(filepath));
             xmlRoot.Save(filepath);
         }
 
@@ -1159,10 +1161,8 @@ namespace ShoeDesigner
 
             item.SetAttributeValue("indexName", sItem.indexName.ToString());
             item.SetAttributeValue("userName", sItem.userName);
-            // This format must stay the same as the one ParseSaveItem reads. Without a culture it
-            // uses the current culture's date separator rules, although the '.' and ':' characters
-            // here are literals.
-            item.SetAttributeValue("date", sItem.date.ToString("dd.MM.yyyy HH:mm:ss"));
+            // This format and culture must stay the same as the ones ParseSaveItem reads.
+            item.SetAttributeValue("date", sItem.date.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 
             return item;
         }
