@@ -67,7 +67,7 @@ namespace Tests
         static Transform Place(string type, string item, float x = 0f)
         {
             Game.Run("call " + Cam + " AccessoriesMenager RefreshScrollHolder " + type, "call " + Decorations + "/" + item + " ScrollItem OnScrollItemClick", "frames 60");
-            Tap(Game.Get<Camera>(Cam).WorldToScreenPoint(Piece.TransformPoint(new Vector3(x, 0f, x == 0f ? 0f : -0.45f))));
+            Tap(Game.Get<Camera>(Cam).WorldToScreenPoint(Piece.TransformPoint(new Vector3(x, 0f, -0.45f))));
             return Created.Cast<Transform>().Last();
         }
 
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LockedPartIsBoughtWithCoinsOrOpensTheShopWhenThemAreShort()
+        public void LockedPartIsBoughtWithCoinsOrOpensTheShopWhenTheyAreShort()
         {
             ToShoes();
             Assert.Equal("1000", Money);
