@@ -26,10 +26,7 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Answer<object>(methodName, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, methodName, args); }
-        public void CallStatic(string methodName, params object[] args) { Answer<object>(methodName, "static " + methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, "static " + methodName, args); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, "GetStatic " + fieldName, null); }
-        public void SetStatic<T>(string fieldName, T val) { Answer<object>(fieldName, "SetStatic " + fieldName, new object[] { val }); }
 
         public void Dispose() { }
     }

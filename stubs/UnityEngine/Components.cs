@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Animator : Behaviour
@@ -28,7 +27,6 @@ namespace UnityEngine
         string playing;
 
         public bool isPlaying { get { return playing != null; } }
-        public bool IsPlaying(string name) { return playing == name; }
         public bool Play(string animation) { playing = animation; return true; }
         public void Stop(string name) { if (playing == name) playing = null; }
     }

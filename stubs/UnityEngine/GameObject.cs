@@ -164,10 +164,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Runtime.StopRoutines(this, c => c.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Runtime.StopRoutines(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Runtime.StopRoutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Runtime.StopRoutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Runtime.time + time }); }
         public void CancelInvoke(string methodName) { Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Runtime.invokes.Exists(i => i.owner == this && i.method == methodName); }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value; } }
 
-        public int GetInstanceID() { return id; }
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -174,6 +173,5 @@ namespace UnityEngine
         internal float prog;
         public bool isDone { get { return done; } }
         public float progress { get { return prog; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

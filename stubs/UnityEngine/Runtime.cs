@@ -170,7 +170,7 @@ namespace UnityEngine
             {
                 AsyncOperation op = l.Key;
                 op.prog = Math.Min(0.9f, op.prog + 0.3f);
-                if (op.prog < 0.9f || !op.allowSceneActivation) continue;
+                if (op.prog < 0.9f) continue;
                 loads.Remove(l);
                 Load(l.Value);
                 op.prog = 1f;
@@ -374,7 +374,6 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
-        public static int loadedLevel { get { return Runtime.activeScene; } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
@@ -389,7 +388,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -400,7 +398,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             int i = Runtime.activeScene;
-            return new Scene { name = i < 0 ? "" : Runtime.scenes[i].Key, buildIndex = i };
+            return new Scene { name = i < 0 ? "" : Runtime.scenes[i].Key };
         }
     }
 }
