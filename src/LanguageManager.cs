@@ -318,9 +318,8 @@ public class LanguageManager : MonoBehaviour
            
         
         SetStringToText(load, loadObj, font);
-        // Both login labels always get the "log in" text here, whatever the login state.
-        SetStringToText(logIn, logInLogOutObj, font);
-        SetStringToText(logIn, logInLogOut1Obj, font);
+        SetStringToText(DressDesigner.FacebookManager.logedIn ? logOut : logIn, logInLogOutObj, font);
+        SetStringToText(DressDesigner.FacebookManager.logedIn ? logOut : logIn, logInLogOut1Obj, font);
         SetStringToText(loadDressDesign, loadDressDesignObj, font);
         SetStringToText(share, shareObj, font);
         SetStringToText(rateApp, rateAppObj, font);

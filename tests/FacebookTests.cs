@@ -75,6 +75,8 @@ namespace Tests
             Assert.Equal("LOG OUT", Game.Get<Text>("Canvas/MainMenu/LogInBtn/Text").text);
             Assert.Equal("LOGIN SUCCESSFUL", Popup);
             Assert.Equal("True", PlayerPrefs.GetString("FacebookLoged"));
+            Game.Run("call ScriptsHolder LanguageManager ClickOnLanguage Germany", "call ScriptsHolder LanguageManager ClickOnLanguage UnitedKingdom");
+            Assert.Equal("LOG OUT", label.text);
 
             Game.Run("call ScriptsHolder FacebookManager UserLogin");
             Assert.False(Facebook.IsLoggedIn);
