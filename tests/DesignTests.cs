@@ -211,7 +211,7 @@ namespace Tests
 
             Game.Run("call " + Rows + "Button_2 ScrollItemD RemoveSavedDesign");
             Assert.Equal(1, Assert.Single(GlobalVariables.listSaveItem).indexName);
-            Assert.Null(EngineHost.Find(Rows + "Button_2"));
+            Assert.Throws<System.ArgumentException>(() => Game.Find(Rows + "Button_2"));
             Assert.Equal(new[] { "SD_1.xml", "StartSave.xml", "StartSaveSD.xml", "_1.xml" }, Directory.GetFiles(SaveFolder).Select(Path.GetFileName).OrderBy(f => f, System.StringComparer.Ordinal));
             Assert.DoesNotContain(ShoeDesigner.GlobalVariablesSD.listSaveItemSD, s => s.indexName == 2);
             Assert.DoesNotContain("indexName=\"2\"", File.ReadAllText(Path.Combine(SaveFolder, "StartSaveSD.xml")));

@@ -1,5 +1,6 @@
 // The host example: does Unity's part (build list, frame loop, input) and reads typed commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -42,6 +43,8 @@ namespace Player
                 case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); return;
                 case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
                 case "frames": EngineHost.RunFrames(int.Parse(w[1])); return;
+                case "pause": EngineHost.SendApplicationPause(true); break;
+                case "resume": EngineHost.SendApplicationPause(false); break;
                 case "show": Show(w[1]); return;
                 default: Console.WriteLine("unknown command: " + w[0]); return;
             }
@@ -93,12 +96,19 @@ namespace Player
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>An object by its path from a root, active or not.</summary>
+        /// <summary>An object by its path from a root, active or not; "name#n" is the n-th (from 0) of same-named siblings.</summary>
         public static GameObject Find(string path)
         {
-            GameObject go = EngineHost.Find(path);
-            if (go == null) throw new ArgumentException("no object " + path);
-            return go;
+            Transform t = null;
+            foreach (string part in path.Trim('/').Split('/'))
+            {
+                int hash = part.LastIndexOf('#');
+                string name = hash < 0 ? part : part.Substring(0, hash);
+                IEnumerable<Transform> level = t == null ? EngineHost.AllGameObjects().Select(g => g.transform).Where(x => x.parent == null) : t.Cast<Transform>();
+                t = level.Where(x => x.name == name).Skip(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1))).FirstOrDefault();
+                if (t == null) throw new ArgumentException("no object " + path);
+            }
+            return t.gameObject;
         }
 
         static void Show(string path)

@@ -24,14 +24,6 @@ namespace UnityEngine
 
         public static GameObject[] AllGameObjects() { return Runtime.objects.FindAll(g => !g.destroyed && !g.transform.root.gameObject.prefab).ToArray(); }
 
-        public static GameObject Find(string path)
-        {
-            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-            foreach (GameObject go in AllGameObjects())
-                if (go.transform.parent == null && go.name == parts[0]) return parts.Length == 1 ? go : go.transform.Find(parts[1])?.gameObject;
-            return null;
-        }
-
         public static void SendApplicationPause(bool paused) { Runtime.Broadcast("OnApplicationPause", paused); }
         public static void Quit() { Runtime.Broadcast("OnApplicationQuit"); }
     }
