@@ -45,7 +45,11 @@ public class CameraMenager : MonoBehaviour
         moving = true;
         moveIn = true;
         moveOut = false;
-        GetComponent<RotationOfModel>().RotateDress();
+        // "Center" (after a new design or a restore) has no angle, so the dress keeps its turn.
+        if (GlobalVariables.angelsForRotation.ContainsKey(GlobalVariables.typeOfDressPart))
+        {
+            GetComponent<RotationOfModel>().RotateDress();
+        }
     }
 
     public void MoveCameraOut()

@@ -158,6 +158,29 @@ namespace Tests
         }
 
         [Fact]
+        public void BackFromTheEditorDropsTheSelectionSoThePartIsEditedAgain()
+        {
+            StartOn("DressTops");
+            Accessories ribbon = Place("Ribbons", 0, 960, 540);
+            Game.Run("call ScriptsHolder AccessoriesMenager FinishEditingAccessories", "call ScriptsHolder MenuMenager ShowMenu Canvas/EditAccessories", "tap 960 540");
+            Assert.Same(ribbon, GlobalVariables.currentAccessories);
+            Game.Run("key Escape");
+            Pick("Pattern", 2);
+            Assert.Equal(2, GlobalVariables.dress.dressTop.refToDressMat.id);
+            Assert.Equal(0, ribbon.refToDressMat.id);
+        }
+
+        [Fact]
+        public void TheEditorOfANewDesignGoesBackWithoutAFault()
+        {
+            Game.Start();
+            Game.Run("call ScriptsHolder MenuMenager ShowMenu Canvas/SelectModels", "call ScriptsHolder ModelMenager ResetSelection",
+                "call ScriptsHolder MenuMenager ShowMenu Canvas/EditAccessories", "key Escape");
+            Assert.DoesNotContain("Exception", Game.Log);
+            Assert.Equal(new[] { "SelectModels", "ScrollMenu" }, Player.Program.OpenMenus());
+        }
+
+        [Fact]
         public void AnOverlapShowsTheWarningAndBlocksTheMoveUntilTheyPart()
         {
             StartOn("DressTops");

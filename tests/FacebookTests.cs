@@ -85,6 +85,18 @@ namespace Tests
         }
     
         [Fact]
+        public void SessionOutlivesTheSceneChange()
+        {
+            Game.Start(120, LoggedOut);
+            Game.Run("call ScriptsHolder ModelMenager ResetSelection", "call ScriptsHolder MenuMenager ShowAlert 0", "call ScriptsHolder MenuMenager AlertClickOk true");
+            Game.Run("call ScriptsHolder MenuMenager LoadScene 2");
+            Assert.True(Facebook.IsLoggedIn);
+            Assert.Equal("LOG OUT", Game.Get<Text>("Canvas/GameSettings/SettingPanel/LogInBtn/Text").text);
+            Assert.Equal("True", PlayerPrefs.GetString("FacebookLoged"));
+            LoggedOut();
+        }
+
+        [Fact]
         public void ShoeDesignerSharesItsPictures()
         {
             StartShoeDesigner();

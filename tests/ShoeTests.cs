@@ -270,6 +270,29 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedDecorationsComeBackOnceAndLeaveWithTheirPart()
+        {
+            ToShoes();
+            Show("BuildMode3.5");
+            Game.Run("call " + Cam + " AccessoriesMenager DisableAccessoriesSelection false");
+            Place("ribbons", "Ribbons_1");
+            const string Load = "call Canvas/Load/Panel/Holder/ScrollRect/Content/Button_1 ScrollItemD OnLoadClick";
+            Game.Run("call " + Cam + " ModelMenagerSD ReturnToDressDesigner", "frames 60", "call ScriptsHolder ModelMenager SaveCurrentDesign",
+                "call ScriptsHolder MenuMenager ShowMenu Canvas/Load", "call ScriptsHolder ScrollManagerD RefreshLoad", Load);
+            Transform preview = Game.Find("3dScene/Shoes/RotationHolder/Decorations/Created").transform;
+            Assert.Equal(1, preview.childCount);
+            Game.Run("call ScriptsHolder ModelMenager ResetSelection");
+            Assert.Equal(0, preview.childCount);
+
+            Game.Run(Load, "call ScriptsHolder MenuMenager ShowShoeDesignerScene", "call ScriptsHolder MenuMenager LoadScene 2");
+            Assert.Equal(1, Created.childCount);
+            Show("BuildMode2");
+            Game.Run("call " + Cam + " ModelMenagerSD RefreshScrollHolderForParts frontShoes");
+            Click(Parts, 1);
+            Assert.Equal(0, Created.childCount);
+        }
+
+        [Fact]
         public void CoinsStartAt1000AndOffersPayOnResumeWhileUnlockAllStaysUnpaid()
         {
             ToShoes();

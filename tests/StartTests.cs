@@ -36,6 +36,7 @@ namespace Tests
         {
             Game.Start(1);
             Assert.Equal("Loading", Game.Get<Text>("Canvas/LoadingText").text);
+            Assert.Equal("Regular", Game.Get<Text>("Canvas/LoadingText").font.name);
             Game.Start(1, () => PlayerPrefs.SetString("choosenLanguage", "Germany"));
             Assert.Equal("Wird geladen", Game.Get<Text>("Canvas/LoadingText").text);
             Game.Start(1, () => PlayerPrefs.SetString("choosenLanguage", "SaudiArabia"));

@@ -78,13 +78,17 @@ namespace Player
             GameObject go = Find(path);
             Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component || x.GetType().FullName == component);
             if (c == null) throw new ArgumentException("no component " + component + " on " + path);
-            MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-            if (m == null) throw new ArgumentException("no method " + method + " with " + args.Length + " arguments on " + component);
-            ParameterInfo[] ps = m.GetParameters();
-            object[] values = new object[args.Length];
-            for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
-            return m.Invoke(c, values);
+            // Overloads are tried in order; the first whose parameters take the arguments is called.
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (m.Name != method || ps.Length != args.Length) continue;
+                object[] values = new object[args.Length];
+                try { for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType); }
+                catch (FormatException) { continue; }
+                return m.Invoke(c, values);
+            }
+            throw new ArgumentException("no method " + method + " taking " + string.Join(" ", args) + " on " + component);
         }
 
         static object Convert(string s, Type t)

@@ -35,7 +35,8 @@ namespace DressDesigner
         // Use this for initialization
         void Start()
         {
-            if (PlayerPrefs.HasKey("FacebookLoged") && bool.Parse(PlayerPrefs.GetString("FacebookLoged"))) this.AutoLogin();
+            // A session kept from the last scene stays; UserLogin would log it out.
+            if (PlayerPrefs.HasKey("FacebookLoged") && bool.Parse(PlayerPrefs.GetString("FacebookLoged"))) { if (!logedIn) this.AutoLogin(); }
             else if (menuManagerScript != null) this.ShowFacebookLoginMessage();
         }
         bool isAlreadyCallGetPermisson;

@@ -1027,6 +1027,7 @@ namespace DressDesigner
                         {
                             GameObject.Find("ScriptsHolder").GetComponent<ScrollManagerD>().RefreshScroll(GlobalVariables.typeOfDressPart);
                             GlobalVariables.typeOfAccessories = string.Empty;
+                            GlobalVariables.currentAccessories = null;
                         }
                     }
 

@@ -145,6 +145,8 @@ namespace ShoeDesigner
                 center = centers.transform.Find("Center").gameObject;
                 camera = gameObject.GetComponent<Camera>();
                 camera.transform.LookAt(center.transform.position);
+                // Not in the Main scene, where LoadFromLastSave has already filled it.
+                GlobalVariablesSD.currentShoe.accessories = new Dictionary<GameObject,string>();
             }
             selectedHolder = rotationHolderTransform.Find("Decorations").Find("SelectedHolder").gameObject;
             centers = rotationHolderTransform.Find("Centers").gameObject;
@@ -162,7 +164,6 @@ namespace ShoeDesigner
             hit = new RaycastHit();
             // (0,1,0,0) is a 180-degree turn about y.
             endRotation = new Quaternion(0, 1, 0, 0);
-            GlobalVariablesSD.currentShoe.accessories = new Dictionary<GameObject,string>();
             // Bit masks for layers 11, 5 and 10, used as raycast layer masks.
             modelLayer = 1 << 11;
             uiLayer = 1 << 5;

@@ -140,7 +140,12 @@ namespace ShoeDesigner
         public void StartResetOrFromLoad()
         {
             // The fresh default is a regular shoe with high heels. The first front upper, sole and
-            // back sole for that type are picked by ResetSelection.
+            // back sole for that type are picked by ResetSelection. The old shoe's decorations go
+            // with it.
+            foreach (Transform acc in GameObject.Find("3dScene/Shoes/RotationHolder/Decorations/Created").transform)
+            {
+                Destroy(acc.gameObject);
+            }
             GlobalVariablesSD.currentShoe = new Shoe();
             GlobalVariablesSD.currentShoe.typeOfShoes = "regular";
             GlobalVariablesSD.currentShoe.heightOfHeels = "HighHeels";

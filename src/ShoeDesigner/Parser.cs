@@ -1099,9 +1099,8 @@ namespace ShoeDesigner
                 ace.idOfColor = child.GetComponent<AccessoriesDescription>().idOfRhinestoneColor;
 
                 XElement xeAce = SaveOneAccessories(ace);
-                // meshName is read from the first child's MeshFilter, so each decoration object
-                // must have its mesh on child 0.
-                xeAce.SetAttributeValue("meshName", child.GetChild(0).GetComponent<MeshFilter>().mesh.name);
+                // meshName is the shoe part the decoration rests on, as kept in the accessories map.
+                xeAce.SetAttributeValue("meshName", GlobalVariablesSD.currentShoe.accessories[acc]);
 
                 xeDecorations.Add(xeAce);
             }

@@ -25,7 +25,6 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Answer<object>(methodName, methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, methodName, args); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, "GetStatic " + fieldName, null); }
 
         public void Dispose() { }

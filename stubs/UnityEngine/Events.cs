@@ -3,17 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
-
-    public class UnityEvent
-    {
-        List<UnityAction> calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-    }
 
     public abstract class UnityEvent<T0>
     {

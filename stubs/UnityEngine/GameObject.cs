@@ -125,7 +125,6 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
     }
 
     public class Behaviour : Component
@@ -162,8 +161,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Runtime.StopRoutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Runtime.StopRoutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Runtime.StopRoutines(this, c => c == routine); }
 
         public void Invoke(string methodName, float time) { Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Runtime.time + time }); }
         public void CancelInvoke(string methodName) { Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }

@@ -218,21 +218,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (GameObject go in Runtime.objects)
-                {
-                    Camera c = go.activeInHierarchy ? go.GetComponent<Camera>() : null;
-                    if (c != null && c.enabled && go.tag == "MainCamera") return c;
-                    if (first == null && c != null && c.enabled) first = c;
-                }
-                return first;
-            }
-        }
-
         float Tan { get { return (float)Math.Tan(fieldOfView * Math.PI / 360.0); } }
 
         public Ray ScreenPointToRay(Vector3 position)

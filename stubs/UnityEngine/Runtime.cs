@@ -369,7 +369,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
-        public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
         public static AsyncOperation LoadLevelAsync(int index) { return Runtime.LoadAsync(index, index.ToString()); }
         public static AsyncOperation LoadLevelAsync(string name) { return Runtime.LoadAsync(Runtime.SceneIndex(name), name); }
     }

@@ -33,9 +33,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
     public class Slider : Selectable
@@ -63,17 +61,6 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public class ScrollEvent : UnityEvent<float> { }
-
-        float val, sz = 0.2f;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float size { get { return sz; } set { sz = Mathf.Clamp01(value); } }
-        public float value
-        {
-            get { return val; }
-            set { float v = Mathf.Clamp01(value); if (v == val) return; val = v; onValueChanged.Invoke(v); }
-        }
     }
 
     public class ScrollRect : UIBehaviour
