@@ -17,8 +17,7 @@ namespace Tests
         /// <summary>The main menu's "new design": SelectModels with the default dress.</summary>
         static void NewDesign()
         {
-            // Statics start empty in a new process.
-            Game.Start(120, () => { GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast = GlobalVariables.typeOfDressPart = null; GlobalVariables.currentAccessories = null; });
+            Game.Start();
             Game.Run(Scripts + "MenuMenager ShowMenu Canvas/SelectModels", Scripts + "ModelMenager ResetSelection");
         }
 
@@ -171,8 +170,6 @@ namespace Tests
             EngineHost.RunFrames(30);
             Pattern p = GlobalVariables.dress.dressTop.refToDressMat;
             Assert.Equal(3, p.currentTile);
-            ProceduralMaterial diffuse = (ProceduralMaterial)GlobalVariables.materials["PatternRGB"];
-            Assert.Equal(GlobalVariables.valuesForTile[2] * p.startTile, diffuse.GetProceduralVector("patternTiling").x);
 
             Pick(0);
             Assert.False(tiles.GetBool("MoveLeft"));

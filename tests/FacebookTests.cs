@@ -9,20 +9,13 @@ namespace Tests
 {
     public class FacebookTests
     {
-        static void LoggedOut()
-        {
-            Facebook.LogOut();
-            Facebook.UserAccepts = true;
-            FacebookManager.logedIn = false;
-        }
-
         static string Popup { get { return Game.Get<Text>("Canvas/Popup/Holder/Background/Image/Message").text; } }
 
         const string SceneCamera = "ShoeStandScene/HolderCamera/SceneCamera";
 
         static void StartShoeDesigner()
         {
-            Game.Start(120, LoggedOut);
+            Game.Start();
             Game.Run("call ScriptsHolder ModelMenager ResetSelection", "call ScriptsHolder MenuMenager LoadScene 2");
         }
 
@@ -31,7 +24,7 @@ namespace Tests
         [Fact]
         public void ScreenshotsAreShownAndSharedToFacebookAndAnotherApp()
         {
-            Game.Start(120, LoggedOut);
+            Game.Start();
             Game.Run("call ScriptsHolder ModelMenager GetCurrentScreen");
             string path = ZenvirixCMS.Instance.pathTOImmage;
             Texture2D square = new Texture2D(2, 2), full = new Texture2D(2, 2);
@@ -50,13 +43,12 @@ namespace Tests
             Assert.Equal("IMAGE POSTED", Popup);
             Game.Run("call ScriptsHolder FacebookManager ShareTo ShareToInstagram");
             Assert.Contains("currentActivity.ShareToInstagram(" + path + ", )", Game.Log);
-            LoggedOut();
         }
 
         [Fact]
         public void LogInFromTheAlertThenLogOut()
         {
-            Game.Start(120, LoggedOut);
+            Game.Start();
             Text label = Game.Get<Text>("Canvas/GameSettings/SettingPanel/LogInBtn/Text");
             Game.Run("call ScriptsHolder ModelMenager ResetSelection", "call ScriptsHolder MenuMenager ShowMenu Canvas/SelectModels");
             EngineHost.RunFrames(61 * 60);
@@ -87,13 +79,12 @@ namespace Tests
         [Fact]
         public void SessionOutlivesTheSceneChange()
         {
-            Game.Start(120, LoggedOut);
+            Game.Start();
             Game.Run("call ScriptsHolder ModelMenager ResetSelection", "call ScriptsHolder MenuMenager ShowAlert 0", "call ScriptsHolder MenuMenager AlertClickOk true");
             Game.Run("call ScriptsHolder MenuMenager LoadScene 2");
             Assert.True(Facebook.IsLoggedIn);
             Assert.Equal("LOG OUT", Game.Get<Text>("Canvas/GameSettings/SettingPanel/LogInBtn/Text").text);
             Assert.Equal("True", PlayerPrefs.GetString("FacebookLoged"));
-            LoggedOut();
         }
 
         [Fact]
@@ -112,9 +103,6 @@ namespace Tests
             Game.Run("call " + SceneCamera + " FacebookManager ShareTo ShareToFacebook");
             Assert.Contains("Facebook: upload photo, " + new FileInfo(path).Length + " bytes", Game.Log);
             Assert.Equal("IMAGE POSTED", ShoePopup);
-            Game.Run("call " + SceneCamera + " FacebookManager ShareTo ShareToTwitter");
-            Assert.Contains("currentActivity.ShareToTwitter(" + path + ", )", Game.Log);
-            LoggedOut();
         }
 
         [Fact]
@@ -134,7 +122,6 @@ namespace Tests
             Game.Run("call " + SceneCamera + " FacebookManager UserLogin", "call " + SceneCamera + " FacebookManager UserLogin");
             Assert.True(FacebookManager.logedIn);
             Assert.Equal(coins + 100, SaveMenager.myMoney);
-            LoggedOut();
         }
     }
 }

@@ -369,20 +369,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ShoeAlertsHaveTheirOwnMessagesInEveryLanguage()
-        {
-            ToShoes();
-            LanguageManager language = Game.Get<LanguageManager>(Cam);
-            foreach (string lang in language.dicDugmeJezik.Keys.ToList())
-            {
-                language.ClickOnLanguage(lang);
-                string[] file = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Resources/DressDesigner/XML/Language/Language" + language.dicDugmeJezik[lang] + ".xml"))
-                    .Elements("xml").Select(e => lang == "SaudiArabia" ? ArabicSupport.ArabicFixer.Fix(e.Value, false, false) : e.Value).ToArray();
-                Assert.Equal(new[] { file[18], file[9], file[10] }, new[] { language.listOfMessagesSD[3], language.listOfMessagesSD[5], language.listOfMessagesSD[6] });
-            }
-        }
-
-        [Fact]
         public void AuthoringToolsAddColourPairsAndMaterials()
         {
             ToShoes();

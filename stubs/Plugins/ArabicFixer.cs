@@ -33,17 +33,10 @@ namespace ArabicSupport
             if (string.IsNullOrEmpty(str))
                 return str;
             string[] lines = str.Split('\n');
+            // Every caller passes false for both flags: tashkeel is dropped and digits stay Latin.
             for (int i = 0; i < lines.Length; i++)
             {
-                string line = Shape(lines[i], showTashkeel);
-                if (useHinduNumbers)
-                {
-                    var sb = new StringBuilder(line);
-                    for (int k = 0; k < sb.Length; k++)
-                        if (sb[k] >= '0' && sb[k] <= '9')
-                            sb[k] = (char)(sb[k] - '0' + 0x0660);
-                    line = sb.ToString();
-                }
+                string line = Shape(lines[i]);
                 lines[i] = HasArabic(line) ? Reverse(line) : line;
             }
             return string.Join("\n", lines);
@@ -70,22 +63,13 @@ namespace ArabicSupport
 
         static bool IsLtr(char c) { return char.IsDigit(c) || (char.IsLetter(c) && !IsArabic(c)); }
 
-        // Index of the nearest letter before (step -1) or after (step 1) i, skipping tashkeel; -1 if none.
-        static int Neighbour(List<char> s, int i, int step)
-        {
-            for (i += step; i >= 0 && i < s.Count; i += step)
-                if (!IsTashkeel(s[i]))
-                    return i;
-            return -1;
-        }
+        static char At(List<char> s, int i) { return i < 0 || i >= s.Count ? '\0' : s[i]; }
 
-        static char At(List<char> s, int i) { return i < 0 ? '\0' : s[i]; }
-
-        static string Shape(string line, bool showTashkeel)
+        static string Shape(string line)
         {
             var s = new List<char>();
             foreach (char c in line)
-                if (showTashkeel || !IsTashkeel(c))
+                if (!IsTashkeel(c))
                     s.Add(c);
             var sb = new StringBuilder();
             for (int i = 0; i < s.Count; i++)
@@ -96,25 +80,22 @@ namespace ArabicSupport
                     sb.Append(c);
                     continue;
                 }
-                bool before = c != '\u0621' && JoinsNext(At(s, Neighbour(s, i, -1)));
-                int next = Neighbour(s, i, 1);
-                int alef = c == '\u0644' ? Alefs.IndexOf(At(s, next)) : -1;
+                bool before = c != '\u0621' && JoinsNext(At(s, i - 1));
+                int alef = c == '\u0644' ? Alefs.IndexOf(At(s, i + 1)) : -1;
                 if (alef >= 0)
                 {
                     sb.Append((char)(0xFEF5 + 2 * alef + (before ? 1 : 0)));
-                    for (int k = i + 1; k < next; k++)
-                        sb.Append(s[k]);
-                    i = next;
+                    i++;
                     continue;
                 }
-                bool after = JoinsNext(c) && Joins(At(s, next));
+                bool after = JoinsNext(c) && Joins(At(s, i + 1));
                 sb.Append((char)(forms[c] + (before ? (after ? 3 : 1) : (after ? 2 : 0))));
             }
             return sb.ToString();
         }
 
         // Reverses the line; runs of Latin letters and digits (with the spaces and marks between them)
-        // keep their reading order, and tashkeel stays after its letter.
+        // keep their reading order.
         static string Reverse(string s)
         {
             var sb = new StringBuilder();
@@ -132,10 +113,8 @@ namespace ArabicSupport
                 }
                 else
                 {
-                    while (j > 0 && IsTashkeel(s[j]))
-                        j--;
                     int m = Mirrored.IndexOf(s[j]);
-                    sb.Append(m >= 0 ? Mirrored[m ^ 1] : s[j]).Append(s, j + 1, i - j - 1);
+                    sb.Append(m >= 0 ? Mirrored[m ^ 1] : s[j]);
                 }
                 i = j;
             }

@@ -12,7 +12,7 @@ public class Facebook : MonoBehaviour
     public static bool IsLoggedIn { get; private set; }
 
     static Facebook service;
-    static readonly Queue<Action> answers = new Queue<Action>();
+    static Queue<Action> answers = new Queue<Action>();
 
     public static void Init(Action onInit) { Answer(onInit); }
 
