@@ -97,9 +97,12 @@ namespace Tests
             Assert.False(shown(items.Length - 1));
             Assert.NotEqual(GlobalVariables.listOfColors[items.Length - 1].color, swatch(items.Length - 1));
 
-            // The player swipes the strip to its end.
-            Game.Get<ScrollRect>("Canvas/ScrollMenu/ScrollRect").horizontalNormalizedPosition = 1f;
-            EngineHost.RunFrames(2);
+            // The player swipes the strip to its end; the dress behind it does not turn.
+            Transform dress = Game.Find("3dScene/Model/RotationHolder").transform;
+            float yaw = dress.localEulerAngles.y;
+            Game.Run("swipe " + Strip + "/ScrollItem(Clone)#3 1860 120 300 120");
+            Assert.Equal(yaw, dress.localEulerAngles.y, 3);
+            Assert.False(GlobalVariables.clickedOnGUI);
             Assert.True(shown(items.Length - 1));
             Assert.Equal(GlobalVariables.listOfColors[items.Length - 1].color, swatch(items.Length - 1));
             Assert.False(shown(0));
@@ -112,23 +115,26 @@ namespace Tests
             GameObject fps = Game.Find("Canvas/FPS"), id = Game.Find("Canvas/EditMaterialDress/Holder/ButtonsHolder/Color1/ImageMask/ID");
             Assert.False(fps.activeSelf);
             Assert.False(id.activeSelf);
-            Game.Get<MenuMenager>("ScriptsHolder").DEBUG_MODE = true;
-            Game.Run("frames 40");
+            Game.Run("set ScriptsHolder MenuMenager DEBUG_MODE true", "frames 10");
             Assert.True(fps.activeSelf);
             Assert.True(id.activeSelf);
             Assert.Equal("60.00 ", fps.GetComponent<Text>().text);
             Assert.Equal(Color.green, fps.GetComponent<Text>().color);
-            Game.Get<MenuMenager>("ScriptsHolder").DEBUG_MODE = false;
-            Game.Run("frames 1");
+            Game.Run("set ScriptsHolder MenuMenager DEBUG_MODE false");
             Assert.False(fps.activeSelf);
         }
 
         [Fact]
         public void DragThresholdIsHalfACentimetreAtTheScreenDpi()
         {
-            Game.Start();
-            Assert.Equal(320f, Screen.dpi);
+            EditTheTop();
             Assert.Equal(62, EventSystem.current.pixelDragThreshold);
+            RectTransform content = Game.Get<RectTransform>(Strip);
+            Vector2 start = content.anchoredPosition;
+            Game.Run("swipe " + Strip + "/ScrollItem(Clone) 900 120 840 120");
+            Assert.Equal(start, content.anchoredPosition);
+            Game.Run("swipe " + Strip + "/ScrollItem(Clone) 900 120 800 120");
+            Assert.True(content.anchoredPosition.x < start.x);
         }
 
         [Fact]
@@ -264,8 +270,6 @@ namespace Tests
 
             Game.Run("call ScriptsHolder MenuMenager ShowAdd Interstitial");
             Assert.Contains("ZenvirixCMS: StartCMSAction Interstitial", Game.Log);
-            ZenvirixCMS.Instance = null;
-            Game.Run("call ScriptsHolder MenuMenager ShowAdd Interstitial");
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Player
         {
             GameObject canvas = Ui("Canvas", null, typeof(Canvas));
             Image bar = Ui("ProgressBar", canvas, typeof(Image)).GetComponent<Image>();
+            bar.type = Image.Type.Filled;
             bar.fillAmount = 0f;
             Text label = Label("LoadingText", canvas, "Loading");
 

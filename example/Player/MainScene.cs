@@ -19,8 +19,6 @@ namespace Player
             new Vector3(-0.23f, 0.16f, 0f), new Vector3(0.23f, 0.16f, 0f) };
         static readonly Vector3[] PartSizes = { new Vector3(0.34f, 0.35f, 0.12f), new Vector3(0.5f, 0.52f, 0.16f), new Vector3(0.36f, 0.08f, 0.14f),
             new Vector3(0.1f, 0.26f, 0.1f), new Vector3(0.1f, 0.26f, 0.1f) };
-        static readonly string[] Languages = { "Russian", "Turkey", "Serbia", "Germany", "China", "Spain", "Greece", "SaudiArabia",
-            "UnitedKingdom", "Sweden", "Japan", "Poland", "France", "SouthKorea", "Portugal", "America", "Italy" };
 
         public static void Build()
         {
@@ -107,14 +105,7 @@ namespace Player
             GameObject scrollItem = ThumbnailScroll(canvas);
             Text loadTitle = LoadList(canvas);
 
-            GameObject settings = Ui("SettingPanel", M("GameSettings", canvas));
-            Text settingsTitle = Label("Title", settings, "SETTINGS");
-            Text logIn = Btn("LogInBtn", settings, "LOG IN"), rateApp = Btn("RateApp", settings, "RATE APP");
-            GameObject langs = Ui("Languanges", Ui("ScrollRect", Ui("Mask", Ui("LanguagePanel", settings)), typeof(ScrollRect)));
-            foreach (string l in Languages) Img(l, langs).sprite = Spr(l);
-            Img("Image", Ui("Language", Ui("LangBox", settings)));
-            Img("Sound", Ui("SoundBtn", settings, typeof(Button)));
-            Img("Sound", Ui("MusicBtn", settings, typeof(Button)));
+            GameObject settings = M("GameSettings", canvas);
 
             DressDesigner.MaterialMenager materials = holder.GetComponent<DressDesigner.MaterialMenager>();
             materials.animCurve = AnimationCurve.Linear(0f, 0f, 0.2f, 1f);
@@ -132,26 +123,12 @@ namespace Player
             scroll.backgroundMat1 = Mat("ThumbBackground");
             scroll.backgroundMatSel1 = Mat("ThumbBackgroundSelected");
             scroll.HAS_TILLING = true;
-            LanguageManager language = holder.GetComponent<LanguageManager>();
-            language.regularFont = new Font("Regular");
-            language.fallBackFont = new Font("FallBack");
-            language.koreanFont = new Font("Korean");
+            LanguageManager language = Language(holder.GetComponent<LanguageManager>(), settings, load, logIn1, loadTitle, shareText, restore, removeAds, ok, unlockAll);
             language.enabledSound = Spr("SoundOn");
             language.disabledSound = Spr("SoundOff");
             language.enabledMusic = Spr("MusicOn");
             language.disabledMusic = Spr("MusicOff");
             language.messagePopupObj = popupMessage;
-            language.loadObj = load;
-            language.logInLogOutObj = logIn;
-            language.logInLogOut1Obj = logIn1;
-            language.loadDressDesignObj = loadTitle;
-            language.shareObj = shareText;
-            language.rateAppObj = rateApp;
-            language.settingsObj = settingsTitle;
-            language.restoreObj = restore;
-            language.removeAdsObj = removeAds;
-            language.okObj = ok;
-            language.unlockAllObj = unlockAll;
         }
 
         static void Build3dScene()
@@ -411,22 +388,9 @@ namespace Player
 
         static string Last(XElement e, string attribute) { string p = e.Attribute(attribute).Value; return p.Substring(p.LastIndexOf('/') + 1); }
 
-        /// <summary>A menu: Menu.IsOpen drives its Animator's "IsOpen".</summary>
-        static GameObject M(string name, GameObject parent) { return Ui(name, parent, typeof(Animator), typeof(Menu)); }
-
-        static Image Img(string name, GameObject parent) { return Ui(name, parent, typeof(Image)).GetComponent<Image>(); }
-
-        static Text Btn(string name, GameObject parent, string text) { return Label("Text", Ui(name, parent, typeof(Button)), text); }
 
         /// <summary>A map button whose selection mark is child 0 of child 0.</summary>
         static void Mark(string name, GameObject parent) { Img("Selected", Ui("Button", Ui(name, parent, typeof(Button)))); }
-
-        static Sprite Spr(string name)
-        {
-            Sprite s = UnityEngine.Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
-            s.name = name;
-            return s;
-        }
 
         /// <summary>A box mesh (outward faces, Unity's clockwise winding) centred on c with size s.</summary>
         public static Mesh Box(Vector3 c, Vector3 s)

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Player
@@ -17,7 +18,8 @@ namespace Player
         {
             Scenes.Register();
             EngineHost.LoadScene(0);
-            EngineHost.RunFrames(120);
+            // An optional first argument: the frames to run before the first command (the Loading scene takes a few).
+            EngineHost.RunFrames(args.Length > 0 ? int.Parse(args[0]) : 120);
             PrintOpenMenus();
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -39,8 +41,10 @@ namespace Player
             switch (w[0])
             {
                 case "call": Call(w[1], w[2], w[3], w.Skip(4).ToArray()); break;
+                case "set": Set(w[1], w[2], w[3], w[4]); break;
                 case "tap": Tap(F(w[1]), F(w[2])); break;
                 case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); return;
+                case "swipe": Swipe(Find(w[1]), F(w[2]), F(w[3]), F(w[4]), F(w[5])); return;
                 case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
                 case "frames": EngineHost.RunFrames(int.Parse(w[1])); return;
                 case "pause": EngineHost.SendApplicationPause(true); break;
@@ -72,12 +76,71 @@ namespace Player
             EngineHost.RunFrames(FramesPerCommand);
         }
 
+        /// <summary>
+        /// A finger on a UI object, as Unity's EventSystem hands it on: each pointer event goes to the first handler for it on
+        /// the object or above it; past the drag threshold the drag begins and the nearest ScrollRect above moves its content
+        /// with the finger. The UI takes the finger before the scripts' first frame and lets it go after the release frame.
+        /// </summary>
+        public static void Swipe(GameObject target, float x1, float y1, float x2, float y2)
+        {
+            const int steps = 10;
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            ScrollRect scroll = null;
+            for (Transform t = target.transform; t != null && scroll == null; t = t.parent) scroll = t.GetComponent<ScrollRect>();
+            Vector2 start = new Vector2(x1, y1), from = start, content = Vector2.zero, p = start;
+            Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            for (int i = 0; i <= steps; i++)
+            {
+                p = new Vector2(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+                if (!data.dragging && Vector2.Distance(start, p) >= EventSystem.current.pixelDragThreshold)
+                {
+                    data.dragging = true;
+                    from = p;
+                    if (scroll != null) content = scroll.content.anchoredPosition;
+                    Send<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
+                }
+                if (data.dragging && scroll != null)
+                    scroll.content.anchoredPosition = content + new Vector2(scroll.horizontal ? p.x - from.x : 0f, scroll.vertical ? p.y - from.y : 0f);
+                EngineHost.SetMouse(p, true);
+                EngineHost.RunFrames(1);
+            }
+            EngineHost.SetMouse(p, false);
+            EngineHost.RunFrames(1);
+            Send<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+            if (data.dragging) Send<IEndDragHandler>(target, h => h.OnEndDrag(data));
+            EngineHost.RunFrames(FramesPerCommand);
+        }
+
+        static void Send<T>(GameObject target, Action<T> send)
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                T[] handlers = t.gameObject.GetComponents<Component>().OfType<T>().ToArray();
+                foreach (T h in handlers) send(h);
+                if (handlers.Length > 0) return;
+            }
+        }
+
+        static Component Comp(string path, string component)
+        {
+            Component c = Find(path).GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component || x.GetType().FullName == component);
+            if (c == null) throw new ArgumentException("no component " + component + " on " + path);
+            return c;
+        }
+
+        /// <summary>What Unity's inspector does: sets a public or serialized field of a component.</summary>
+        public static void Set(string path, string component, string field, string value)
+        {
+            Component c = Comp(path, component);
+            FieldInfo f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (f == null) throw new ArgumentException("no field " + field + " on " + component);
+            f.SetValue(c, Convert(value, f.FieldType));
+        }
+
         /// <summary>What a button's OnClick does: calls a public method of a component on the object.</summary>
         public static object Call(string path, string component, string method, params string[] args)
         {
-            GameObject go = Find(path);
-            Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component || x.GetType().FullName == component);
-            if (c == null) throw new ArgumentException("no component " + component + " on " + path);
+            Component c = Comp(path, component);
             // Overloads are tried in order; the first whose parameters take the arguments is called.
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -125,7 +188,9 @@ namespace Player
         static void ShowTexts(Transform t)
         {
             Text text = t.GetComponent<Text>();
-            if (text != null && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + t.name + ": " + text.text);
+            if (text != null && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + t.name + ": " + text.text + (text.font != null ? " (font " + text.font.name + ")" : ""));
+            Image image = t.GetComponent<Image>();
+            if (image != null && image.type == Image.Type.Filled) Console.WriteLine("  " + t.name + ": filled " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             foreach (Transform c in t) ShowTexts(c);
         }
 

@@ -9,8 +9,6 @@ namespace Player
 {
     public static class ShoeScene
     {
-        static readonly string[] Languages = { "Russian", "Turkey", "Serbia", "Germany", "China", "Spain", "Greece", "SaudiArabia",
-            "UnitedKingdom", "Sweden", "Japan", "Poland", "France", "SouthKorea", "Portugal", "America", "Italy" };
 
         public static void Build()
         {
@@ -37,6 +35,7 @@ namespace Player
             glow.sharedMaterial = glowMat;
             glow.enabled = false;
 
+            Obj("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem), typeof(EventTest));
             GameObject canvas = Ui("UiCanvasMainMenu", null, typeof(Canvas), typeof(Animator));
             Ui("Background", canvas, typeof(Image));
             GameObject mainMenu = M("MainMenu", canvas);
@@ -119,14 +118,7 @@ namespace Player
 
             // LanguageManager (on the camera) fills its labels and its settings panel under "Canvas".
             GameObject dressCanvas = Ui("Canvas", null, typeof(Canvas));
-            GameObject settings = Ui("SettingPanel", Ui("GameSettings", dressCanvas));
-            Text settingsTitle = Label("Title", settings, "SETTINGS");
-            Text logIn = Btn("LogInBtn", settings, "LOG IN"), rateApp = Btn("RateApp", settings, "RATE APP");
-            GameObject langs = Ui("Languanges", Ui("ScrollRect", Ui("Mask", Ui("LanguagePanel", settings))));
-            foreach (string l in Languages) Img(l, langs);
-            Img("Image", Ui("Language", Ui("LangBox", settings)));
-            Img("Sound", Ui("SoundBtn", settings, typeof(Button)));
-            Img("Sound", Ui("MusicBtn", settings, typeof(Button)));
+            GameObject settings = Ui("GameSettings", dressCanvas);
             Text loadTitle = Label("Title", Ui("Panel", Ui("Load", dressCanvas)), "Load Dress Design");
             Ui("Content", Ui("ScrollRect", Ui("Holder", loadTitle.transform.parent.gameObject)));
 
@@ -147,21 +139,7 @@ namespace Player
             menus.popupAnimator = popup.GetComponent<Animator>();
             menus.popObj = popup;
             menus.disabledObjects = new[] { waterMark, back };
-            LanguageManager language = camera.GetComponent<LanguageManager>();
-            language.regularFont = new Font("Regular");
-            language.fallBackFont = new Font("FallBack");
-            language.koreanFont = new Font("Korean");
-            language.loadObj = load;
-            language.logInLogOutObj = logIn;
-            language.logInLogOut1Obj = logIn1;
-            language.loadDressDesignObj = loadTitle;
-            language.shareObj = shareText;
-            language.rateAppObj = rateApp;
-            language.settingsObj = settingsTitle;
-            language.restoreObj = restore;
-            language.removeAdsObj = removeAds;
-            language.okObj = ok;
-            language.unlockAllObj = unlockAll;
+            Language(camera.GetComponent<LanguageManager>(), settings, load, logIn1, loadTitle, shareText, restore, removeAds, ok, unlockAll);
         }
 
         /// <summary>A list entry template (inactive): a ScrollItem with the named images and a Price label.</summary>
@@ -188,11 +166,5 @@ namespace Player
             return m;
         }
 
-        /// <summary>A menu: Menu.IsOpen drives its Animator's "IsOpen".</summary>
-        static GameObject M(string name, GameObject parent) { return Ui(name, parent, typeof(Animator), typeof(Menu)); }
-
-        static Image Img(string name, GameObject parent) { return Ui(name, parent, typeof(Image)).GetComponent<Image>(); }
-
-        static Text Btn(string name, GameObject parent, string text) { return Label("Text", Ui(name, parent, typeof(Button)), text); }
     }
 }

@@ -20,9 +20,12 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+
         float fill = 1f;
 
         public Sprite sprite { get; set; }
+        public Type type { get; set; }
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
