@@ -191,6 +191,8 @@ namespace Tests
         {
             ToShoes();
             Show("BuildMode3");
+            // A reset keeps the pieces that the stand copies.
+            Game.Run("call " + Cam + " MaterialMenager ResetMaterials");
             Show("BuildMode4");
             Game.Run("frames 90");
             Material stand = Game.Find("ShoeStandScene/Stand").GetComponent<MeshRenderer>().sharedMaterial;

@@ -895,7 +895,6 @@ namespace ShoeDesigner
             {
                 accessoriesMenagerScript.idOfAccessories = -1;
                 accessoriesMenagerScript.playedTutorial = false;
-                GlobalVariablesSD.currentShoe.refToOriginalModels.Clear();
 				
                 SubstanceMaterial tempKeepMyMaterialsCreaps = new SubstanceMaterial();
                 if (GlobalVariablesSD.currentShoe != null)
