@@ -173,10 +173,14 @@ namespace Tests
             // The camera is zoomed in on the ribbon, which now covers the middle of the upper.
             Transform star = Place("rhinestones", "RhineStones_101", 0.4f);
             Assert.Equal("Star_0", star.name);
+            Assert.Equal(0f, star.localEulerAngles.z, 1);
             Game.Run("call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_2 ScrollItem OnScrollItemClick");
             Assert.Equal(2, star.GetComponent<AccessoriesDescription>().idOfRhinestoneColor);
             Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
             Assert.Equal(2, Current.accessories.Count);
+            // Turning the star, then stepping to the ribbon, leaves the ribbon as it was.
+            Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft true");
+            Assert.Equal(90f, ribbon.localEulerAngles.z, 1);
 
             Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess");
             Assert.Equal("REMOVE ALL DECORATIONS?", Message);

@@ -211,7 +211,8 @@ namespace ShoeDesigner
                 RefreshScrollHolder(lastSelectedAccess.GetComponent<AccessoriesDescription>().typeOfAccessories);
                 RefreshSelect();
                 // The rotate slider is re-centred at 0.5. RotateCurrentAccess turns by the
-                // difference from lastRotateSliderValue, not by the absolute value.
+                // difference from lastRotateSliderValue, so that is re-centred first.
+                lastRotateSliderValue = 0.5f;
                 rotateSlider.value = 0.5f;
                 scaleSlider.value = lastSelectedAccess.transform.localScale.x;
                 GetAngleOfRotation(lastSelectedAccess.transform);
@@ -932,6 +933,7 @@ namespace ShoeDesigner
                             currentAccessories.transform.GetChild(0).GetComponent<Renderer>().enabled = true;
                             GetAngleOfRotation(currentAccessories.transform);
                             lastSelectedAccess = currentAccessories;
+                            lastRotateSliderValue = 0.5f;
                             rotateSlider.value = 0.5f;
                             scaleSlider.value = 1;
                             FOV = zoomINAccessory;
