@@ -177,9 +177,12 @@ namespace Tests
             Game.Run("call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_2 ScrollItem OnScrollItemClick");
             Assert.Equal(2, star.GetComponent<AccessoriesDescription>().idOfRhinestoneColor);
             Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
-            Assert.Equal(2, Current.accessories.Count);
-            // Turning the star, then stepping to the ribbon, leaves the ribbon as it was.
-            Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft true");
+            // A copy takes its own colour.
+            Game.Run("call " + Cam + " AccessoriesMenager CopyCurrentAccessory", "call " + Decorations + "/Color_1 ScrollItem OnScrollItemClick");
+            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
+            Assert.Equal(3, Current.accessories.Count);
+            // Turning the copy, then stepping to the ribbon, leaves the ribbon as it was.
+            Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft false");
             Assert.Equal(90f, ribbon.localEulerAngles.z, 1);
 
             Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess");

@@ -540,7 +540,7 @@ namespace ShoeDesigner
         {
             lastColorSelected = col;
             lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfRhinestoneColor = col.id;
-            lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.SetColor("_BaseColor", col.color);
+            lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetColor("_BaseColor", col.color);
             UnityEngine.UI.Image tex = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
             tex.color = col.color;
         }
