@@ -147,6 +147,10 @@ namespace Tests
             Game.Run("call " + Cam + " MaterialMenager ResetMaterials");
             Assert.Equal(0, Current.outsideValues.id);
             Assert.Equal(Color.white, outside.GetColor("_Color1"));
+            // The outline takes the sole's material: tiling and shine too.
+            Material outline = Game.Get<ShoeDesigner.MaterialMenager>(Cam).outlineWinMat;
+            Assert.Equal(new Vector2(1f, 1f), outline.GetTextureScale("_Diffuse"));
+            Assert.Equal(0.4f, outline.GetFloat("_Shininess"), 3);
         }
 
         [Fact]

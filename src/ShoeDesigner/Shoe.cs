@@ -232,8 +232,7 @@ namespace ShoeDesigner
             material.SetTexture("_Diffuse", diffuse);
             material.SetTexture("_Normal", normal);
 
-            // Tiling and shine come from ReturnMaterial, not from the switch above. For "Outline",
-            // that call returns a fresh SubstanceMaterial, so tiling and shininess read as 0.
+            // Tiling and shine come from ReturnMaterial, not from the switch above.
             float x = ReturnMaterial(materialName).diffuseTextureTileX;
             float y = ReturnMaterial(materialName).diffuseTextureTileY;
             // The same scale goes to both maps so the normal detail stays aligned with the diffuse
@@ -255,7 +254,7 @@ namespace ShoeDesigner
         }
         /// <summary>
         /// Returns the live zone object, not a copy, so callers that edit the result change the
-        /// shoe. "Outline" and unknown names get a new SubstanceMaterial with default fields.
+        /// shoe. Unknown names get a new SubstanceMaterial with default fields.
         /// </summary>
         public SubstanceMaterial ReturnMaterial(string name)
         {
@@ -282,6 +281,9 @@ namespace ShoeDesigner
                     break;
                 case "InSole":
                     substanceMaterial = inSoleValues;
+                    break;
+                case "Outline":
+                    substanceMaterial = outlineValues;
                     break;
                 default:
                     break;
