@@ -398,28 +398,48 @@ namespace Tests
         [Fact]
         public void AuthoringToolsAddColourPairsAndMaterials()
         {
-            ToShoes();
-            Show("BuildMode3");
-            Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Metal", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 12",
-                "call " + Cam + " MaterialMenager SaveColorCombination");
-            MaterialColorCombination pair = GlobalVariablesSD.listOfColorCombinations.Last();
-            Assert.Equal(12, pair.price);
-            XElement saved = XElement.Load(Path.Combine(Application.dataPath, "Resources/XML/SavedColors.xml"));
-            Assert.Contains(saved.Element("combinations").Elements(), c => c.Attribute("id").Value == pair.id.ToString() && c.Attribute("price").Value == "12");
+            // The tools write the catalogue that the game loads; the shipped one is put back afterwards.
+            string xml = Path.Combine(Application.dataPath, "Resources/ShoeDesigner/XML"), colours = File.ReadAllText(Path.Combine(xml, "SavedColors.xml")),
+                materials = File.ReadAllText(Path.Combine(xml, "SavedMaterials.xml"));
+            try
+            {
+                ToShoes();
+                Show("BuildMode3");
+                ShoeDesigner.MaterialMenager tools = Game.Get<ShoeDesigner.MaterialMenager>(Cam);
+                // A pair from the sole's colours (MenuManager.typeOfShoe), saved twice: the second price holds.
+                tools.soleWinMat.SetColor("_Color1", Color.red);
+                tools.soleWinMat.SetColor("_Color2", Color.green);
+                Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Metal", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 12",
+                    "call " + Cam + " MaterialMenager SaveColorCombination", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 15", "call " + Cam + " MaterialMenager SaveColorCombination");
+                MaterialColorCombination pair = GlobalVariablesSD.listOfColorCombinations.Last();
+                Assert.Equal(new[] { Color.red, Color.green }, pair.colorCobinationIds.Select(id => GlobalVariablesSD.dicOfColors[id].color));
+                Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Outside");
+                Game.Run("call " + Colors + "/DiffuseColor_" + pair.id + " ScrollItem OnScrollItemClick");
+                Assert.Equal(Color.red, tools.outsideWinMat.GetColor("_Color1"));
 
-            Game.Run("call " + Colors + "/DiffuseColor_0 ScrollItem OnScrollItemClick");
-            Game.Get<ShoeDesigner.MaterialMenager>(Cam).metalWinMat.SetColor("_Color1", Color.red);
-            Game.Run("call " + Cam + " MaterialMenager ReplaceColor");
-            Assert.Equal(Color.red, GlobalVariablesSD.listOfColors.First(c => c.id == 0).color);
-            saved = XElement.Load(Path.Combine(Application.dataPath, "Resources/XML/SavedColors.xml"));
-            Assert.Equal("255", saved.Element("colors").Elements().First(c => c.Attribute("id").Value == "0").Attribute("r").Value);
+                // ReplaceColor on a swapped pair writes _Color1 to the colour shown first.
+                Game.Run("call " + Colors + "/DiffuseColor_3 ScrollItem OnScrollItemClick", "call " + Colors + "/DiffuseColor_3 ScrollItem OnScrollItemClick");
+                tools.outsideWinMat.SetColor("_Color1", Color.yellow);
+                Game.Run("call " + Cam + " MaterialMenager ReplaceColor");
 
-            int count = GlobalVariablesSD.listOfAllMaterials.Count;
-            Game.Run("call " + Ui + "/BuildMode3/MatPrice/Text Text set_text 30", "call " + Ui + "/BuildMode3/TypeOfShoe Text set_text Metal",
-                "call " + Ui + "/BuildMode3/GroupName Text set_text Metal", "call " + Cam + " MaterialMenager SaveChangedMaterial");
-            Assert.Equal(count + 1, GlobalVariablesSD.listOfAllMaterials.Count);
-            Assert.Equal(30, GlobalVariablesSD.listOfAllMaterials.Last().price);
-            Assert.True(File.Exists(Path.Combine(Application.dataPath, "savedXML/SavedMaterials.xml")));
+                Game.Run("call " + Ui + "/BuildMode3/MatPrice/Text Text set_text 30", "call " + Ui + "/BuildMode3/TypeOfShoe Text set_text Outside",
+                    "call " + Ui + "/BuildMode3/GroupName Text set_text OtherParts", "call " + Cam + " MaterialMenager SaveChangedMaterial");
+                SubstanceMaterial mat = GlobalVariablesSD.listOfAllMaterials.Last();
+                Assert.Contains("Material_" + mat.id, Entries(Materials));
+
+                // The next start loads what the tools wrote.
+                ToShoes();
+                Assert.Equal(15, GlobalVariablesSD.dicOfColorCombinations[pair.id].price);
+                Assert.Equal(Color.yellow, GlobalVariablesSD.dicOfColors[4].color);
+                Assert.Equal(new Color(20f / 255, 20f / 255, 20f / 255, 1f), GlobalVariablesSD.dicOfColors[3].color);
+                Assert.Equal(30, GlobalVariablesSD.listOfMaterialsForOtherParts.Single(m => m.id == mat.id).price);
+                Assert.Equal(mat.shininess, GlobalVariablesSD.dicOfAllMaterials[mat.id].shininess, 3);
+            }
+            finally
+            {
+                File.WriteAllText(Path.Combine(xml, "SavedColors.xml"), colours);
+                File.WriteAllText(Path.Combine(xml, "SavedMaterials.xml"), materials);
+            }
         }
     }
 }

@@ -337,7 +337,7 @@ namespace ShoeDesigner
                 int maxId = GetMaxIdForMat();
                 string selectedmaterial = GameObject.Find("TypeOfShoe").GetComponent<Text>().text;
                 string groupName = GameObject.Find("GroupName").GetComponent<Text>().text;
-                Material matwin = ReturnMaterialWin(groupName);
+                Material matwin = ReturnMaterialWin(selectedmaterial);
 
                 //find shader
                 string shaderName = matwin.shader.name;
@@ -365,6 +365,7 @@ namespace ShoeDesigner
                     if(isInList == false)
                     {
                         GlobalVariablesSD.listOfColors.Add(materialColorSD);
+                        GlobalVariablesSD.dicOfColors[materialColorSD.id] = materialColorSD;
                         Parser.SaveColorsXML("SavedColors");
                     }
                 }
@@ -398,6 +399,13 @@ namespace ShoeDesigner
                 saveNewMaterial.diffuseTextureTileY = matwin.mainTextureScale.y;
 
                 GlobalVariablesSD.listOfAllMaterials.Add(saveNewMaterial);
+                GlobalVariablesSD.dicOfAllMaterials.Add(saveNewMaterial.id, saveNewMaterial);
+                if (groupName == "Metal")
+                    GlobalVariablesSD.listOfMaterialsForMetal.Add(saveNewMaterial);
+                else if (groupName == "Sole")
+                    GlobalVariablesSD.listOfMaterialsForSole.Add(saveNewMaterial);
+                else
+                    GlobalVariablesSD.listOfMaterialsForOtherParts.Add(saveNewMaterial);
                 Parser.SaveMaterialXML("SavedMaterials");
 
                 groupName = string.Empty;
@@ -434,8 +442,8 @@ namespace ShoeDesigner
                 currmat = ReturnMaterialWin(mngr.typeOfShoe.ToString());
 
                 //combination color
-                Color color1 = currmat.GetColor("DiffuseColor1");
-                Color color2 = currmat.GetColor("DiffuseColor2");
+                Color color1 = currmat.GetColor("_Color1");
+                Color color2 = currmat.GetColor("_Color2");
 
                 int maxIdClrCom1 = GetMaxIdForColor(color1);
                 MaterialColorSD materialColorSD1 = new MaterialColorSD(color1);
@@ -454,6 +462,7 @@ namespace ShoeDesigner
                 if (isInList1 == false)
                 {
                     GlobalVariablesSD.listOfColors.Add(materialColorSD1);
+                    GlobalVariablesSD.dicOfColors[materialColorSD1.id] = materialColorSD1;
                 }
 
                 List<int> listOfClorIds = new List<int>();
@@ -475,6 +484,7 @@ namespace ShoeDesigner
                     if (isInList1 == false)
                     {
                         GlobalVariablesSD.listOfColors.Add(materialColorSD2);
+                        GlobalVariablesSD.dicOfColors[materialColorSD2.id] = materialColorSD2;
                     }
 
                     listOfClorIds.Add(maxIdClrCom1);
@@ -492,19 +502,20 @@ namespace ShoeDesigner
                 currMatCol.id = maxMatColCom;
                 currMatCol.price = price;
 
-                // An existing pair with the same id is left as it is, so a repeated save does not
-                // update its price.
+                // An existing pair with the same id only takes the new price.
                 bool isInListMatCol = false;
                 foreach (MaterialColorCombination item in GlobalVariablesSD.listOfColorCombinations)
                 {
                     if (item.id == currMatCol.id)
                     {
                         isInListMatCol = true;
+                        item.price = price;
                     }
                 }
                 if (isInListMatCol == false)
                 {
                     GlobalVariablesSD.listOfColorCombinations.Add(currMatCol);
+                    GlobalVariablesSD.dicOfColorCombinations[currMatCol.id] = currMatCol;
                 }
                 Parser.SaveColorsXML("SavedColors");
                 Debug.Log("SAVED COLOR : ID = " + currMatCol.id);
@@ -543,10 +554,10 @@ namespace ShoeDesigner
                 for (int i = 0; i < GlobalVariablesSD.listOfColors.Count; i++)
                 {
                     if (GlobalVariablesSD.listOfColors[i].id == currColCom.colorCobinationIds[0])
-                        GlobalVariablesSD.listOfColors[i].color = matWin.GetColor("_Color1");
+                        GlobalVariablesSD.listOfColors[i].color = matWin.GetColor(mat.reverseColorsComb ? "_Color2" : "_Color1");
 
                     if (GlobalVariablesSD.listOfColors[i].id == currColCom.colorCobinationIds[1])
-                        GlobalVariablesSD.listOfColors[i].color = matWin.GetColor("_Color2");
+                        GlobalVariablesSD.listOfColors[i].color = matWin.GetColor(mat.reverseColorsComb ? "_Color1" : "_Color2");
                 }
             }
 

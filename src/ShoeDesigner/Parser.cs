@@ -96,11 +96,9 @@ namespace ShoeDesigner
         /// <param name="nameOfFile">Имя файла (куда сохранить)</param>
         public static void SaveColorsXML(string nameOfFile)
         {
-            // Writes under Application.dataPath/Resources/XML, but ParseColors reads through
-            // Resources.Load under "ShoeDesigner/XML/", so this output is not the file that gets
-            // loaded.
+            // Writes the file that ParseColors reads through Resources.Load.
             string filepath = Path.Combine(Application.dataPath,
-                "Resources/XML/" + nameOfFile + ".xml");
+                "Resources/ShoeDesigner/XML/" + nameOfFile + ".xml");
 
             XElement root = new XElement("MaterialColors");
             XElement xColors = new XElement("colors");
@@ -153,7 +151,8 @@ namespace ShoeDesigner
 
         public static void SaveMaterialXML(string nameOfFile)
         {
-            string filepath = GetPathForFile(nameOfFile);
+            string filepath = Path.Combine(Application.dataPath,
+                "Resources/ShoeDesigner/XML/" + nameOfFile + ".xml");
 
             XElement xmlRoot = new XElement("materials");
 
@@ -170,8 +169,6 @@ namespace ShoeDesigner
                 switch (mat.groupName)
                 {
                     case "OtherParts":
-                        // forSave is false here, so SaveMaterial returns an empty <material>
-                        // element and no material data is written to this file.
                         xmlOtherParts.Add(SaveMaterial(mat, false));
                         break;
                     case "Metal":
@@ -1441,8 +1438,8 @@ namespace ShoeDesigner
         }
 
         /// <summary>
-        /// Only design saves write content: the material name, id, combination id and reverse flag.
-        /// With forSave false, the element is empty.
+        /// Design saves write the material name, id, combination id and reverse flag. With forSave
+        /// false, the catalogue entry is written as ParseMaterial reads it.
         /// </summary>
         static XElement SaveMaterial(SubstanceMaterial mat, bool forSave)
         {
@@ -1454,6 +1451,17 @@ namespace ShoeDesigner
                 eleToReturn.SetAttributeValue("id", mat.id);
                 eleToReturn.Add(new XElement("ColorCombinationId", mat.idOfCombination));
                 eleToReturn.Add(new XElement("ReverseColorsCombination", mat.reverseColorsComb));
+            }
+            else
+            {
+                eleToReturn.SetAttributeValue("id", mat.id);
+                eleToReturn.SetAttributeValue("price", mat.price);
+                eleToReturn.SetAttributeValue("idOfDiffuseTexture", mat.idOfDiffuseTexture);
+                eleToReturn.SetAttributeValue("idOfNormalTexture", mat.idOfNormalTexture);
+                eleToReturn.SetAttributeValue("oneColor", mat.oneColor);
+                eleToReturn.Add(new XElement("_Shininess", 1 - mat.shininess));
+                eleToReturn.Add(new XElement("diffuseTextureTileX", mat.diffuseTextureTileX));
+                eleToReturn.Add(new XElement("diffuseTextureTileY", mat.diffuseTextureTileY));
             }
 
             return eleToReturn;
