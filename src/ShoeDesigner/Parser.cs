@@ -160,12 +160,8 @@ namespace ShoeDesigner
             XElement xmlMetal = new XElement("Metal");
             XElement xmlSole = new XElement("Sole");
 
-            int i = 0;
             foreach (ShoeDesigner.SubstanceMaterial mat in GlobalVariablesSD.listOfAllMaterials)
             {
-                // Ids are renumbered here in list order (OtherParts, then Metal, then Sole, as
-                // loaded) before writing, so they no longer match the ids read from the file.
-                mat.id = i;
                 switch (mat.groupName)
                 {
                     case "OtherParts":
@@ -178,7 +174,6 @@ namespace ShoeDesigner
                         xmlSole.Add(SaveMaterial(mat, false));
                         break;
                 }
-                i++;
             }
 
             xmlRoot.Add(xmlOtherParts);
