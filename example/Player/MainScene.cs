@@ -222,6 +222,9 @@ namespace Player
             ShoeModel(rotation, 0);
         }
 
+        // The shoe zones' materials are assets in Unity: made once, both scenes use them and they keep their values.
+        static readonly Material[] zones = new Material[8];
+
         /// <summary>
         /// The children of a shoe RotationHolder that ModelMenagerSD, MaterialMenager and AccessoriesMenager (on it) use:
         /// Shoes/&lt;height&gt;/&lt;group&gt;&lt;height&gt;Group/{Front,Back,Middle}/&lt;piece&gt; for every piece name the catalogue
@@ -233,9 +236,8 @@ namespace Player
             // MainMenuSD keeps the shoe scripts on its SceneCamera.
             GameObject scripts = rotation.GetComponent<SD.MaterialMenager>() != null ? rotation : GameObject.Find("SceneCamera");
             SD.MaterialMenager materials = scripts.GetComponent<SD.MaterialMenager>();
-            Material[] zones = new Material[8];
             string[] zoneNames = { "Accessory", "Heel", "Inside", "InSole", "Metal", "Outline", "Outside", "Sole" };
-            for (int i = 0; i < 8; i++) zones[i] = Mat(zoneNames[i]);
+            for (int i = 0; i < 8; i++) zones[i] = zones[i] ?? Mat(zoneNames[i]);
             materials.accessoryWinMat = zones[0]; materials.heelWinMat = zones[1]; materials.insideWinMat = zones[2]; materials.inSoleWinMat = zones[3];
             materials.metalWinMat = zones[4]; materials.outlineWinMat = zones[5]; materials.outsideWinMat = zones[6]; materials.soleWinMat = zones[7];
 
