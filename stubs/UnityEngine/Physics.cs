@@ -172,7 +172,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { sharedMaterials = new[] { value }; } }
         public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); own = false; } }
-        public Material material { get { return materials.Length > 0 ? shared[0] : null; } set { sharedMaterial = value; own = true; } }
+        public Material material { get { return materials.Length > 0 ? shared[0] : null; } set { sharedMaterial = value; } }
 
         public Material[] materials
         {
