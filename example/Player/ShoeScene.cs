@@ -89,6 +89,8 @@ namespace Player
             scale.value = 1f;
             foreach (string s in new[] { "ModulsButton1", "ModulsButton2" }) { GameObject b = Ui(s, build35, typeof(Button)); Img("Selected", b).enabled = false; Ui("StartImage", b); }
             GameObject accessoryButton = Item("AccessoriesButton", Ui("Scroll", Ui("ScrollHolder", build35, typeof(Animator)), typeof(HorizontalLayoutGroup)), "Access", "Selected");
+            // The rhinestones' colour button; its OnClick is AccessoriesMenager.RefreshColors.
+            GameObject accessoryColors = Ui("ColorButton", build35, typeof(Button));
 
             GameObject build4 = M("BuildMode4", canvas);
             GameObject share = Ui("SharePicture", build4, typeof(Animator));
@@ -140,7 +142,7 @@ namespace Player
             rotate.onValueChanged.AddListener(delegate { accessories.RotateCurrentAccess(); });
             scale.onValueChanged.AddListener(delegate { accessories.ScaleCurrentAccess(); });
             accessories.accessoriesButton = accessoryButton;
-            accessories.colorButton = colorButton;
+            accessories.colorButton = accessoryColors;
             MenuManager menus = canvas.AddComponent<MenuManager>();
             menus.CurrentMenu = mainMenu.GetComponent<Menu>();
             menus.backgroundAnimator = canvas.GetComponent<Animator>();
