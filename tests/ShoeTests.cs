@@ -147,6 +147,10 @@ namespace Tests
             Game.Run("call " + Cam + " MaterialMenager ResetMaterials");
             Assert.Equal(0, Current.outsideValues.id);
             Assert.Equal(Color.white, outside.GetColor("_Color1"));
+            // The outline takes the sole's material: tiling and shine too.
+            Material outline = Game.Get<ShoeDesigner.MaterialMenager>(Cam).outlineWinMat;
+            Assert.Equal(new Vector2(1f, 1f), outline.GetTextureScale("_Diffuse"));
+            Assert.Equal(0.4f, outline.GetFloat("_Shininess"), 3);
         }
 
         [Fact]
@@ -173,10 +177,17 @@ namespace Tests
             // The camera is zoomed in on the ribbon, which now covers the middle of the upper.
             Transform star = Place("rhinestones", "RhineStones_101", 0.4f);
             Assert.Equal("Star_0", star.name);
+            Assert.Equal(0f, star.localEulerAngles.z, 1);
             Game.Run("call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_2 ScrollItem OnScrollItemClick");
             Assert.Equal(2, star.GetComponent<AccessoriesDescription>().idOfRhinestoneColor);
             Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
-            Assert.Equal(2, Current.accessories.Count);
+            // A copy takes its own colour.
+            Game.Run("call " + Cam + " AccessoriesMenager CopyCurrentAccessory", "call " + Decorations + "/Color_1 ScrollItem OnScrollItemClick");
+            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
+            Assert.Equal(3, Current.accessories.Count);
+            // Turning the copy, then stepping to the ribbon, leaves the ribbon as it was.
+            Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft false");
+            Assert.Equal(90f, ribbon.localEulerAngles.z, 1);
 
             Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess");
             Assert.Equal("REMOVE ALL DECORATIONS?", Message);
@@ -191,6 +202,8 @@ namespace Tests
         {
             ToShoes();
             Show("BuildMode3");
+            // A reset keeps the pieces that the stand copies.
+            Game.Run("call " + Cam + " MaterialMenager ResetMaterials");
             Show("BuildMode4");
             Game.Run("frames 90");
             Material stand = Game.Find("ShoeStandScene/Stand").GetComponent<MeshRenderer>().sharedMaterial;
@@ -371,28 +384,48 @@ namespace Tests
         [Fact]
         public void AuthoringToolsAddColourPairsAndMaterials()
         {
-            ToShoes();
-            Show("BuildMode3");
-            Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Metal", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 12",
-                "call " + Cam + " MaterialMenager SaveColorCombination");
-            MaterialColorCombination pair = GlobalVariablesSD.listOfColorCombinations.Last();
-            Assert.Equal(12, pair.price);
-            XElement saved = XElement.Load(Path.Combine(Application.dataPath, "Resources/XML/SavedColors.xml"));
-            Assert.Contains(saved.Element("combinations").Elements(), c => c.Attribute("id").Value == pair.id.ToString() && c.Attribute("price").Value == "12");
+            // The tools write the catalogue that the game loads; the shipped one is put back afterwards.
+            string xml = Path.Combine(Application.dataPath, "Resources/ShoeDesigner/XML"), colours = File.ReadAllText(Path.Combine(xml, "SavedColors.xml")),
+                materials = File.ReadAllText(Path.Combine(xml, "SavedMaterials.xml"));
+            try
+            {
+                ToShoes();
+                Show("BuildMode3");
+                ShoeDesigner.MaterialMenager tools = Game.Get<ShoeDesigner.MaterialMenager>(Cam);
+                // A pair from the sole's colours (MenuManager.typeOfShoe), saved twice: the second price holds.
+                tools.soleWinMat.SetColor("_Color1", Color.red);
+                tools.soleWinMat.SetColor("_Color2", Color.green);
+                Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Metal", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 12",
+                    "call " + Cam + " MaterialMenager SaveColorCombination", "call " + Ui + "/BuildMode3/ColPrice/Text Text set_text 15", "call " + Cam + " MaterialMenager SaveColorCombination");
+                MaterialColorCombination pair = GlobalVariablesSD.listOfColorCombinations.Last();
+                Assert.Equal(new[] { Color.red, Color.green }, pair.colorCobinationIds.Select(id => GlobalVariablesSD.dicOfColors[id].color));
+                Game.Run("call " + Cam + " MaterialMenager SetProcedularMaterial Outside");
+                Game.Run("call " + Colors + "/DiffuseColor_" + pair.id + " ScrollItem OnScrollItemClick");
+                Assert.Equal(Color.red, tools.outsideWinMat.GetColor("_Color1"));
 
-            Game.Run("call " + Colors + "/DiffuseColor_0 ScrollItem OnScrollItemClick");
-            Game.Get<ShoeDesigner.MaterialMenager>(Cam).metalWinMat.SetColor("_Color1", Color.red);
-            Game.Run("call " + Cam + " MaterialMenager ReplaceColor");
-            Assert.Equal(Color.red, GlobalVariablesSD.listOfColors.First(c => c.id == 0).color);
-            saved = XElement.Load(Path.Combine(Application.dataPath, "Resources/XML/SavedColors.xml"));
-            Assert.Equal("255", saved.Element("colors").Elements().First(c => c.Attribute("id").Value == "0").Attribute("r").Value);
+                // ReplaceColor on a swapped pair writes _Color1 to the colour shown first.
+                Game.Run("call " + Colors + "/DiffuseColor_3 ScrollItem OnScrollItemClick", "call " + Colors + "/DiffuseColor_3 ScrollItem OnScrollItemClick");
+                tools.outsideWinMat.SetColor("_Color1", Color.yellow);
+                Game.Run("call " + Cam + " MaterialMenager ReplaceColor");
 
-            int count = GlobalVariablesSD.listOfAllMaterials.Count;
-            Game.Run("call " + Ui + "/BuildMode3/MatPrice/Text Text set_text 30", "call " + Ui + "/BuildMode3/TypeOfShoe Text set_text Metal",
-                "call " + Ui + "/BuildMode3/GroupName Text set_text Metal", "call " + Cam + " MaterialMenager SaveChangedMaterial");
-            Assert.Equal(count + 1, GlobalVariablesSD.listOfAllMaterials.Count);
-            Assert.Equal(30, GlobalVariablesSD.listOfAllMaterials.Last().price);
-            Assert.True(File.Exists(Path.Combine(Application.dataPath, "savedXML/SavedMaterials.xml")));
+                Game.Run("call " + Ui + "/BuildMode3/MatPrice/Text Text set_text 30", "call " + Ui + "/BuildMode3/TypeOfShoe Text set_text Outside",
+                    "call " + Ui + "/BuildMode3/GroupName Text set_text OtherParts", "call " + Cam + " MaterialMenager SaveChangedMaterial");
+                SubstanceMaterial mat = GlobalVariablesSD.listOfAllMaterials.Last();
+                Assert.Contains("Material_" + mat.id, Entries(Materials));
+
+                // The next start loads what the tools wrote.
+                ToShoes();
+                Assert.Equal(15, GlobalVariablesSD.dicOfColorCombinations[pair.id].price);
+                Assert.Equal(Color.yellow, GlobalVariablesSD.dicOfColors[4].color);
+                Assert.Equal(new Color(20f / 255, 20f / 255, 20f / 255, 1f), GlobalVariablesSD.dicOfColors[3].color);
+                Assert.Equal(30, GlobalVariablesSD.listOfMaterialsForOtherParts.Single(m => m.id == mat.id).price);
+                Assert.Equal(mat.shininess, GlobalVariablesSD.dicOfAllMaterials[mat.id].shininess, 3);
+            }
+            finally
+            {
+                File.WriteAllText(Path.Combine(xml, "SavedColors.xml"), colours);
+                File.WriteAllText(Path.Combine(xml, "SavedMaterials.xml"), materials);
+            }
         }
     }
 }

@@ -211,7 +211,8 @@ namespace ShoeDesigner
                 RefreshScrollHolder(lastSelectedAccess.GetComponent<AccessoriesDescription>().typeOfAccessories);
                 RefreshSelect();
                 // The rotate slider is re-centred at 0.5. RotateCurrentAccess turns by the
-                // difference from lastRotateSliderValue, not by the absolute value.
+                // difference from lastRotateSliderValue, so that is re-centred first.
+                lastRotateSliderValue = 0.5f;
                 rotateSlider.value = 0.5f;
                 scaleSlider.value = lastSelectedAccess.transform.localScale.x;
                 GetAngleOfRotation(lastSelectedAccess.transform);
@@ -539,7 +540,7 @@ namespace ShoeDesigner
         {
             lastColorSelected = col;
             lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfRhinestoneColor = col.id;
-            lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.SetColor("_BaseColor", col.color);
+            lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetColor("_BaseColor", col.color);
             UnityEngine.UI.Image tex = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
             tex.color = col.color;
         }
@@ -932,6 +933,7 @@ namespace ShoeDesigner
                             currentAccessories.transform.GetChild(0).GetComponent<Renderer>().enabled = true;
                             GetAngleOfRotation(currentAccessories.transform);
                             lastSelectedAccess = currentAccessories;
+                            lastRotateSliderValue = 0.5f;
                             rotateSlider.value = 0.5f;
                             scaleSlider.value = 1;
                             FOV = zoomINAccessory;
