@@ -200,7 +200,7 @@ namespace Player
         }
 
         // The shoe zones' materials are assets in Unity: made once, both scenes use them and they keep their values.
-        static readonly Material[] zones = new Material[8];
+        internal static readonly Material[] zones = new Material[8];
 
         /// <summary>
         /// The children of a shoe RotationHolder that ModelMenagerSD, MaterialMenager and AccessoriesMenager (on it) use:

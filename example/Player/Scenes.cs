@@ -15,6 +15,8 @@ namespace Player
         public static void Register()
         {
             EngineHost.ClearScenes();
+            // A new start makes the assets afresh.
+            Array.Clear(MainScene.zones, 0, MainScene.zones.Length);
             EngineHost.RegisterScene("Loading scene", LoadingScene.Build);
             EngineHost.RegisterScene("Main scene", MainScene.Build);
             EngineHost.RegisterScene("MainMenuSD", ShoeScene.Build);
