@@ -71,7 +71,11 @@ namespace Tests
         {
             NewDesign();
             Transform camera = Game.Find("3dScene/CameraHolder/3DCamera").transform;
-            Game.Run("tap 960 540");
+            // A turn that ends on the dress is no tap; a tap may shake by a few pixels.
+            Game.Run("drag 500 540 960 540");
+            Assert.Equal("Center", GlobalVariables.typeOfDressPart);
+            Assert.False(Game.Get<CameraMenager>("ScriptsHolder").moveIn);
+            Game.Run("drag 960 540 963 541");
             Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
             Assert.True(Game.Get<CameraMenager>("ScriptsHolder").moveIn);
             Assert.True(Vector3.Distance(camera.localPosition, GlobalVariables.dressTopPosition) < 0.1f);

@@ -15,6 +15,7 @@ namespace DressDesigner
         GameObject clickedItem;
         bool isRotating;
         Vector3 lastPositionOfMouse = new Vector3(0.0f, 0.0f, 0.0f);
+        Vector3 pressPositionOfMouse;
         public Quaternion angleOfModel;
         public Quaternion angleToFocusAccessories;
         public bool rotateToFocusAcc;
@@ -103,7 +104,7 @@ namespace DressDesigner
             {
                 if (Input.GetMouseButtonDown(0))
                 {
-                    lastPositionOfMouse = Input.mousePosition;
+                    lastPositionOfMouse = pressPositionOfMouse = Input.mousePosition;
                     GameObject clickedOnObject = Parser.RaycastFunction(Input.mousePosition, 1 << 12, mainCamera);
                     clickedItem = clickedOnObject;
                 }
@@ -112,7 +113,7 @@ namespace DressDesigner
                 {
                     // A release within 5 pixels of the press counts as a tap, not a drag, so only
                     // taps pick a garment category.
-                    if (Vector3.Distance(lastPositionOfMouse, Input.mousePosition) < 5.0f)
+                    if (Vector3.Distance(pressPositionOfMouse, Input.mousePosition) < 5.0f)
                     {
                         if (GlobalVariables.dress.currentAccesoriesForPlaceing == null)
                         {
@@ -130,10 +131,7 @@ namespace DressDesigner
                                             menuMengaerScript.ShowMenu(GameObject.Find("Canvas").transform.Find("SelectModels").GetComponent<Menu>());
                                         }
 
-                                        // Exact position equality means any movement at all
-                                        // between press and release skips the refresh, even under
-                                        // the 5 pixel tap limit.
-                                        if (GlobalVariables.typeOfDressPart != typeOfScroll && lastPositionOfMouse == Input.mousePosition)
+                                        if (GlobalVariables.typeOfDressPart != typeOfScroll)
                                         {
                                             modelMenagerScript.Refresh3DSrolls(typeOfScroll);
                                         }
