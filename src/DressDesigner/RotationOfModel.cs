@@ -194,9 +194,8 @@ namespace DressDesigner
 
         IEnumerator RotateModelHolder()
         {
-            // Compares raw quaternion components, so q and -q, the same rotation, would not count
-            // as arrived.
-            while (Vector4.Distance(Parser.QuaternionToVector4(angleOfModel), Parser.QuaternionToVector4(rotationHolder.transform.rotation)) > 0.001f)
+            // Arrived when both are the same rotation: q and -q count alike, so |dot| near 1.
+            while (Mathf.Abs(Quaternion.Dot(angleOfModel, rotationHolder.transform.rotation)) < 0.9999995f)
             {
                 Quaternion currentRot = Quaternion.Lerp(rotationHolder.transform.rotation, angleOfModel, Time.deltaTime * 7.0f);
                 rotationHolder.transform.rotation = currentRot;
