@@ -329,8 +329,8 @@ namespace DressDesigner
                 {
                     Quaternion tempRot = historyOfRotationForLerping[historyOfRotationForLerping.Count - 1];
 
-                    // Compared as 4D vectors, so q and -q, the same rotation, count as far apart.
-                    if (Vector4.Distance(Parser.QuaternionToVector4(refToModel.transform.localRotation), Parser.QuaternionToVector4(tempRot)) > 0.01f)
+                    // Back when both are the same rotation: q and -q count alike, so |dot| near 1.
+                    if (Mathf.Abs(Quaternion.Dot(refToModel.transform.localRotation, tempRot)) < 0.99995f)
                     {
                         Quaternion tempFloat = Quaternion.Lerp(refToModel.transform.localRotation, tempRot, Time.deltaTime * 10);
                         refToModel.transform.localRotation = tempFloat;
