@@ -64,6 +64,9 @@ namespace Tests
                 Assert.Equal(GlobalVariables.startDetailMaterial, p.refToDressMat.detailMap.id);
                 Assert.True(p.refToMaterial.color == GlobalVariables.listOfColors[GlobalVariables.startColorId].color);
             }
+            // No part is taken as shown any more: the last one is chosen again.
+            Game.Run("tap 960 540");
+            Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
         }
 
         [Fact]
@@ -212,6 +215,8 @@ namespace Tests
             Assert.Equal("Top1", GlobalVariables.dress.dressTop.name);
             Assert.True(Shown("DressTops/Top1"));
             Assert.False(Shown("DressTops/Top3"));
+            Game.Run(Scripts + "MenuMenager ShowMenu Canvas/SelectModels", "tap 960 540");
+            Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
 
             Game.Run("call " + Rows + "Button_2 ScrollItemD RemoveSavedDesign");
             Assert.Equal(1, Assert.Single(GlobalVariables.listSaveItem).indexName);

@@ -384,6 +384,8 @@ namespace DressDesigner
                 GameObject.Find("ScriptsHolder").GetComponent<RotationOfModel>().ResotreHorisontalRotation();
                 #endregion
                 GlobalVariables.typeOfDressPart = "Center";
+                GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast = string.Empty;
+                HideAddAccessoriesEditMaterial(true);
             }
             else
             {

@@ -82,6 +82,8 @@ namespace DressDesigner {
             GlobalVariables.dress.SetDressTop(dressTop);
             GlobalVariables.dress.SetBelt(dressBelt);
             GlobalVariables.typeOfDressPart = "Center";
+            GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast = string.Empty;
+            GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>().HideAddAccessoriesEditMaterial(true);
             GlobalVariables.typeOfAccessories = string.Empty;
             GlobalVariables.currentAccessories = null;
 

@@ -324,6 +324,8 @@ namespace DressDesigner
             GlobalVariables.currentAccessories = null;
             dress.currentAccesoriesForPlaceing = null;
             GlobalVariables.typeOfDressPart = "Center";
+            GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast = string.Empty;
+            GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>().HideAddAccessoriesEditMaterial(true);
         }
 
         static T LoadPart<T>(Dictionary<string, T> dic, XElement e) where T : DressParts
