@@ -45,6 +45,7 @@ public class CameraMenager : MonoBehaviour
         moving = true;
         moveIn = true;
         moveOut = false;
+        GetComponent<MenuMenager>().HideShareDesignBtn(true);
         // "Center" (after a new design or a restore) has no angle, so the dress keeps its turn.
         if (GlobalVariables.angelsForRotation.ContainsKey(GlobalVariables.typeOfDressPart))
         {
@@ -58,5 +59,9 @@ public class CameraMenager : MonoBehaviour
         moving = true;
         moveIn = false;
         moveOut = true;
+        if (GetComponent<MenuMenager>().CurrentMenu.name == "SelectModels")
+        {
+            GetComponent<MenuMenager>().HideShareDesignBtn(false);
+        }
     }
 }

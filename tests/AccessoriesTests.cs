@@ -61,7 +61,7 @@ namespace Tests
             Registered(stone, GlobalVariables.dress.dressTop);
             Vector3 stoneAt = stone.refToModel.transform.localPosition;
 
-            Game.Run("call ScriptsHolder AccessoriesMenager FinishEditingAccessories", "call ScriptsHolder ModelMenager SaveCurrentDesign",
+            Game.Run("call ScriptsHolder AccessoriesMenager FinishEditingAccessories", "key Escape", "call ScriptsHolder ModelMenager SaveCurrentDesign",
                 "call ScriptsHolder ModelMenager ResetSelection");
             Assert.Empty(GlobalVariables.dress.lisOfAccessories);
             Game.Run("call ScriptsHolder MenuMenager ShowMenu Canvas/Load", "call ScriptsHolder ScrollManagerD RefreshLoad",

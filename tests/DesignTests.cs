@@ -84,12 +84,16 @@ namespace Tests
             Assert.True(Vector3.Distance(camera.localPosition, GlobalVariables.dressTopPosition) < 0.1f);
             Assert.Equal(GlobalVariables.listOfDressTops.Count, Items().Length);
             Assert.True(Game.Get<Image>("Canvas/SelectModels/DressMap/Holder/DressTops/Selected").enabled);
+            // Save, Share, Reset and Copy are for the whole dress: hidden while the camera is in.
+            Assert.False(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
 
             Game.Run(Scripts + "ModelMenager Refresh3DSrolls DressLeftSleeves");
             Assert.Equal("DressLeftSleeves", GlobalVariables.typeOfDressPart);
             Assert.Equal(GlobalVariables.dress.dressTop.listLeftSleeves, Items().Select(i => i.GetComponent<LazyLoadManager>().leftSleeve));
             Assert.False(Game.Get<Image>("Canvas/SelectModels/DressMap/Holder/DressTops/Selected").enabled);
             Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/MatchSleeves").activeSelf);
+            Game.Run("key Escape");
+            Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
         }
 
         [Fact]
