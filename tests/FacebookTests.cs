@@ -37,7 +37,7 @@ namespace Tests
             Texture2D square = new Texture2D(2, 2), full = new Texture2D(2, 2);
             Assert.True(square.LoadImage(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "SaveForShareInstagram.png"))));
             Assert.True(full.LoadImage(File.ReadAllBytes(path)));
-            Assert.Equal(square.width, square.height);
+            Assert.Equal(new Vector2(Screen.height, Screen.height), new Vector2(square.width, square.height));
             Assert.Equal(new Vector2(Screen.width, Screen.height), new Vector2(full.width, full.height));
             Assert.Equal("SharePicture", Game.Get<MenuMenager>("ScriptsHolder").CurrentMenu.name);
             Assert.NotNull(Game.Get<Image>("Canvas/SharePicture/Holder/ImageForFaceTwitter").sprite);

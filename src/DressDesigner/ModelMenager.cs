@@ -275,11 +275,11 @@ namespace DressDesigner {
                     // shares do not accumulate textures.
                     Destroy(texForShareInstagram);
                 }
-                texForShareInstagram = new Texture2D(width, width, TextureFormat.RGB24, false);
-                // Vertical offset that centres a width-by-width square; on 1080x1920 it is 420,
-                // reading rows 420 to 1500. A landscape screen gives a negative offset.
-                int delta = (height - width) / 2;
-                texForShareInstagram.ReadPixels(new Rect(0, delta, width, width), 0, 0);
+                // The centred square of the shorter side; on 1920x1080 it is 1080x1080, reading
+                // columns 420 to 1500.
+                int side = Math.Min(width, height);
+                texForShareInstagram = new Texture2D(side, side, TextureFormat.RGB24, false);
+                texForShareInstagram.ReadPixels(new Rect((width - side) / 2, (height - side) / 2, side, side), 0, 0);
                 texForShareInstagram.Apply();
                 byte[] bytes = texForShareInstagram.EncodeToPNG();
                 File.WriteAllBytes(Application.persistentDataPath + "/SaveForShareInstagram.png", bytes);
@@ -302,12 +302,13 @@ namespace DressDesigner {
             int height = Screen.height;
 
             if (isSquare) {
-                int delta = (height - width) / 2;
-                // Fraction of the height outside the centred square, split evenly above and below;
-                // on 1080x1920 it is 0.4375, so anchors run from 0.21875 to 0.78125.
-                float deltaNormilized = 1 - (float)width/(float)height;
-                rT.anchorMax = new Vector2(1, 1 - deltaNormilized / 2);
-                rT.anchorMin = new Vector2(0, deltaNormilized / 2);
+                int side = Math.Min(width, height);
+                // Fractions of the width and height outside the centred square, split evenly on
+                // both sides; on 1920x1080 anchors run from 0.21875 to 0.78125 across.
+                float deltaNormilizedX = 1 - (float)side/(float)width;
+                float deltaNormilized = 1 - (float)side/(float)height;
+                rT.anchorMax = new Vector2(1 - deltaNormilizedX / 2, 1 - deltaNormilized / 2);
+                rT.anchorMin = new Vector2(deltaNormilizedX / 2, deltaNormilized / 2);
                 rT.sizeDelta = new Vector2(1, 1);
             } else {
                 rT.anchorMax = new Vector2(1, 1);
