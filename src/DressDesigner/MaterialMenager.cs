@@ -98,13 +98,13 @@ public class MaterialMenager : MonoBehaviour
         if (!changed)
         {
             pattern.material.EnableKeyword("_NORMALMAP");
-            // A single-colour pattern needs no generated diffuse. Its old main texture is
-            // destroyed and a flat colour is used instead.
+            // A single-colour pattern needs no generated diffuse. Its old main texture, which others
+            // may share, is taken off and a flat colour is used instead.
             if (pattern.numOfColors == 1)
             {
                 if (pattern.material.mainTexture != null)
                 {
-                    DestroyImmediate(pattern.material.mainTexture);
+                    pattern.material.mainTexture = null;
                 }
                 pattern.material.SetColor("_Color", pattern.color1.color);
                 pattern.material.SetTexture("_OcclusionMap", pattern.ambientOcclusionMap);
