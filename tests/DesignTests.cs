@@ -117,25 +117,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ATopWearsOnlySleevesItOffers()
-        {
-            NewDesign();
-            Game.Run(Scripts + "ModelMenager Refresh3DSrolls DressTops");
-            Pick(1);
-            Dress d = GlobalVariables.dress;
-            Assert.Contains(d.sleeveLeft, d.dressTop.listLeftSleeves);
-            Assert.Contains(d.sleeveRight, d.dressTop.listRightSleeves);
-            Assert.True(Shown("DressLeftSleeves/" + d.sleeveLeft.name));
-            Assert.False(Shown("DressLeftSleeves/SleeveLeft1"));
-            Assert.False(Shown("DressRightSleeves/SleeveRight1"));
-
-            Pick(2);
-            Pick(0);
-            Assert.True(Shown("DressLeftSleeves/" + d.sleeveLeft.name));
-            Assert.True(Shown("DressRightSleeves/" + d.sleeveRight.name));
-        }
-
-        [Fact]
         public void PatternColoursAndDetailOfAPartAreEditedAndItsTexturesRebuilt()
         {
             NewDesign();

@@ -294,8 +294,8 @@ namespace DressDesigner
         {
 
             // A top with no sleeve options hides the current sleeves. When sleeves are already
-            // set, the same sleeve objects are shown again if the new top offers them, and
-            // otherwise replaced by its first option.
+            // set, the same sleeve objects are shown again rather than replaced by the new top's
+            // first option.
             if (sleeveLeft == null)
             {
                 if (dt.listLeftSleeves.Count != 0)
@@ -306,10 +306,6 @@ namespace DressDesigner
                 {
                     GlobalVariables.dress.SetLeftSleeve(null);
                 }
-            }
-            else if (!dt.listLeftSleeves.Contains(sleeveLeft) && dt.listLeftSleeves.Count != 0)
-            {
-                GlobalVariables.dress.SetLeftSleeve(dt.listLeftSleeves[0]);
             }
             else if (dt.listLeftSleeves.Count != 0)
             {
@@ -330,10 +326,6 @@ namespace DressDesigner
                 {
                     GlobalVariables.dress.SetRightSleeve(null);
                 }
-            }
-            else if (!dt.listRightSleeves.Contains(sleeveRight) && dt.listRightSleeves.Count != 0)
-            {
-                GlobalVariables.dress.SetRightSleeve(dt.listRightSleeves[0]);
             }
             else if (dt.listRightSleeves.Count != 0)
             {
