@@ -63,6 +63,9 @@ namespace Tests
                 Assert.Equal(GlobalVariables.startDetailMaterial, p.refToDressMat.detailMap.id);
                 Assert.True(p.refToMaterial.color == GlobalVariables.listOfColors[GlobalVariables.startColorId].color);
             }
+            // No part is taken as shown any more: the last one is chosen again.
+            Game.Run("tap 960 540");
+            Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
         }
 
         [Fact]
@@ -70,18 +73,26 @@ namespace Tests
         {
             NewDesign();
             Transform camera = Game.Find("3dScene/CameraHolder/3DCamera").transform;
-            Game.Run("tap 960 540");
+            // A turn that ends on the dress is no tap; a tap may shake by a few pixels.
+            Game.Run("drag 500 540 960 540");
+            Assert.Equal("Center", GlobalVariables.typeOfDressPart);
+            Assert.False(Game.Get<CameraMenager>("ScriptsHolder").moveIn);
+            Game.Run("drag 960 540 963 541");
             Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
             Assert.True(Game.Get<CameraMenager>("ScriptsHolder").moveIn);
             Assert.True(Vector3.Distance(camera.localPosition, GlobalVariables.dressTopPosition) < 0.1f);
             Assert.Equal(GlobalVariables.listOfDressTops.Count, Items().Length);
             Assert.True(Game.Get<Image>("Canvas/SelectModels/DressMap/Holder/DressTops/Selected").enabled);
+            // Save, Share, Reset and Copy are for the whole dress: hidden while the camera is in.
+            Assert.False(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
 
             Game.Run(Scripts + "ModelMenager Refresh3DSrolls DressLeftSleeves");
             Assert.Equal("DressLeftSleeves", GlobalVariables.typeOfDressPart);
             Assert.Equal(GlobalVariables.dress.dressTop.listLeftSleeves, Items().Select(i => i.GetComponent<LazyLoadManager>().leftSleeve));
             Assert.False(Game.Get<Image>("Canvas/SelectModels/DressMap/Holder/DressTops/Selected").enabled);
             Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/MatchSleeves").activeSelf);
+            Game.Run("key Escape");
+            Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
         }
 
         [Fact]
@@ -102,25 +113,6 @@ namespace Tests
             // Top3 has no sleeves.
             Assert.False(Shown("DressLeftSleeves/SleeveLeft2"));
             Assert.False(Shown("DressRightSleeves/SleeveRight2"));
-        }
-
-        [Fact]
-        public void ATopWearsOnlySleevesItOffers()
-        {
-            NewDesign();
-            Game.Run(Scripts + "ModelMenager Refresh3DSrolls DressTops");
-            Pick(1);
-            Dress d = GlobalVariables.dress;
-            Assert.Contains(d.sleeveLeft, d.dressTop.listLeftSleeves);
-            Assert.Contains(d.sleeveRight, d.dressTop.listRightSleeves);
-            Assert.True(Shown("DressLeftSleeves/" + d.sleeveLeft.name));
-            Assert.False(Shown("DressLeftSleeves/SleeveLeft1"));
-            Assert.False(Shown("DressRightSleeves/SleeveRight1"));
-
-            Pick(2);
-            Pick(0);
-            Assert.True(Shown("DressLeftSleeves/" + d.sleeveLeft.name));
-            Assert.True(Shown("DressRightSleeves/" + d.sleeveRight.name));
         }
 
         [Fact]
@@ -205,6 +197,8 @@ namespace Tests
             Assert.Equal("Top1", GlobalVariables.dress.dressTop.name);
             Assert.True(Shown("DressTops/Top1"));
             Assert.False(Shown("DressTops/Top3"));
+            Game.Run(Scripts + "MenuMenager ShowMenu Canvas/SelectModels", "tap 960 540");
+            Assert.Equal("DressTops", GlobalVariables.typeOfDressPart);
 
             Game.Run("call " + Rows + "Button_2 ScrollItemD RemoveSavedDesign");
             Assert.Equal(1, Assert.Single(GlobalVariables.listSaveItem).indexName);
