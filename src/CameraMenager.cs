@@ -46,6 +46,7 @@ public class CameraMenager : MonoBehaviour
         moveIn = true;
         moveOut = false;
         GetComponent<MenuMenager>().HideShareDesignBtn(true);
+        GetComponent<MenuMenager>().arrowsToRotate.SetActive(false);
         // "Center" (after a new design or a restore) has no angle, so the dress keeps its turn.
         if (GlobalVariables.angelsForRotation.ContainsKey(GlobalVariables.typeOfDressPart))
         {
@@ -62,6 +63,7 @@ public class CameraMenager : MonoBehaviour
         if (GetComponent<MenuMenager>().CurrentMenu.name == "SelectModels")
         {
             GetComponent<MenuMenager>().HideShareDesignBtn(false);
+            GetComponent<MenuMenager>().arrowsToRotate.SetActive(true);
         }
     }
 }

@@ -83,8 +83,9 @@ namespace Tests
             Assert.True(Vector3.Distance(camera.localPosition, GlobalVariables.dressTopPosition) < 0.1f);
             Assert.Equal(GlobalVariables.listOfDressTops.Count, Items().Length);
             Assert.True(Game.Get<Image>("Canvas/SelectModels/DressMap/Holder/DressTops/Selected").enabled);
-            // Save, Share, Reset and Copy are for the whole dress: hidden while the camera is in.
+            // Save, Share, Reset, Copy and the rotate arrows are for the whole dress: hidden while the camera is in.
             Assert.False(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
+            Assert.False(Game.Find("3dScene/Model/ArrowsForRotate").activeSelf);
 
             Game.Run(Scripts + "ModelMenager Refresh3DSrolls DressLeftSleeves");
             Assert.Equal("DressLeftSleeves", GlobalVariables.typeOfDressPart);
@@ -93,6 +94,10 @@ namespace Tests
             Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/MatchSleeves").activeSelf);
             Game.Run("key Escape");
             Assert.True(Game.Find("Canvas/OtherPartsOfMenu/BottomMenu/SaveDesignHolder/SaveDesignBtn").activeSelf);
+            Assert.True(Game.Find("3dScene/Model/ArrowsForRotate").activeSelf);
+            // Settings opened and closed with the camera out: the last part is chosen again.
+            Game.Run(Scripts + "MenuMenager ShowMenu Canvas/GameSettings", Scripts + "MenuMenager BackToLastMenu", Scripts + "ModelMenager Refresh3DSrolls DressLeftSleeves");
+            Assert.True(Game.Get<CameraMenager>("ScriptsHolder").moveIn);
         }
 
         [Fact]

@@ -1002,7 +1002,7 @@ namespace DressDesigner
                 if ((CurrentMenu.name == "SelectModels") && cameraManagerScript.moveIn && (previusMenuAfterFind.name == "MainMenu"))
                 {
                     Debug.Log("BACK                 ++++++++++++");
-                    GlobalVariables.partToRefresh = string.Empty;
+                    GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast = string.Empty;
                     cameraManagerScript.MoveCameraOut();
 
                 }
