@@ -159,6 +159,9 @@ namespace Tests
             ToShoes();
             Show("BuildMode3.5");
             Game.Run("call " + Cam + " AccessoriesMenager DisableAccessoriesSelection false");
+            // A colour chosen with no decoration selected goes to the swatch.
+            Game.Run("call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_2 ScrollItem OnScrollItemClick");
+            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, Game.Get<Image>(Ui + "/BuildMode3.5/ModulsButton1/Selected").color);
             Transform ribbon = Place("ribbons", "Ribbons_2");
             Assert.Equal("Ribbon_0", ribbon.name);
             Assert.Equal("980", Money);
@@ -181,9 +184,13 @@ namespace Tests
             Game.Run("call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_2 ScrollItem OnScrollItemClick");
             Assert.Equal(2, star.GetComponent<AccessoriesDescription>().idOfRhinestoneColor);
             Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
-            // A copy takes its own colour.
-            Game.Run("call " + Cam + " AccessoriesMenager CopyCurrentAccessory", "call " + Decorations + "/Color_1 ScrollItem OnScrollItemClick");
-            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
+            // A copy keeps its colour when its original is recoloured.
+            Game.Run("call " + Cam + " AccessoriesMenager CopyCurrentAccessory");
+            Transform copy = Created.Cast<Transform>().Last();
+            Game.Run("call " + Cam + " AccessoriesMenager MoveLeft true", "call " + Cam + " AccessoriesMenager RefreshColors", "call " + Decorations + "/Color_1 ScrollItem OnScrollItemClick");
+            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[1].color, star.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
+            Assert.Equal(GlobalVariablesSD.dicOfColorsForAceesories[2].color, copy.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.GetColor("_BaseColor"));
+            Game.Run("call " + Cam + " AccessoriesMenager MoveLeft false");
             Assert.Equal(3, Current.accessories.Count);
             // Turning the copy, then stepping to the ribbon, leaves the ribbon as it was.
             Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft false");

@@ -359,6 +359,12 @@ namespace ShoeDesigner
                     {
                         Transform holder = lastSelectedAccess.transform.parent;
                         currentAccessories = Instantiate(lastSelectedAccess);
+                        // A copied stone gets its own material, as a placed one does, so recolouring
+                        // either leaves the other.
+                        if (lastSelectedAccess.GetComponent<AccessoriesDescription>().typeOfAccessories != "ribbons")
+                        {
+                            currentAccessories.transform.GetChild(0).GetComponent<Renderer>().material = new Material(lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().material);
+                        }
 
                         int maxId = -1;
                         List<GameObject> oldAccess = new List<GameObject>(GlobalVariablesSD.currentShoe.accessories.Keys);
@@ -539,8 +545,12 @@ namespace ShoeDesigner
         public void SetColorOnCurrentAcc(MaterialColorSD col)
         {
             lastColorSelected = col;
-            lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfRhinestoneColor = col.id;
-            lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetColor("_BaseColor", col.color);
+            // With no piece selected the colour waits for the next placed piece.
+            if (lastSelectedAccess != null)
+            {
+                lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfRhinestoneColor = col.id;
+                lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetColor("_BaseColor", col.color);
+            }
             UnityEngine.UI.Image tex = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
             tex.color = col.color;
         }
