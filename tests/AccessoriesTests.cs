@@ -96,6 +96,9 @@ namespace Tests
             Accessories b = Place("Ribbons", 1, 1160, 540);
             Assert.Same(b, GlobalVariables.currentAccessories);
             Assert.True(Game.Find("Canvas/EditAccessories/Controls/MoveControls/NextAccessories").activeSelf);
+            // An undo right after placing, with one record, ends where it was placed.
+            Game.Run("call ScriptsHolder AccessoriesMenager UndoAccessories", "frames 10");
+            Assert.False(b.stopMove);
 
             Game.Run("tap 960 540");
             Assert.Same(a, GlobalVariables.currentAccessories);
@@ -134,7 +137,7 @@ namespace Tests
             StartOn("DressTops");
             Accessories a = Place("Ribbons", 0, 960, 540);
             Game.Run("call ScriptsHolder MenuMenager SelectRotateAcc true");
-            // Placing records the angle twice; after 31 turns the 30 kept records are the turns 2..31,
+            // Placing records the angle once; after 31 turns the 30 kept records are the turns 2..31,
             // and undo goes back to the oldest of them.
             for (int angle = 1; angle <= 31; angle++) Game.Run("call " + Tools + "MeasureRotate Slider set_value " + angle);
             Game.Run("call ScriptsHolder AccessoriesMenager UndoAccessories", "frames 60");

@@ -45,14 +45,16 @@ namespace DressDesigner
             collidedWith = new List<string>();
         }
 
-        /// <summary>
-        /// Only the parameterless constructor creates the history and collidedWith lists; with this
-        /// one they stay null unless the base creates them.
-        /// </summary>
         public Accessories(int id, string name, GameObject obj, GameObject refToThumbModel, Material mat) : base(id, name, obj, refToThumbModel, mat)
         {
             GlobalVariables.id++;
             instantiateId = GlobalVariables.id;
+            maxUndo = 30;
+            historyOfPosition = new List<Vector3>();
+            historyOfScale = new List<float>();
+            historyOfRotationZ = new List<float>();
+            historyOfRotationForLerping = new List<Quaternion>();
+            collidedWith = new List<string>();
         }
 
         /// <summary>
@@ -202,14 +204,15 @@ namespace DressDesigner
 
         /// <summary>
         /// One animation step back to the stored state. It is called every frame while stopMove is
-        /// set, and ReturnToModelLastScale clears the flag once the scale is in place.
+        /// set. The scale goes back once position and rotation are in place, and its end clears the
+        /// flag.
         /// </summary>
         public void ReturnToModelLastPositionScaleRot() 
         {
-            ReturnToModelLastPosition();
-            ReturnToModelLastGlobalRot();
-            ReturnToModelLastScale();
-            ReturnToModelLastRot();
+            if (ReturnToModelLastPosition() & ReturnToModelLastGlobalRot() & ReturnToModelLastRot())
+            {
+                ReturnToModelLastScale();
+            }
         }
 
         /// <summary>
@@ -256,9 +259,7 @@ namespace DressDesigner
             {
                 zbor = false;
 
-                // Needs at least two entries, so a single recorded scale leaves stopMove set and
-                // returns false.
-                if (historyOfScale.Count > 1)
+                if (historyOfScale.Count >= 1)
                 {
                     float historyLast = historyOfScale[historyOfScale.Count - 1];
                     if (Vector3.Distance(refToModel.transform.Find("Model").localScale, new Vector3(historyLast, historyLast, historyLast)) > 0.02f)
@@ -290,16 +291,15 @@ namespace DressDesigner
             {
                 zbor = false;
 
-                if (historyOfRotationZ.Count > 1)
+                if (historyOfRotationZ.Count >= 1)
                 {
                     float currentZ = refToModel.transform.Find("Model").localEulerAngles.z;
                     var tempRot = historyOfRotationZ[historyOfRotationZ.Count - 1];
 
-                    // Compares raw Euler angles, so 359 and 1 count as 358 apart, and the lerp
-                    // goes the long way round.
-                    if (Mathf.Abs(currentZ - tempRot) > 0.02f)
+                    // Compared and lerped as angles, so 359 and 1 count as 2 apart.
+                    if (Mathf.Abs(Mathf.DeltaAngle(currentZ, tempRot)) > 0.02f)
                     {
-                        var tempFloat = Mathf.Lerp(currentZ, tempRot, Time.deltaTime * 10);
+                        var tempFloat = Mathf.LerpAngle(currentZ, tempRot, Time.deltaTime * 10);
                         Vector3 tempVector;
                         tempVector.x = 0;
                         tempVector.y = 0;
@@ -325,7 +325,7 @@ namespace DressDesigner
             {
                 zbor = false;
 
-                if (historyOfRotationForLerping.Count > 1)
+                if (historyOfRotationForLerping.Count >= 1)
                 {
                     Quaternion tempRot = historyOfRotationForLerping[historyOfRotationForLerping.Count - 1];
 

@@ -48,14 +48,10 @@ namespace DressDesigner
             }
 
             // An overlap (DescriptionForAccessories) or an undo sets stopMove: the move is blocked
-            // and the accessory goes back to its recorded place until they part. Scale goes last,
-            // because its end restores the material and clears stopMove.
+            // and the accessory goes back to its recorded place until they part.
             if (acc != null && acc.stopMove)
             {
-                if (acc.ReturnToModelLastPosition() & acc.ReturnToModelLastGlobalRot() & acc.ReturnToModelLastRot())
-                {
-                    acc.ReturnToModelLastScale();
-                }
+                acc.ReturnToModelLastPositionScaleRot();
                 returning = true;
                 return;
             }
@@ -184,8 +180,6 @@ namespace DressDesigner
             acc.refToDressMat.ambientOcclusionMap = acc.ambientOcclusionMap;
             acc.refToDressMat.LoadTextures();
             acc.SetMaterial();
-            // Two entries, because the return methods need more than one to bring it back here.
-            RecordAccessories(acc);
             RecordAccessories(acc);
         }
 
