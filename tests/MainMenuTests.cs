@@ -232,8 +232,9 @@ namespace Tests
             Assert.Equal(shoeYaw, shoes.localEulerAngles.y, 3);
             Assert.Equal(pitch, tilt.eulerAngles.x, 1);
 
+            // 40 px tilt the view once, about 1.6 degrees, however many frames the drag takes.
             Game.Run("drag 960 600 960 560");
-            Assert.InRange(tilt.eulerAngles.x, pitch + 1, 40f);
+            Assert.InRange(tilt.eulerAngles.x, pitch + 1, pitch + 2.5f);
             Game.Run("drag 960 100 960 1000", "drag 960 100 960 1000");
             Assert.InRange(tilt.eulerAngles.x, 6f, 10f);
             Game.Run("drag 960 1000 960 100", "drag 960 1000 960 100");

@@ -172,6 +172,9 @@ namespace DressDesigner
             float angleMultiple;
             GameObject parent = GameObject.Find("3dScene").transform.Find("CameraHolder").gameObject;
             angleMultiple = (Input.mousePosition.y - lastPositionOfMouse.y) / mainCamera.aspect;
+            // Only the vertical anchor moves on, so each step tilts by the movement since the last
+            // one and the turn still measures the whole horizontal drag.
+            lastPositionOfMouse.y = Input.mousePosition.y;
 
             // Euler(90,0,0).eulerAngles.x reads back as 90, so the step is 90 * delta * 0.0008,
             // about 0.072 degrees per pixel at aspect 1.
