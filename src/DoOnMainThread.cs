@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System;
 using UnityEngine;
 
@@ -7,12 +7,13 @@ public class DoOnMainThread : MonoBehaviour {
     /// <summary>
     /// Actions queued here run one after another in LateUpdate, emptying the queue each frame.
     /// </summary>
-    public static readonly Queue<Action> ExecuteOnMainThread = new Queue<Action>();
+    public static readonly ConcurrentQueue<Action> ExecuteOnMainThread = new ConcurrentQueue<Action>();
     
 
 	public void LateUpdate() {
-	   while (ExecuteOnMainThread.Count > 0) {
-		   ExecuteOnMainThread.Dequeue().Invoke();
+	   Action action;
+	   while (ExecuteOnMainThread.TryDequeue(out action)) {
+		   action.Invoke();
 	   }
 	}
 }

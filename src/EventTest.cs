@@ -24,10 +24,10 @@ public class EventTest : MonoBehaviour
 
     private void SetDragThreshold()
     {
-        if (eventSystem != null)
+        if (eventSystem != null && Screen.dpi > 0)
         {
             // Converts centimetres to pixels via dots per inch: 0.5 cm at 320 dpi is 0.5 * 320 /
-            // 2.54 = 62 pixels; if Screen.dpi reports 0 the threshold becomes 0.
+            // 2.54 = 62 pixels; if Screen.dpi reports 0 the EventSystem keeps its own threshold.
             eventSystem.pixelDragThreshold = (int)(dragThresholdCM * Screen.dpi / inchToCm);
         }
     }

@@ -27,7 +27,7 @@ public class HUDFPS : MonoBehaviour
             timeleft -= Time.deltaTime;
             // Adds the per-frame FPS, scaled by timeScale, so paused time (timeScale 0) adds
             // nothing.
-            accum += Time.timeScale / Time.deltaTime;
+            accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
             ++frames;
 
             if (timeleft <= 0.0)

@@ -348,7 +348,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
         www.LoadImageIntoTexture(texture);
         www.Dispose();
 
-        if(texture != null)
+        if(texture != null && imageObj != null)
         {
             Sprite sp = new Sprite();
             sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
@@ -380,6 +380,8 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
             yield return new WaitForEndOfFrame();
 
         }
+        c.a = 1;
+        imageObj.GetComponent<Image>().color = c;
 
     }
 

@@ -136,6 +136,12 @@ namespace DressDesigner
 
         }
 
+        // The clone made in Start goes with its accessory.
+        void OnDestroy()
+        {
+            Destroy(this.wrongPositionMaterial);
+        }
+
         /// <summary>
         /// Setting description kind from values of accessories
         /// </summary>

@@ -113,11 +113,12 @@ namespace DressDesigner
         }
 
         /// <summary>
-        /// Adds d's accessories to the existing list without clearing it first, while the
-        /// dictionary is rebuilt fresh. Two accessories with the same model name make Add throw.
+        /// The list and the dictionary are both rebuilt fresh from d's accessories. Two accessories
+        /// with the same model name make Add throw.
         /// </summary>
         public void SetValues(Dress d)
         {
+            lisOfAccessories = new List<Accessories>();
             dicOfAccessories = new Dictionary<string, Accessories>();
             foreach (Accessories acc in d.dicOfAccessories.Values)
             {

@@ -158,15 +158,12 @@ namespace DressDesigner
             listOfAccessories = new List<Accessories>();
             isDressPart = true;
         }
-        /// <summary>
-        /// These constructors leave listOfAccessories null, which is why Hide and SetValues check
-        /// it for null.
-        /// </summary>
         public DressParts(int id, string name)
         {
             refToDressMat = new Pattern();
             this.name = name;
             this.id = id;
+            listOfAccessories = new List<Accessories>();
             isDressPart = true;
         }
         public DressParts(int id, string name, GameObject obj)
@@ -175,11 +172,13 @@ namespace DressDesigner
             this.id = id;
             this.name = name;
             refToModel = obj;
+            listOfAccessories = new List<Accessories>();
             isDressPart = true;
         }
         public DressParts(int id, string name, GameObject obj, GameObject thumbModel, Material refToMaterial)
         {
             refToDressMat = new Pattern();
+            listOfAccessories = new List<Accessories>();
             this.id = id;
             this.name = name;
             refToModel = obj;

@@ -94,6 +94,7 @@ public class LazyLoadMenuLoad : MonoBehaviour
                 imageLoading = false;
                 ShowButton(false);
                 imageObj.GetComponent<Image>().enabled = false;
+                Destroy(imageObj.GetComponent<Image>().sprite);
                 imageObj.GetComponent<Image>().sprite = null;
                 if (texture != null && saveItemId != -1)
                 {

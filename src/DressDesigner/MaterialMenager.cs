@@ -325,7 +325,6 @@ public class MaterialMenager : MonoBehaviour
     // instancovanie pre zrkadlenie
     public Material IntantiateMaterial(string matName)
     {
-        GlobalVariables.materials = new Dictionary<string, Material>();
         var matHolder = GameObject.Find("MaterialsHolder").GetComponent<MeshRenderer>();
         int i = -1;
         int numOfMat = 0;

@@ -130,7 +130,7 @@ namespace DressDesigner
                 {
                     acc.refToMaterial = acc.refToModel.transform.Find("Model").GetComponent<MeshRenderer>().sharedMaterial;
                     acc.isRhinestone = type == "Rhinestones";
-                    // Ribbon thumbnails use the preloaded maps.
+                    // Placed ribbons use the preloaded maps.
                     if (!acc.isRhinestone)
                     {
                         acc.LoadTextures_AO_N();

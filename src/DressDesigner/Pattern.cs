@@ -53,7 +53,7 @@ namespace DressDesigner
         public void ResetMaterial() 
         {
             SetValues(GlobalVariables.listOfPatterns[0]);
-            detailMap = GlobalVariables.listOfDetailMaps[0];
+            detailMap.SetValues(GlobalVariables.listOfDetailMaps[0]);
             color1 = GlobalVariables.listOfColors[0];
             color3 = GlobalVariables.listOfColors[0];
             color2 = GlobalVariables.listOfColors[0];

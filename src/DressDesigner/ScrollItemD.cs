@@ -160,6 +160,8 @@ namespace DressDesigner
         /// </summary>
         void ClearScrollItem()
         {
+            // The previous choice's loads stop, so they write nothing over the new one.
+            StopAllCoroutines();
             if (ribbon != null)
             {
                 ribbon.ambientOcclusionMap = null;
@@ -269,7 +271,7 @@ namespace DressDesigner
                 ActivateSlection(false);
             }
             
-            StartCoroutine(SetModelOnScrollItem(r, false));
+            StartCoroutine(SetModelOnScrollItem(r, true));
         }
 
         public void SetRhinestone(Rhinestone r)
@@ -454,6 +456,7 @@ namespace DressDesigner
         
         public void SetDressRightSleeve(Sleeve s)
         {
+            ClearScrollItem();
             rightSleeve = s;
             if (s == GlobalVariables.dress.sleeveRight)
             {

@@ -162,6 +162,8 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Runtime.StopRoutines(this, c => c.methodName == methodName); }
 
+        public void StopAllCoroutines() { Runtime.StopRoutines(this, c => true); }
+
         public void Invoke(string methodName, float time) { Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Runtime.time + time }); }
         public void CancelInvoke(string methodName) { Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
     }
