@@ -420,6 +420,13 @@ namespace Tests
                 SubstanceMaterial mat = GlobalVariablesSD.listOfAllMaterials.Last();
                 Assert.Contains("Material_" + mat.id, Entries(Materials));
 
+                // A model's slots of other materials, or none, keep them in their places.
+                MeshRenderer piece = Piece.GetComponent<MeshRenderer>();
+                Material lace = Player.Scenes.Mat("Lace");
+                piece.sharedMaterials = new[] { tools.insideWinMat, lace, null, tools.soleWinMat };
+                tools.SetMaterialRec(piece.transform.parent.gameObject);
+                Assert.Equal(new[] { tools.insideWinMat, lace, null, tools.soleWinMat }, piece.sharedMaterials);
+
                 // The next start loads what the tools wrote.
                 ToShoes();
                 Assert.Equal(15, GlobalVariablesSD.dicOfColorCombinations[pair.id].price);

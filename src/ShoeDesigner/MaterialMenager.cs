@@ -248,7 +248,8 @@ namespace ShoeDesigner
 
                 for (int a = 0; a < model.GetComponent<Renderer>().sharedMaterials.Length; a++)
                 {
-                    switch (model.GetComponent<Renderer>().sharedMaterials[a].name)
+                    Material slot = model.GetComponent<Renderer>().sharedMaterials[a];
+                    switch (slot != null ? slot.name : string.Empty)
                     {
                         case "Inside":
                             materials.Add(insideWinMat);
@@ -300,6 +301,10 @@ namespace ShoeDesigner
                             break;
                         case "ShoeOutlineMaterial":
                             materials.Add(outlineWinMat);
+                            break;
+                        // A slot with another material, or none, keeps it in its place.
+                        default:
+                            materials.Add(slot);
                             break;
                     }
                 }
