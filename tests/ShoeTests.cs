@@ -196,6 +196,10 @@ namespace Tests
             Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft false");
             Assert.Equal(90f, ribbon.localEulerAngles.z, 1);
 
+            // OK on a text alert after a cancelled remove-all leaves them.
+            Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess", "call " + Ui + " MenuManager AlertClickOk false",
+                "call " + Ui + " MenuManager ShowAlert Saved false", "call " + Ui + " MenuManager AlertClickOk true");
+            Assert.Equal(3, Current.accessories.Count);
             Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess");
             Assert.Equal("REMOVE ALL DECORATIONS?", Message);
             Game.Run("call " + Ui + " MenuManager AlertClickOk true");

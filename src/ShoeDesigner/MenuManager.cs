@@ -413,6 +413,9 @@ namespace ShoeDesigner
 
             Text txtMessage = alert.transform.Find("Panel").Find("Panel").Find("Message").GetComponent<Text>();
             txtMessage.text = message;
+            // A text alert has no ID; -2 is no action of AlertClickOk, so OK does not repeat an
+            // earlier alert's action.
+            GlobalVariablesSD.currentMessageID = -2;
 
             if (faceBook == true)
             {
