@@ -1047,6 +1047,8 @@ namespace ShoeDesigner
         {
             // The list is rebuilt only when no part was open, a refresh was requested, or a
             // different part is chosen. Reopening the same part keeps the existing buttons.
+            // Kept before partOfShoe is set, for sameButton below.
+            bool otherPart = partOfShoe != part;
             if (partOfShoe == string.Empty || refresh || partOfShoe != part)
             {
                 partOfShoe = part;
@@ -1055,7 +1057,7 @@ namespace ShoeDesigner
             }
 
             MenuManager manager = GameObject.Find("UiCanvasMainMenu").GetComponent<MenuManager>();
-            if (manager != null && partOfShoe != part)
+            if (manager != null && otherPart)
             {
                 manager.sameButton = true;
             }
