@@ -385,6 +385,11 @@ namespace Tests
             Vector3 p = OnScreen(Piece);
             Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2}", p.x, p.y, p.y - 100));
             Assert.True(holder.eulerAngles.x > 25f);
+            // A slow drag (7 px a frame, past the height step but not the width step) tilts by its length once.
+            float tilt = holder.eulerAngles.x;
+            p = OnScreen(Piece);
+            Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2}", p.x, p.y, p.y - 70));
+            Assert.Equal(tilt + 90f * 0.002f * 70f / Game.Get<Camera>(Cam).aspect, holder.eulerAngles.x, 2);
             p = OnScreen(Piece);
             Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", p.x, p.y, p.x + 300));
             Assert.NotEqual(0f, rotation.eulerAngles.y);

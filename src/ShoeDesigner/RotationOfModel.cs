@@ -81,7 +81,7 @@ namespace ShoeDesigner
                     GameObject holderCamera = null;
                     if (SceneManager.GetActiveScene().name == "Main scene")
                     {
-                        holderCamera = GameObject.Find("HolderCamera").gameObject;
+                        holderCamera = GameObject.Find("3dScene/CameraHolder").gameObject;
                     }
                     else
                     {
@@ -104,13 +104,15 @@ namespace ShoeDesigner
                     {
                         holderCamera.transform.Rotate(-rotationAngel, 0, 0);
                     }
+                    // Each height step is taken once; the width is left to the turn below.
+                    lastPositionOfMouse.y = Input.mousePosition.y;
                 }
 
 
 
 
-                // Uses width / 200 as the threshold, while the tilt branch uses height / 200. Only
-                // this branch moves lastPositionOfMouse forward.
+                // Uses width / 200 as the threshold, while the tilt branch uses height / 200. The
+                // tilt branch moves only the height of lastPositionOfMouse forward, this one both.
                 if (Input.GetMouseButton(0) && Vector2.Distance(lastPositionOfMouse, Input.mousePosition) > Screen.width / 200 && isRotating)
                 {
                     float widthProngation = (Input.mousePosition.x - lastPositionOfMouse.x) / mainCamera.aspect;
