@@ -764,6 +764,10 @@ namespace ShoeDesigner
             {
                 listOfColors.Add(item.id);
             }
+            foreach (var item in GlobalVariablesSD.listOfColorCombinations)
+            {
+                listOfCombinations.Add(item.id);
+            }
 
             price = Random.Range(0, 100);
             shininess = Random.Range(0, 1f);
