@@ -395,6 +395,14 @@ namespace Tests
             Assert.NotEqual(0f, rotation.eulerAngles.y);
             Game.Run("call ShoeStandScene/RotationHolder RotationOfModel ResetRotateOfModel");
             Assert.Equal(0f, rotation.eulerAngles.y);
+
+            // With the model focus on, the camera zooms in on the part whose list is open.
+            Show("BuildMode2");
+            Game.Run("call " + Cam + " ModelMenagerSD RefreshScrollHolderForParts backShoes", "call " + Cam + " AccessoriesMenager SetModelFocus true",
+                "call " + Cam + " AccessoriesMenager Zoom true", "frames 120");
+            Transform cam = Game.Find(Cam).transform;
+            Vector3 focus = Game.Get<ShoeDesigner.AccessoriesMenager>(Cam).centarOfBackShoe.transform.position + new Vector3(0f, 0.1f, 0f);
+            Assert.True(Vector3.Angle(cam.forward, focus - cam.position) < 0.2f);
         }
 
         [Fact]

@@ -872,7 +872,7 @@ namespace ShoeDesigner
             else if (modelFocus)
             {
                 startFocusModelPosition = Vector3.Lerp(startFocusModelPosition, endFocusModelPosition, Time.deltaTime * 2);
-                Vector3 lookAt = startFocusAccesPosition;
+                Vector3 lookAt = startFocusModelPosition;
                 lookAt.y += 0.1f;
                 camera.transform.LookAt(lookAt);
                 SetFocus(modelMenagerScript.partOfShoe);
