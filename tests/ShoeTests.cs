@@ -230,6 +230,10 @@ namespace Tests
             Assert.NotNull(Game.Get<Image>(Ui + "/BuildMode4/SharePicture/Photo/Image1").sprite);
             Assert.True(Game.Get<Animator>(Ui + "/BuildMode4/SharePicture").GetBool("IsOpen"));
             Assert.False(Game.Find(Ui + "/WaterMark").activeSelf);
+            // Another share lets the first preview's screen-sized picture go.
+            Texture2D shown = Game.Get<Image>(Ui + "/BuildMode4/SharePicture/Photo/Image1").sprite.texture;
+            Game.Run("call " + Cam + " ModelMenagerSD GetCurrentScreen");
+            Assert.True(shown == null);
 
             Game.Run("call " + Ui + " MenuManager BackButtonClicked", "frames 90");
             Assert.Equal(Color.white, stand.GetColor("_Color"));

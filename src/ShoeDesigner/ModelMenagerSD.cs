@@ -472,8 +472,9 @@ namespace ShoeDesigner
                 Image renderer = image.GetComponent<Image>();
                 if (renderer.sprite != null)
                 {
-                    // Both the old sprite and its texture are destroyed before a new capture, so
-                    // repeated shares do not pile up textures.
+                    // The old sprite, its full-screen texture and the last square capture are
+                    // destroyed before a new capture, so repeated shares do not pile up textures.
+                    Destroy(renderer.sprite.texture);
                     Destroy(renderer.sprite);
                     Destroy(texForShare);
                 }
