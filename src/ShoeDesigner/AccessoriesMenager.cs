@@ -1716,8 +1716,8 @@ namespace ShoeDesigner
             }
         }
         /// <summary>
-        /// Same removal for the back sole. When the front sole is not a platform and heels are not
-        /// high, the front sole's name is used instead of the back sole's.
+        /// Same removal for the back sole, with the names SetBackSoleOnModel shows: when the front
+        /// sole is not a platform, the front sole's name is used instead of the back sole's.
         /// </summary>
         public void RemoveAccessoriesForBSole(BackSole oldBSole, BackSole newBSole, FrontSole fSole)
         {
@@ -1736,14 +1736,14 @@ namespace ShoeDesigner
                         }
                         else
                         {
-                            partOfName = newBSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Front" + item;
+                            partOfName = newBSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + item;
                         }
                     }
                     else
                     {
                         if (GlobalVariablesSD.currentShoe.heightOfHeels == "HighHeels")
                         {
-                            partOfName = newBSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Back" + item;
+                            partOfName = fSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Front" + item;
                         }
                         else
                         {
