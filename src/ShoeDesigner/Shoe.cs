@@ -474,7 +474,7 @@ namespace ShoeDesigner
                     accRight.transform.localRotation =  item.transform.localRotation;
                     accRight.transform.localScale = item.transform.localScale;
 
-                    refToLeftShoeAccess.Add(accRight);
+                    refToRightShoeAccess.Add(accRight);
 
                 }
             }
