@@ -457,9 +457,8 @@ namespace ShoeDesigner
                 bool isInList1 = false;
                 foreach (MaterialColorSD col in GlobalVariablesSD.listOfColors)
                 {
-                    // Only ids of 0 and above count as already listed. A colour matching a default
-                    // reuses its negative id and is never added again.
-                    if (col.id >= 0 && col.id == materialColorSD1.id)
+                    // A colour matching a default reuses its negative id and is never added again.
+                    if (col.id == materialColorSD1.id)
                     {
                         isInList1 = true;
                     }
@@ -481,7 +480,7 @@ namespace ShoeDesigner
                     isInList1 = false;
                     foreach (MaterialColorSD col in GlobalVariablesSD.listOfColors)
                     {
-                        if (col.id >= 0 && col.id == materialColorSD2.id)
+                        if (col.id == materialColorSD2.id)
                         {
                             isInList1 = true;
                         }
@@ -567,6 +566,8 @@ namespace ShoeDesigner
             }
 
             Parser.SaveColorsXML("SavedColors");
+            // The cached mode is cleared so the list is rebuilt with the new colours.
+            oneColorOnScroll = string.Empty;
             RefreshColorScrollHolder(mat.oneColor);
             SelectColorInScrollHolder(materialName);
         }
@@ -761,6 +762,9 @@ namespace ShoeDesigner
                 {
                     RefreshMaterialScrollHolder("OtherParts");
                 }
+                // Runs before the selection is marked, so the colour list matches whether the
+                // selected part takes one colour or two and the mark goes on the rebuilt list.
+                RefreshColorScrollHolder(mat.oneColor);
                 if(GlobalVariablesSD.currentShoe.currentMaterialName != null)
                 {
                     SelectColorInScrollHolder(materialName);
@@ -770,10 +774,6 @@ namespace ShoeDesigner
                     SelectColorInScrollHolder(string.Empty);
                 }
                   
-
-                // Runs last so the colour list matches whether the selected part takes one colour
-                // or two.
-                RefreshColorScrollHolder(mat.oneColor);
             }
         }
         public void RefreshMaterialScrollHolder(string groupName)
