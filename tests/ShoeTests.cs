@@ -196,6 +196,10 @@ namespace Tests
             Game.Run("call " + Ui + "/BuildMode3.5/Controls/RotateSlider Slider set_value 0.75", "call " + Cam + " AccessoriesMenager MoveLeft false");
             Assert.Equal(90f, ribbon.localEulerAngles.z, 1);
 
+            // OK on a text alert after a cancelled remove-all leaves them.
+            Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess", "call " + Ui + " MenuManager AlertClickOk false",
+                "call " + Ui + " MenuManager ShowAlert Saved false", "call " + Ui + " MenuManager AlertClickOk true");
+            Assert.Equal(3, Current.accessories.Count);
             Game.Run("call " + Cam + " AccessoriesMenager RemoveAllAccess");
             Assert.Equal("REMOVE ALL DECORATIONS?", Message);
             Game.Run("call " + Ui + " MenuManager AlertClickOk true");
@@ -226,6 +230,10 @@ namespace Tests
             Assert.NotNull(Game.Get<Image>(Ui + "/BuildMode4/SharePicture/Photo/Image1").sprite);
             Assert.True(Game.Get<Animator>(Ui + "/BuildMode4/SharePicture").GetBool("IsOpen"));
             Assert.False(Game.Find(Ui + "/WaterMark").activeSelf);
+            // Another share lets the first preview's screen-sized picture go.
+            Texture2D shown = Game.Get<Image>(Ui + "/BuildMode4/SharePicture/Photo/Image1").sprite.texture;
+            Game.Run("call " + Cam + " ModelMenagerSD GetCurrentScreen");
+            Assert.True(shown == null);
 
             Game.Run("call " + Ui + " MenuManager BackButtonClicked", "frames 90");
             Assert.Equal(Color.white, stand.GetColor("_Color"));
@@ -381,11 +389,24 @@ namespace Tests
             Vector3 p = OnScreen(Piece);
             Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2}", p.x, p.y, p.y - 100));
             Assert.True(holder.eulerAngles.x > 25f);
+            // A slow drag (7 px a frame, past the height step but not the width step) tilts by its length once.
+            float tilt = holder.eulerAngles.x;
+            p = OnScreen(Piece);
+            Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2}", p.x, p.y, p.y - 70));
+            Assert.Equal(tilt + 90f * 0.002f * 70f / Game.Get<Camera>(Cam).aspect, holder.eulerAngles.x, 2);
             p = OnScreen(Piece);
             Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", p.x, p.y, p.x + 300));
             Assert.NotEqual(0f, rotation.eulerAngles.y);
             Game.Run("call ShoeStandScene/RotationHolder RotationOfModel ResetRotateOfModel");
             Assert.Equal(0f, rotation.eulerAngles.y);
+
+            // With the model focus on, the camera zooms in on the part whose list is open.
+            Show("BuildMode2");
+            Game.Run("call " + Cam + " ModelMenagerSD RefreshScrollHolderForParts backShoes", "call " + Cam + " AccessoriesMenager SetModelFocus true",
+                "call " + Cam + " AccessoriesMenager Zoom true", "frames 120");
+            Transform cam = Game.Find(Cam).transform;
+            Vector3 focus = Game.Get<ShoeDesigner.AccessoriesMenager>(Cam).centarOfBackShoe.transform.position + new Vector3(0f, 0.1f, 0f);
+            Assert.True(Vector3.Angle(cam.forward, focus - cam.position) < 0.2f);
         }
 
         [Fact]
@@ -419,6 +440,13 @@ namespace Tests
                     "call " + Ui + "/BuildMode3/GroupName Text set_text OtherParts", "call " + Cam + " MaterialMenager SaveChangedMaterial");
                 SubstanceMaterial mat = GlobalVariablesSD.listOfAllMaterials.Last();
                 Assert.Contains("Material_" + mat.id, Entries(Materials));
+
+                // A model's slots of other materials, or none, keep them in their places.
+                MeshRenderer piece = Piece.GetComponent<MeshRenderer>();
+                Material lace = Player.Scenes.Mat("Lace");
+                piece.sharedMaterials = new[] { tools.insideWinMat, lace, null, tools.soleWinMat };
+                tools.SetMaterialRec(piece.transform.parent.gameObject);
+                Assert.Equal(new[] { tools.insideWinMat, lace, null, tools.soleWinMat }, piece.sharedMaterials);
 
                 // The next start loads what the tools wrote.
                 ToShoes();

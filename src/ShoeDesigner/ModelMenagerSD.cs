@@ -472,8 +472,9 @@ namespace ShoeDesigner
                 Image renderer = image.GetComponent<Image>();
                 if (renderer.sprite != null)
                 {
-                    // Both the old sprite and its texture are destroyed before a new capture, so
-                    // repeated shares do not pile up textures.
+                    // The old sprite, its full-screen texture and the last square capture are
+                    // destroyed before a new capture, so repeated shares do not pile up textures.
+                    Destroy(renderer.sprite.texture);
                     Destroy(renderer.sprite);
                     Destroy(texForShare);
                 }
@@ -1047,6 +1048,8 @@ namespace ShoeDesigner
         {
             // The list is rebuilt only when no part was open, a refresh was requested, or a
             // different part is chosen. Reopening the same part keeps the existing buttons.
+            // Kept before partOfShoe is set, for sameButton below.
+            bool otherPart = partOfShoe != part;
             if (partOfShoe == string.Empty || refresh || partOfShoe != part)
             {
                 partOfShoe = part;
@@ -1055,7 +1058,7 @@ namespace ShoeDesigner
             }
 
             MenuManager manager = GameObject.Find("UiCanvasMainMenu").GetComponent<MenuManager>();
-            if (manager != null && partOfShoe != part)
+            if (manager != null && otherPart)
             {
                 manager.sameButton = true;
             }

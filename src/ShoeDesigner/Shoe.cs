@@ -474,7 +474,7 @@ namespace ShoeDesigner
                     accRight.transform.localRotation =  item.transform.localRotation;
                     accRight.transform.localScale = item.transform.localScale;
 
-                    refToLeftShoeAccess.Add(accRight);
+                    refToRightShoeAccess.Add(accRight);
 
                 }
             }
@@ -763,6 +763,10 @@ namespace ShoeDesigner
             foreach (var item in GlobalVariablesSD.listOfColors)
             {
                 listOfColors.Add(item.id);
+            }
+            foreach (var item in GlobalVariablesSD.listOfColorCombinations)
+            {
+                listOfCombinations.Add(item.id);
             }
 
             price = Random.Range(0, 100);
