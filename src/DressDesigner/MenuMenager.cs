@@ -973,16 +973,16 @@ namespace DressDesigner
                 }
             }
 
-            string currentMenu = CurrentMenu.name;
+            string currentMenuName = CurrentMenu.name;
             Menu previusMenuAfterFind = null;
 
-            // currentMenu is looked up in previusMenu. If it is not found, LastMenu is used. With
+            // currentMenuName is looked up in previusMenu. If it is not found, LastMenu is used. With
             // neither, the "exit" action is handed to the CMS.
             List<string> keys = new List<string>(previusMenu.Keys);
             bool isPrew = false;
             foreach (string menuName in keys)
             {
-                if (menuName == currentMenu)
+                if (menuName == currentMenuName)
                 {
                     isPrew = true;
                     previusMenuAfterFind = previusMenu[menuName];
@@ -1021,11 +1021,11 @@ namespace DressDesigner
                     // The name of the menu being left is kept, because ShowMenu replaces
                     // CurrentMenu. It is used to refresh the scroll for the current dress part
                     // when coming back to SelectModels.
-                    var tmpForScroll = CurrentMenu.name;
+                    var leftMenuName = CurrentMenu.name;
                     ShowMenu(previusMenuAfterFind);
                     if (CurrentMenu.name == "SelectModels")
                     {
-                        if (tmpForScroll == "EditAccessories" || tmpForScroll == "EditMaterialDress")
+                        if (leftMenuName == "EditAccessories" || leftMenuName == "EditMaterialDress")
                         {
                             GameObject.Find("ScriptsHolder").GetComponent<ScrollManagerD>().RefreshScroll(GlobalVariables.typeOfDressPart);
                             GlobalVariables.typeOfAccessories = string.Empty;
@@ -1054,13 +1054,13 @@ namespace DressDesigner
         /// <param name="setTile">Number of slider we want to open or set.</param>
         public void OpenTileHolder(bool open, int setTile)
         {
-            GameObject canvas;
+            GameObject editMaterialMenu;
             Animator anim;
             if (CurrentMenu.name == "EditMaterialDress")
-                canvas = GameObject.Find("Canvas").transform.Find("EditMaterialDress").gameObject;
+                editMaterialMenu = GameObject.Find("Canvas").transform.Find("EditMaterialDress").gameObject;
             else
-                canvas = GameObject.Find("Canvas").transform.Find("EditMaterialAccessories").gameObject;
-            anim = canvas.GetComponent<Animator>();
+                editMaterialMenu = GameObject.Find("Canvas").transform.Find("EditMaterialAccessories").gameObject;
+            anim = editMaterialMenu.GetComponent<Animator>();
             if (anim != null)
             {
                 anim.SetBool("MoveLeft", open);
@@ -1068,7 +1068,7 @@ namespace DressDesigner
             // -1 means the slider is left as it is.
             if (setTile != -1)
             {
-                canvas.transform.Find("Holder").Find("Slider").GetComponent<Slider>().value = setTile;
+                editMaterialMenu.transform.Find("Holder").Find("Slider").GetComponent<Slider>().value = setTile;
             }
         }
 

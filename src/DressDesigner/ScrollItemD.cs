@@ -48,7 +48,6 @@ namespace DressDesigner
             //get reference to script and script tools
             menuMenagerScript = GameObject.Find("ScriptsHolder").GetComponent<MenuMenager>();
             scrollMenagerSctipt = GameObject.Find("ScriptsHolder").GetComponent<ScrollManagerD>();
-            GameObject holder = GameObject.Find("ScriptsHolder").gameObject;
             accessoriesMenagerScript = GameObject.Find("ScriptsHolder").GetComponent<AccessoriesMenager>();
             // These are the gloss and specular values the background is restored to after a
             // material preview.
@@ -554,7 +553,7 @@ namespace DressDesigner
             if (scrollMenagerSctipt.currentSelectedScrollItem != null) { scrollMenagerSctipt.ClearSelectedItem(scrollMenagerSctipt.currentSelectedScrollItem); }
             ActivateSlection(true);
             
-            Pattern p = null; 
+            Pattern editedPattern = null; 
             if (dressBottom != null)
             {
                 GlobalVariables.dress.SetDressBottom(dressBottom);
@@ -619,77 +618,77 @@ namespace DressDesigner
                 // A fresh Pattern is filled from the active material and edited, and is only
                 // handed back through SetRefToDressMaterial below. The live material is not
                 // touched until then.
-                p = new Pattern();
+                editedPattern = new Pattern();
 
                 // An accessory being edited takes priority over the selected dress part as the
                 // target of the material change.
                 if (GlobalVariables.currentAccessories != null)
                 {
-                    p.SetValues(GlobalVariables.currentAccessories.refToDressMat);
+                    editedPattern.SetValues(GlobalVariables.currentAccessories.refToDressMat);
                 }
                 else
                 {
-                    p.SetValues(GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).refToDressMat);
+                    editedPattern.SetValues(GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).refToDressMat);
                 }
                 if (redColor != null) 
                 {
-                    p.color1 = redColor;
+                    editedPattern.color1 = redColor;
                     // The item's own pattern copy is updated too, so a later click on a pattern
                     // thumbnail carries the colour just picked.
                     pattern.color1 = redColor;
                     // A colour change needs only the diffuse map rebuilt; a material change below
                     // needs only the normal map.
-                    p.generateDiffuse = true;
-                    p.generateNormal = false;
+                    editedPattern.generateDiffuse = true;
+                    editedPattern.generateNormal = false;
 
                 }
                 else if (greenColor != null) 
                 {
-                    p.color2 = greenColor;
+                    editedPattern.color2 = greenColor;
                     pattern.color2 = greenColor;
-                    p.generateDiffuse = true;
-                    p.generateNormal = false;
+                    editedPattern.generateDiffuse = true;
+                    editedPattern.generateNormal = false;
                 }
                 else if (blueColor != null)
                 {
-                    p.color3 = blueColor;
+                    editedPattern.color3 = blueColor;
                     pattern.color3 = blueColor;
-                    p.generateDiffuse = true;
-                    p.generateNormal = false;
+                    editedPattern.generateDiffuse = true;
+                    editedPattern.generateNormal = false;
                 }
                 else if (dressMaterial != null)
                 {
-                    p.detailMap.SetValues(dressMaterial);
+                    editedPattern.detailMap.SetValues(dressMaterial);
                     pattern.detailMap.SetValues(dressMaterial);
-                    p.generateNormal = true;
-                    p.generateDiffuse = false;
+                    editedPattern.generateNormal = true;
+                    editedPattern.generateDiffuse = false;
                     
                 }
                 else
                 {
-                    p.generateDiffuse = true;
-                    p.generateNormal = false;
-                    p.aoIntensity = pattern.aoIntensity;
+                    editedPattern.generateDiffuse = true;
+                    editedPattern.generateNormal = false;
+                    editedPattern.aoIntensity = pattern.aoIntensity;
 
-                    p.numOfColors = pattern.numOfColors;
-                    p.id = pattern.id;
-                    p.channelMap = pattern.channelMap;
-                    p.channelMapPreview = pattern.channelMapPreview;
-                    p.nameOfChannelMap = pattern.nameOfChannelMap;
-                    p.unlocked = pattern.unlocked;
-                    p.currentTile = pattern.currentTile;
-                    p.startTile = pattern.startTile;
+                    editedPattern.numOfColors = pattern.numOfColors;
+                    editedPattern.id = pattern.id;
+                    editedPattern.channelMap = pattern.channelMap;
+                    editedPattern.channelMapPreview = pattern.channelMapPreview;
+                    editedPattern.nameOfChannelMap = pattern.nameOfChannelMap;
+                    editedPattern.unlocked = pattern.unlocked;
+                    editedPattern.currentTile = pattern.currentTile;
+                    editedPattern.startTile = pattern.startTile;
 
-                    p.color1 = pattern.color1;
+                    editedPattern.color1 = pattern.color1;
                     // Colours beyond numOfColors are not copied, so a one-colour pattern keeps
                     // whatever color2 and color3 the active material already had.
-                    if (p.numOfColors >= 2) 
+                    if (editedPattern.numOfColors >= 2) 
                     { 
-                        p.color2 = pattern.color2; 
+                        editedPattern.color2 = pattern.color2; 
                     }
-                    if (p.numOfColors == 3) 
+                    if (editedPattern.numOfColors == 3) 
                     { 
-                        p.color3 = pattern.color3;
+                        editedPattern.color3 = pattern.color3;
                     }
 
                     // The tile control is offered only when the list supports tiling and the
@@ -704,16 +703,16 @@ namespace DressDesigner
                     }
                 }
             }
-            if (p != null)
+            if (editedPattern != null)
             {
                 if (GlobalVariables.currentAccessories != null)
                 {
-                    p.idOfAccessory = GlobalVariables.currentAccessories.instantiateId;
-                    GlobalVariables.currentAccessories.SetRefToDressMaterial(p);
+                    editedPattern.idOfAccessory = GlobalVariables.currentAccessories.instantiateId;
+                    GlobalVariables.currentAccessories.SetRefToDressMaterial(editedPattern);
                 }
                 else
                 {
-                    GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).SetRefToDressMaterial(p);
+                    GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).SetRefToDressMaterial(editedPattern);
                 }
                 // Thumbnails are not regenerated while rhinestones are listed.
                 if(GlobalVariables.typeOfAccessories != "Rhinestones")

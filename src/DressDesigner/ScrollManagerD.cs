@@ -105,85 +105,83 @@ namespace DressDesigner{
         /// </summary>
         public void RefreshPictursOnThumbs(){
 
-            Pattern p = new Pattern();
+            Pattern shownPattern = new Pattern();
                 Transform holderColor = null;
 
             if (GlobalVariables.currentAccessories != null){
-                p.SetValues(GlobalVariables.currentAccessories.refToDressMat);
+                shownPattern.SetValues(GlobalVariables.currentAccessories.refToDressMat);
                 GlobalVariables.currentAccessories.LoadTextures_AO_N();
                 holderColor = GameObject.Find("Canvas").transform.Find("EditMaterialAccessories").Find("Holder").Find("ButtonsHolder");
             }
             else{
-                p.SetValues(GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).refToDressMat);  
+                shownPattern.SetValues(GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).refToDressMat);  
                 GlobalVariables.dress.GetPartOfDress(GlobalVariables.typeOfDressPart).LoadTextures_AO_N();
                 holderColor = GameObject.Find("Canvas").transform.Find("EditMaterialDress").Find("Holder").Find("ButtonsHolder");
             }
 
-            p.LoadTextures();
-            p.detailMap.LoadTextures();
+            shownPattern.LoadTextures();
+            shownPattern.detailMap.LoadTextures();
 
-            GameObject Pattern = holderColor.Find("Pattern").gameObject;
+            GameObject patternButton = holderColor.Find("Pattern").gameObject;
             GameObject NormalDetail = holderColor.Find("NormalDetail").gameObject;
             GameObject Color1 = holderColor.Find("Color1").gameObject;
             GameObject Color2 = holderColor.Find("Color2").gameObject;
             GameObject Color3 = holderColor.Find("Color3").gameObject;
 
-            Color1.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = p.color1.color;
+            Color1.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = shownPattern.color1.color;
 
 
             // One colour hides Color2 and Color3, two shows only Color2, and three shows both. Any
             // other count leaves their active state as it was.
-            if (p.numOfColors==1){
+            if (shownPattern.numOfColors==1){
                 Color2.SetActive(false);
                 Color3.SetActive(false);
             }
-            if (p.numOfColors>=2){
+            if (shownPattern.numOfColors>=2){
                 Color2.SetActive(true);
-                Color2.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = p.color2.color;
-                if (p.numOfColors==2){
+                Color2.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = shownPattern.color2.color;
+                if (shownPattern.numOfColors==2){
                     Color3.SetActive(false);
                 }
             }
-            if (p.numOfColors==3){
+            if (shownPattern.numOfColors==3){
                 Color2.SetActive(true);
                 Color3.SetActive(true);
-                Color2.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = p.color2.color;
-                Color3.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = p.color3.color;
+                Color2.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = shownPattern.color2.color;
+                Color3.transform.Find("ImageMask").Find("Image").GetComponent<Image>().color = shownPattern.color3.color;
             }               
 
             // This is a shared material, so the repeat values reach every image using it. With
             // HAS_TILLING set, the repeat is left unchanged.
             Material m = GlobalVariables.materials["SriteTilePattern"];
             if (!HAS_TILLING){
-                m.SetFloat("RepeatX", p.currentTile);
-                m.SetFloat("RepeatY", p.currentTile);                   
+                m.SetFloat("RepeatX", shownPattern.currentTile);
+                m.SetFloat("RepeatY", shownPattern.currentTile);                   
             }
 
-            Sprite x = new Sprite();
                 // Crops a square from the bottom-left corner whose side is the texture height; for
                 // example, 512x256 gives the left 256x256. The texture must be at least as wide as
                 // it is tall.
-                x = Sprite.Create(p.channelMapPreview, new Rect(0,0, p.channelMapPreview.height, p.channelMapPreview.height), new Vector2(0, 0));
-                Pattern.transform.Find("ImageMask").Find("Image").GetComponent<Image>().sprite = x;
+                Sprite patternSprite = Sprite.Create(shownPattern.channelMapPreview, new Rect(0,0, shownPattern.channelMapPreview.height, shownPattern.channelMapPreview.height), new Vector2(0, 0));
+                patternButton.transform.Find("ImageMask").Find("Image").GetComponent<Image>().sprite = patternSprite;
 
                 // The detail preview always tiles once, whatever HAS_TILLING says.
                 Material mN = GlobalVariables.materials["SriteTileDetail"];
                 mN.SetFloat("RepeatX", 1f);
                 mN.SetFloat("RepeatY", 1f); 
 
-                Texture2D tN = p.detailMap.detailNormalMapPreview;
-                Sprite xN = new Sprite();
-                xN = Sprite.Create(tN, new Rect(0,0, tN.height, tN.height), new Vector2(0, 0));
+                Texture2D tN = shownPattern.detailMap.detailNormalMapPreview;
+                Sprite detailSprite = Sprite.Create(tN, new Rect(0,0, tN.height, tN.height), new Vector2(0, 0));
                 NormalDetail.transform.Find("ImageMask").Find("Image").GetComponent<Image>().material = mN;                 
-                NormalDetail.transform.Find("ImageMask").Find("Image").GetComponent<Image>().sprite = xN;
+                NormalDetail.transform.Find("ImageMask").Find("Image").GetComponent<Image>().sprite = detailSprite;
 
-                holderColor.Find("NormalDetail").Find("ImageMask").Find("ID").GetComponent<Text>().text = (p.detailMap.id).ToString();
-                holderColor.Find("Pattern").Find("ImageMask").Find("ID").GetComponent<Text>().text = (p.id).ToString();
+                holderColor.Find("NormalDetail").Find("ImageMask").Find("ID").GetComponent<Text>().text = (shownPattern.detailMap.id).ToString();
+                holderColor.Find("Pattern").Find("ImageMask").Find("ID").GetComponent<Text>().text = (shownPattern.id).ToString();
 
                 // Labels of hidden colour buttons are not rewritten and keep their earlier IDs.
-                if (p.numOfColors==3){holderColor.Find("Color3").Find("ImageMask").Find("ID").GetComponent<Text>().text = (p.color3.id).ToString();}
-                if (p.numOfColors>=2){holderColor.Find("Color2").Find("ImageMask").Find("ID").GetComponent<Text>().text = (p.color2.id).ToString();}                
-                holderColor.Find("Color1").Find("ImageMask").Find("ID").GetComponent<Text>().text = (p.color1.id).ToString();  
+                if (shownPattern.numOfColors==3){holderColor.Find("Color3").Find("ImageMask").Find("ID").GetComponent<Text>().text = (shownPattern.color3.id).ToString();}
+                if (shownPattern.numOfColors>=2){holderColor.Find("Color2").Find("ImageMask").Find("ID").GetComponent<Text>().text = (shownPattern.color2.id).ToString();}                
+                holderColor.Find("Color1").Find("ImageMask").Find("ID").GetComponent<Text>().text = (shownPattern.color1.id).ToString();  
         }
 
 
@@ -193,31 +191,31 @@ namespace DressDesigner{
             public void SelectMaterialPartToChange(){
                 // Uses the same holder lookup as RefreshPictursOnThumbs, where accessory editing
                 // wins over dress editing.
-                GameObject mat = null;
+                GameObject buttonsHolder = null;
                 if (GlobalVariables.currentAccessories != null){
-                    mat = GameObject.Find("Canvas").transform.Find("EditMaterialAccessories").Find("Holder").Find("ButtonsHolder").gameObject;
+                    buttonsHolder = GameObject.Find("Canvas").transform.Find("EditMaterialAccessories").Find("Holder").Find("ButtonsHolder").gameObject;
                 }
                 else{
-                    mat = GameObject.Find("Canvas").transform.Find("EditMaterialDress").Find("Holder").Find("ButtonsHolder").gameObject;
+                    buttonsHolder = GameObject.Find("Canvas").transform.Find("EditMaterialDress").Find("Holder").Find("ButtonsHolder").gameObject;
                 }
 
                 // RedColor, GreenColor and BlueColor map to Color1, Color2 and Color3. Any other
                 // name leaves the current highlight unchanged.
                 switch (GlobalVariables.partToRefresh) {
                     case "Pattern" :
-                        SelectDeselect(mat.transform.Find("Pattern").gameObject);                          
+                        SelectDeselect(buttonsHolder.transform.Find("Pattern").gameObject);                          
                         break;
                     case "Detail" :
-                        SelectDeselect(mat.transform.Find("NormalDetail").gameObject);                        
+                        SelectDeselect(buttonsHolder.transform.Find("NormalDetail").gameObject);                        
                         break;
                     case "RedColor" :
-                        SelectDeselect(mat.transform.Find("Color1").gameObject);                        
+                        SelectDeselect(buttonsHolder.transform.Find("Color1").gameObject);                        
                         break;
                     case "GreenColor" :
-                        SelectDeselect(mat.transform.Find("Color2").gameObject);
+                        SelectDeselect(buttonsHolder.transform.Find("Color2").gameObject);
                         break;
                     case "BlueColor" :
-                        SelectDeselect(mat.transform.Find("Color3").gameObject);                        
+                        SelectDeselect(buttonsHolder.transform.Find("Color3").gameObject);                        
                         break;
                 }
             }
@@ -263,16 +261,16 @@ namespace DressDesigner{
                     }
                 }
 
-                foreach (SaveItem i in GlobalVariables.listSaveItem) {
-                    GameObject saveButton = Instantiate(loadButtonEmpty as GameObject);
+                foreach (SaveItem saveItem in GlobalVariables.listSaveItem) {
+                    GameObject saveButton = Instantiate(loadButtonEmpty);
                         saveButton.transform.SetParent(content.transform);
                         saveButton.SetActive(true);
-                        saveButton.name = "Button_"+ i.indexName;
+                        saveButton.name = "Button_"+ saveItem.indexName;
                         // SetParent keeps the world scale by default, so the local scale is put
                         // back to 1.
                         saveButton.transform.localScale = new Vector3(1f,1f,1f);
                     
-                    saveButton.GetComponent<ScrollItemD>().SetSaveItem(i);                    
+                    saveButton.GetComponent<ScrollItemD>().SetSaveItem(saveItem);                    
                 }
             }
 
@@ -398,7 +396,7 @@ namespace DressDesigner{
                         foreach (Belt s in GlobalVariables.listOfDressBelts) {
                             // Instantiating in world space under the parent makes each clone keep
                             // the template's world position.
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().belt = s;
                             SetBackgroundMaterial(btn, i);
@@ -411,7 +409,7 @@ namespace DressDesigner{
                     case "DressBottoms" :
 
                         foreach (DressBottom s in GlobalVariables.listOfDressBottoms) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().dressBottom = s;
                             SetBackgroundMaterial(btn, i);
@@ -424,7 +422,7 @@ namespace DressDesigner{
                     case "DressTops" :
 
                         foreach (DressTop s in GlobalVariables.listOfDressTops) {
-                            GameObject btn = Instantiate(scrollItem as GameObject,scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem,scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().dressTop = s;
                             SetBackgroundMaterial(btn, i);
@@ -439,7 +437,7 @@ namespace DressDesigner{
 					// Sleeve lists come from the current top, so GlobalVariables.dress.dressTop
 					// must be set.
 					foreach (Sleeve s in GlobalVariables.dress.dressTop.listRightSleeves) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
 						btn.GetComponent<LazyLoadManager>().rightSleeve = s;
                             SetBackgroundMaterial(btn, i);
@@ -452,7 +450,7 @@ namespace DressDesigner{
                     case "DressLeftSleeves":
 
 					foreach (Sleeve s in GlobalVariables.dress.dressTop.listLeftSleeves) {
-                            GameObject btn = Instantiate(scrollItem as GameObject,scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem,scrollItem.transform.parent, true);
                             btn.SetActive(true);
 						btn.GetComponent<LazyLoadManager>().leftSleeve = s;
                             SetBackgroundMaterial(btn, i);
@@ -465,7 +463,7 @@ namespace DressDesigner{
                     case "Ribbons":
 
                         foreach (Ribbon s in GlobalVariables.listOfRibbons) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().ribbon = s;
                             SetBackgroundMaterial(btn, i);
@@ -478,7 +476,7 @@ namespace DressDesigner{
                     case "Rhinestones":
 
                         foreach (Rhinestone s in GlobalVariables.listOfRhinestones) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().rhinestone = s;
                             SetBackgroundMaterial(btn, i);
@@ -493,7 +491,7 @@ namespace DressDesigner{
                         // Rhinestone accessories take their red slot colours from a separate list.
                         if (GlobalVariables.currentAccessories != null && GlobalVariables.currentAccessories.isRhinestone){
 						    foreach (MaterialColor s in GlobalVariables.listOfColorsForAccessories) {
-                                GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                                GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                                 btn.SetActive(true);
                                 btn.GetComponent<LazyLoadManager>().redColor = s;
                                 SetBackgroundMaterial(btn, i);
@@ -503,7 +501,7 @@ namespace DressDesigner{
                         }
                         else{
                             foreach (MaterialColor s in GlobalVariables.listOfColors) {
-                                GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                                GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                                 btn.SetActive(true);
                                 btn.GetComponent<LazyLoadManager>().redColor = s;
                                 SetBackgroundMaterial(btn, i);
@@ -517,7 +515,7 @@ namespace DressDesigner{
                     case "GreenColor" :
 
                         foreach (MaterialColor s in GlobalVariables.listOfColors) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().greenColor = s;
                             SetBackgroundMaterial(btn, i);
@@ -530,7 +528,7 @@ namespace DressDesigner{
                     case "BlueColor" :
 
                         foreach (MaterialColor s in GlobalVariables.listOfColors) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().blueColor = s;
                             SetBackgroundMaterial(btn, i);
@@ -543,7 +541,7 @@ namespace DressDesigner{
                     case "Pattern" :
 
                         foreach (Pattern s in GlobalVariables.listOfPatterns) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().pattern = s;
                             SetBackgroundMaterial(btn, i);
@@ -556,7 +554,7 @@ namespace DressDesigner{
                     case "Detail" :
 
                         foreach (DressMaterial m in GlobalVariables.listOfDetailMaps) {
-                            GameObject btn = Instantiate(scrollItem as GameObject, scrollItem.transform.parent, true) as GameObject;
+                            GameObject btn = Instantiate(scrollItem, scrollItem.transform.parent, true);
                             btn.SetActive(true);
                             btn.GetComponent<LazyLoadManager>().dressMaterial = m;
                             SetBackgroundMaterial(btn, i);
@@ -600,9 +598,9 @@ namespace DressDesigner{
                 GlobalVariables.partToRefresh = GlobalVariables.partToRefreshLast;
             }
 
-            GameObject goM = GameObject.Find("Canvas").transform.Find("ScrollMenu").gameObject;
-            goM.SetActive(open);
-            goM.GetComponent<Menu>().IsOpen = open;
+            GameObject scrollMenu = GameObject.Find("Canvas").transform.Find("ScrollMenu").gameObject;
+            scrollMenu.SetActive(open);
+            scrollMenu.GetComponent<Menu>().IsOpen = open;
             scrollOpen = open; 
         }    
         public void ChangeSelectionOnMap() {
