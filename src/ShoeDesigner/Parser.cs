@@ -62,9 +62,9 @@ namespace ShoeDesigner
             // If the file has no <ribbons> or <rhinestones> element, Element returns null and the
             // following Elements call throws.
             XElement rib = xmlRoot.Element("ribbons"); // получаем всё что лежит в <ribbons>
-            IEnumerable<XElement> ribbon = rib.Elements("decoration");
+            IEnumerable<XElement> ribbonElements = rib.Elements("decoration");
 
-            foreach (XElement d in ribbon)
+            foreach (XElement d in ribbonElements)
             {
                 Accessories rb = new Accessories(d.Attribute("name").Value);
 
@@ -78,15 +78,15 @@ namespace ShoeDesigner
             IEnumerable<XElement> rhinestones = rh.Elements("decoration");
             foreach (XElement rhs in rhinestones)
             {
-                Accessories rb = new Accessories(rhs.Attribute("name").Value);
+                Accessories rhinestone = new Accessories(rhs.Attribute("name").Value);
 
-                rb.id = int.Parse(rhs.Attribute("id").Value);
+                rhinestone.id = int.Parse(rhs.Attribute("id").Value);
                 // Every rhinestone starts with the first accessory colour; if ColorsForAccesories
                 // holds no colour, this index throws.
-                rb.idOfColor = GlobalVariablesSD.listOfColorsForAceesories[0].id;
-                rb.price = int.Parse(rhs.Attribute("price").Value);
+                rhinestone.idOfColor = GlobalVariablesSD.listOfColorsForAceesories[0].id;
+                rhinestone.price = int.Parse(rhs.Attribute("price").Value);
 
-                GlobalVariablesSD.listOfRhinestones.Add(rb);
+                GlobalVariablesSD.listOfRhinestones.Add(rhinestone);
             }
         }
 
@@ -295,7 +295,7 @@ namespace ShoeDesigner
         /// </summary>
         public static Texture2D GetTextureFormPath(string filePath)
         {
-            Texture2D croppedTex;
+            Texture2D texture;
             if (File.Exists(filePath))
             {
                 using (FileStream rawImageFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
@@ -314,15 +314,15 @@ namespace ShoeDesigner
                         toRead -= r;
                     }
                     int size = 512;
-                    croppedTex = new Texture2D(size, size, TextureFormat.RGBA32, false);
-                    croppedTex.LoadImage(rawImageFileBytes);
+                    texture = new Texture2D(size, size, TextureFormat.RGBA32, false);
+                    texture.LoadImage(rawImageFileBytes);
                 }
             }
             else
             {
-                croppedTex = null;
+                texture = null;
             }
-            return croppedTex;
+            return texture;
         }
 
         static List<BackShoe> ParseBackShoes(XElement root)
@@ -371,14 +371,14 @@ namespace ShoeDesigner
 
         static List<FrontSole> ParseFrontSoles(XElement root)
         {
-            IEnumerable<XElement> shoesRoot = root.Elements("frontSoles");
-            IEnumerable<XElement> shoes = shoesRoot.Elements("frontSole");
+            IEnumerable<XElement> solesRoot = root.Elements("frontSoles");
+            IEnumerable<XElement> soles = solesRoot.Elements("frontSole");
 
-            List<FrontSole> shoesToReturn = new List<FrontSole>();
-            foreach (XElement shoe in shoes)
-                shoesToReturn.Add(ParseFrontSole(shoe));
+            List<FrontSole> solesToReturn = new List<FrontSole>();
+            foreach (XElement sole in soles)
+                solesToReturn.Add(ParseFrontSole(sole));
 
-            return shoesToReturn;
+            return solesToReturn;
         }
 
 
@@ -404,14 +404,14 @@ namespace ShoeDesigner
 
                 // Parsed soles are always created with the last argument set to true; the sentinel
                 // soles added in ParseModelXML pass false.
-                FrontSole shoe = new FrontSole(id, groupName, objectName, price, true);
+                FrontSole sole = new FrontSole(id, groupName, objectName, price, true);
                 IEnumerable<XElement> parts = root.Elements("part");
                 foreach (XElement part in parts)
                 {
-                    shoe.listPart.Add(part.Attribute("name").Value);
+                    sole.listPart.Add(part.Attribute("name").Value);
                 }
 
-                return shoe;
+                return sole;
             }
 
             return null;
@@ -419,14 +419,14 @@ namespace ShoeDesigner
 
         static List<BackSole> ParseBackSoles(XElement root)
         {
-            IEnumerable<XElement> shoesRoot = root.Elements("backSoles");
-            IEnumerable<XElement> shoes = shoesRoot.Elements("backSole");
+            IEnumerable<XElement> solesRoot = root.Elements("backSoles");
+            IEnumerable<XElement> soles = solesRoot.Elements("backSole");
 
-            List<BackSole> shoesToReturn = new List<BackSole>();
-            foreach (XElement shoe in shoes)
-                shoesToReturn.Add(ParseBackSole(shoe));
+            List<BackSole> solesToReturn = new List<BackSole>();
+            foreach (XElement sole in soles)
+                solesToReturn.Add(ParseBackSole(sole));
 
-            return shoesToReturn;
+            return solesToReturn;
         }
 
         static BackSole ParseBackSole(XElement root)
@@ -449,14 +449,14 @@ namespace ShoeDesigner
                         price = int.Parse(root.Attribute("price").Value);
                 }
 
-                BackSole shoe = new BackSole(id, groupName, objectName, price);
+                BackSole sole = new BackSole(id, groupName, objectName, price);
                 IEnumerable<XElement> parts = root.Elements("part");
                 foreach (XElement part in parts)
                 {
-                    shoe.listPart.Add(part.Attribute("name").Value);
+                    sole.listPart.Add(part.Attribute("name").Value);
                 }
 
-                return shoe;
+                return sole;
             }
 
             return null;
@@ -698,13 +698,13 @@ namespace ShoeDesigner
             return decoration;
         }
 
-        static XElement SaveFrontShoe(FrontShoe frontShoes, bool forSaveDesign)
+        static XElement SaveFrontShoe(FrontShoe frontShoe, bool forSaveDesign)
         {
             XElement shoe = new XElement("frontShoe");
 
             if (forSaveDesign)
             {
-                shoe.SetAttributeValue("id", frontShoes.id);
+                shoe.SetAttributeValue("id", frontShoe.id);
             }
             else
             {
@@ -713,15 +713,15 @@ namespace ShoeDesigner
                 // three items gives ids 10, 11 and 12.
                 shoe.SetAttributeValue("id", GlobalVariablesSD.id++);
             }
-            shoe.SetAttributeValue("groupName", frontShoes.groupName);
-            shoe.SetAttributeValue("objectName", frontShoes.objectName);
-            shoe.SetAttributeValue("pointy", frontShoes.pointy.ToString());
-            shoe.SetAttributeValue("middleName", frontShoes.middleName);
+            shoe.SetAttributeValue("groupName", frontShoe.groupName);
+            shoe.SetAttributeValue("objectName", frontShoe.objectName);
+            shoe.SetAttributeValue("pointy", frontShoe.pointy.ToString());
+            shoe.SetAttributeValue("middleName", frontShoe.middleName);
             // bool.ToString writes "True" or "False", which Boolean.Parse reads back in
             // ParseFrontShoe.
-            shoe.SetAttributeValue("large", frontShoes.large.ToString());
+            shoe.SetAttributeValue("large", frontShoe.large.ToString());
 
-            foreach (string part in frontShoes.listPart)
+            foreach (string part in frontShoe.listPart)
             {
                 XElement xePart = new XElement("part");
                 xePart.SetAttributeValue("name", part);
@@ -729,7 +729,7 @@ namespace ShoeDesigner
                 shoe.Add(xePart);
             }
 
-            foreach (string part in frontShoes.listPartMiddle)
+            foreach (string part in frontShoe.listPartMiddle)
             {
                 XElement xePart = new XElement("partMiddle");
                 xePart.SetAttributeValue("name", part);
@@ -917,20 +917,20 @@ namespace ShoeDesigner
             string heightOfShoes = root.Attribute("heightOfShoes").Value;
             bool isPlatform = Boolean.Parse(root.Attribute("isPlatform").Value);
 
-            ModelMenagerSD m = null;
+            ModelMenagerSD modelMenager = null;
 
             if (SceneManager.GetActiveScene().name == "Main scene")
             {
-                m = GameObject.Find("3dScene/Shoes").transform.Find("RotationHolder").GetComponent<ModelMenagerSD>();
+                modelMenager = GameObject.Find("3dScene/Shoes").transform.Find("RotationHolder").GetComponent<ModelMenagerSD>();
             }
             else
             {
-                m = GameObject.Find("ShoeStandScene").transform.Find("HolderCamera").Find("SceneCamera").GetComponent<ModelMenagerSD>();
+                modelMenager = GameObject.Find("ShoeStandScene").transform.Find("HolderCamera").Find("SceneCamera").GetComponent<ModelMenagerSD>();
             }
 
-            m.SetTypeOfShoes(typeOfShoes);
+            modelMenager.SetTypeOfShoes(typeOfShoes);
 
-            m.SetHeightOfHeels(heightOfShoes);
+            modelMenager.SetHeightOfHeels(heightOfShoes);
 
             FrontSole fSole = ParseFrontSole(root.Element("frontSole"));
             BackSole bSole = ParseBackSole(root.Element("backSole"));
@@ -955,33 +955,33 @@ namespace ShoeDesigner
             }
             // The parts have to be applied before the materials, because materials are set on
             // currentShoe afterwards.
-            m.ResetSelection(bShoe, bSole, fSole, fShoe);
+            modelMenager.ResetSelection(bShoe, bSole, fSole, fShoe);
 
             XElement materials = root.Element("materials");
             List<SubstanceMaterial> mats = new List<SubstanceMaterial>();
 
-            IEnumerable<XElement> parts = materials.Elements("material");
+            IEnumerable<XElement> savedMaterials = materials.Elements("material");
 
-            MaterialMenager mMen = null;
+            MaterialMenager materialMenager = null;
             if (SceneManager.GetActiveScene().name == "Main scene")
             {
-                mMen = GameObject.Find("3dScene/Shoes").transform.Find("RotationHolder").GetComponent<MaterialMenager>();
+                materialMenager = GameObject.Find("3dScene/Shoes").transform.Find("RotationHolder").GetComponent<MaterialMenager>();
             }
             else
             {
-                mMen = GameObject.Find("ShoeStandScene").transform.Find("HolderCamera").Find("SceneCamera").GetComponent<MaterialMenager>();
+                materialMenager = GameObject.Find("ShoeStandScene").transform.Find("HolderCamera").Find("SceneCamera").GetComponent<MaterialMenager>();
             }
 
-            foreach (XElement part in parts)
+            foreach (XElement savedMaterial in savedMaterials)
             {
                 // Looking up saved materials needs dicOfAllMaterials, so ParseMaterialXML must
                 // already have run; an unknown id throws KeyNotFoundException.
-                GlobalVariablesSD.currentShoe.SetMaterial(ParseMaterial(part, true));
+                GlobalVariablesSD.currentShoe.SetMaterial(ParseMaterial(savedMaterial, true));
             }
 
             // Material changes show up only after this refresh, so it runs once, after all the
             // materials are set.
-            mMen.UpdateMaterialsWinAndroid(string.Empty);
+            materialMenager.UpdateMaterialsWinAndroid(string.Empty);
 
             XElement xeDecorations = root.Element("decorations");
             IEnumerable<XElement> xeDecs = xeDecorations.Elements("decoration");
@@ -1163,15 +1163,10 @@ namespace ShoeDesigner
         /// </summary>
         public static XElement GetRootXElementFromFile(string nameOfFIle)
         {
-            XElement xmlRoot;
-
             // Resources.Load returns null for an unknown name, and then ToString throws
             // NullReferenceException.
             TextAsset xmlM = (TextAsset)Resources.Load("ShoeDesigner/XML/" + nameOfFIle);
-            xmlRoot = XElement.Parse(xmlM.ToString());
-
-
-            return xmlRoot;
+            return XElement.Parse(xmlM.ToString());
         }
 
         public static string GetPathForFile(string nameOfFIle)
@@ -1216,8 +1211,7 @@ namespace ShoeDesigner
                 Color c = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
                 MaterialColorSD cCol = new MaterialColorSD(c);
 
-                int id = int.Parse(color.Attribute("id").Value);
-                cCol.id = id;
+                cCol.id = int.Parse(color.Attribute("id").Value);
 
                 GlobalVariablesSD.listOfColorsForAceesories.Add(cCol);
                 // Duplicate colour ids in the file make Dictionary.Add throw.
@@ -1278,8 +1272,7 @@ namespace ShoeDesigner
                 Color c = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
                 MaterialColorSD cCol = new MaterialColorSD(c);
 
-                int id = int.Parse(color.Attribute("id").Value);
-                cCol.id = id;
+                cCol.id = int.Parse(color.Attribute("id").Value);
 
                 GlobalVariablesSD.listOfColors.Add(cCol);
                 GlobalVariablesSD.dicOfColors.Add(cCol.id, cCol);
