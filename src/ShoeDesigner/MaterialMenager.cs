@@ -155,7 +155,7 @@ namespace ShoeDesigner
             if (!materialAnimated)
             {
 				// The turn speed is 300 degrees per second, scaled by the frame time.
-				float tempAngle = Time.deltaTime * 300;
+				float turnStep = Time.deltaTime * 300;
 
 				// Anything within 4 degrees counts as arrived, so a small leftover never causes an
 				// endless back-and-forth.
@@ -163,8 +163,8 @@ namespace ShoeDesigner
 				{
 					if (angle > 0)
 					{
-						rotationHolder.transform.Rotate (new Vector3(0, 1, 0), tempAngle, Space.Self);
-						angle -= tempAngle;
+						rotationHolder.transform.Rotate (new Vector3(0, 1, 0), turnStep, Space.Self);
+						angle -= turnStep;
 
 						// Clamping at zero stops the last step from overshooting into the opposite
 						// direction.
@@ -174,8 +174,8 @@ namespace ShoeDesigner
 					}
 					else
 					{
-						rotationHolder.transform.Rotate (new Vector3(0, 1, 0), -tempAngle, Space.Self);
-						angle += tempAngle;
+						rotationHolder.transform.Rotate (new Vector3(0, 1, 0), -turnStep, Space.Self);
+						angle += turnStep;
 
 						if (angle > 0) {
 							angle = 0;
@@ -341,7 +341,7 @@ namespace ShoeDesigner
 
                 int maxId = GetMaxIdForMat();
                 string selectedmaterial = GameObject.Find("TypeOfShoe").GetComponent<Text>().text;
-                string groupName = GameObject.Find("GroupName").GetComponent<Text>().text;
+                string selectedGroupName = GameObject.Find("GroupName").GetComponent<Text>().text;
                 Material matwin = ReturnMaterialWin(selectedmaterial);
 
                 //find shader
@@ -391,7 +391,7 @@ namespace ShoeDesigner
                 saveNewMaterial.id = maxId;
                 saveNewMaterial.price = price;
                 saveNewMaterial.materialName = selectedmaterial;
-                saveNewMaterial.groupName = groupName;
+                saveNewMaterial.groupName = selectedGroupName;
                 if (hasShininess)
                 {
                     saveNewMaterial.shininess = shininess;
@@ -405,15 +405,15 @@ namespace ShoeDesigner
 
                 GlobalVariablesSD.listOfAllMaterials.Add(saveNewMaterial);
                 GlobalVariablesSD.dicOfAllMaterials.Add(saveNewMaterial.id, saveNewMaterial);
-                if (groupName == "Metal")
+                if (selectedGroupName == "Metal")
                     GlobalVariablesSD.listOfMaterialsForMetal.Add(saveNewMaterial);
-                else if (groupName == "Sole")
+                else if (selectedGroupName == "Sole")
                     GlobalVariablesSD.listOfMaterialsForSole.Add(saveNewMaterial);
                 else
                     GlobalVariablesSD.listOfMaterialsForOtherParts.Add(saveNewMaterial);
                 Parser.SaveMaterialXML("SavedMaterials");
 
-                groupName = string.Empty;
+                selectedGroupName = string.Empty;
                 saveNewMaterial.idOfCombination = GlobalVariablesSD.currentShoe.ReturnMaterial(GlobalVariablesSD.currentShoe.currentMaterialName).idOfCombination;
                 UpdateMaterilasForPreview(saveNewMaterial.idOfCombination);
 
@@ -454,16 +454,16 @@ namespace ShoeDesigner
                 MaterialColorSD materialColorSD1 = new MaterialColorSD(color1);
                 materialColorSD1.id = maxIdClrCom1;
 
-                bool isInList1 = false;
+                bool isInList = false;
                 foreach (MaterialColorSD col in GlobalVariablesSD.listOfColors)
                 {
                     // A colour matching a default reuses its negative id and is never added again.
                     if (col.id == materialColorSD1.id)
                     {
-                        isInList1 = true;
+                        isInList = true;
                     }
                 }
-                if (isInList1 == false)
+                if (isInList == false)
                 {
                     GlobalVariablesSD.listOfColors.Add(materialColorSD1);
                     GlobalVariablesSD.dicOfColors[materialColorSD1.id] = materialColorSD1;
@@ -477,15 +477,15 @@ namespace ShoeDesigner
                     MaterialColorSD materialColorSD2 = new MaterialColorSD(color2);
                     materialColorSD2.id = maxIdClrCom2;
 
-                    isInList1 = false;
+                    isInList = false;
                     foreach (MaterialColorSD col in GlobalVariablesSD.listOfColors)
                     {
                         if (col.id == materialColorSD2.id)
                         {
-                            isInList1 = true;
+                            isInList = true;
                         }
                     }
-                    if (isInList1 == false)
+                    if (isInList == false)
                     {
                         GlobalVariablesSD.listOfColors.Add(materialColorSD2);
                         GlobalVariablesSD.dicOfColors[materialColorSD2.id] = materialColorSD2;
@@ -502,8 +502,7 @@ namespace ShoeDesigner
 
                 MaterialColorCombination currMatCol = new MaterialColorCombination(listOfClorIds);
 
-                int maxMatColCom = GetMaxIdForColorComb(currMatCol);
-                currMatCol.id = maxMatColCom;
+                currMatCol.id = GetMaxIdForColorComb(currMatCol);
                 currMatCol.price = price;
 
                 // An existing pair with the same id only takes the new price.
@@ -583,7 +582,7 @@ namespace ShoeDesigner
                     MeshRenderer childRendererMesh = childGameObject.GetComponent<MeshRenderer>();
                     if (childRendererMesh != null)
                     {
-                        SetMaterialAllPlatforms(childGameObject.gameObject);
+                        SetMaterialAllPlatforms(childGameObject);
                     }
                     
 
@@ -644,12 +643,12 @@ namespace ShoeDesigner
         /// the same order, or the highest id plus one. The pair {a, b} is therefore distinct from
         /// {b, a}.
         /// </summary>
-        public int GetMaxIdForColorComb(MaterialColorCombination tmbComb)
+        public int GetMaxIdForColorComb(MaterialColorCombination combination)
         {
             int maxId = -1;
             foreach (MaterialColorCombination matColComb in GlobalVariablesSD.listOfColorCombinations)
             {
-                if (tmbComb.colorCobinationIds[0] == matColComb.colorCobinationIds[0] && tmbComb.colorCobinationIds[1] == matColComb.colorCobinationIds[1])
+                if (combination.colorCobinationIds[0] == matColComb.colorCobinationIds[0] && combination.colorCobinationIds[1] == matColComb.colorCobinationIds[1])
                 {
                     maxId = matColComb.id;
                 }
@@ -719,27 +718,26 @@ namespace ShoeDesigner
 
 				// The target is for the shoe's yaw, shifted by 180 for every part except Sole and
 				// Heel, to end at 50 degrees. The signed distance goes into angle and LateUpdate
-				// turns it off. For example, yaw 100 on "Outside" gives Angle 280, which falls in
+				// turns it off. For example, yaw 100 on "Outside" gives shiftedYaw 280, which falls in
 				// the last branch, so angle is 360 - 280 + 50 = 130.
-				float tempRotartionAngle = rotationHolder.transform.eulerAngles.y;
-				int Angle = Mathf.FloorToInt(tempRotartionAngle);
+				int shiftedYaw = Mathf.FloorToInt(rotationHolder.transform.eulerAngles.y);
 
 				if (materialName != "Sole" && materialName != "Heel")
-					Angle += 180;
+					shiftedYaw += 180;
 				
-				// For Angle between 50 and 230 the shoe turns back by a negative amount. For
+				// For shiftedYaw between 50 and 230 the shoe turns back by a negative amount. For
 				// example, yaw 100 on "Sole" gives angle = -(100 - 50) = -50.
-				if (Angle > 50 && Angle < 230) {
-					angle = Angle - 50;
+				if (shiftedYaw > 50 && shiftedYaw < 230) {
+					angle = shiftedYaw - 50;
 					angle *= -1;
 				}
-				if (Angle <= 50) {
-					angle = 50 - Angle;
+				if (shiftedYaw <= 50) {
+					angle = 50 - shiftedYaw;
 				}
-				// Angle can reach up to 539 after the shift of 180. The result is still positive,
+				// shiftedYaw can reach up to 539 after the shift of 180. The result is still positive,
 				// so the turn is always forward, never over a full wrap.
-				if (Angle >= 230) {
-					angle = 360 - Angle + 50;
+				if (shiftedYaw >= 230) {
+					angle = 360 - shiftedYaw + 50;
 				}
 
                 // Resetting timer makes the next still frame apply the bright value again.
@@ -842,9 +840,9 @@ namespace ShoeDesigner
                 }
             }
             // Moves the scroll content back to x = 0 so the rebuilt list shows from its start.
-            Vector3 positionOfPrefab = prefab.transform.parent.localPosition;
-            positionOfPrefab.x = 0;
-            prefab.transform.parent.localPosition = positionOfPrefab;
+            Vector3 scrollPosition = prefab.transform.parent.localPosition;
+            scrollPosition.x = 0;
+            prefab.transform.parent.localPosition = scrollPosition;
         }
         /// <summary>
         /// Marks the list entry whose pair id matches the part. An empty name means the current
@@ -892,13 +890,13 @@ namespace ShoeDesigner
         /// <summary>
         /// Hiding the material scroll also clears the selected group.
         /// </summary>
-        public void ActivateSCROLLSUBSTANCE(bool disabe)
+        public void ActivateSCROLLSUBSTANCE(bool activate)
         {
-            if (!disabe)
+            if (!activate)
             {
                 groupName = string.Empty;
             }
-            avtivatedScrollHolder = disabe;
+            avtivatedScrollHolder = activate;
         }
         /// <summary>
         /// On first bake, every part is reset and then all materials are refreshed in one pass.

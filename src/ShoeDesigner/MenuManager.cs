@@ -151,17 +151,17 @@ namespace ShoeDesigner
 
             previusMenu = new Dictionary<string, Menu>();
 
-            Transform buildMode1 = GameObject.Find("UiCanvasMainMenu").transform;
+            Transform uiCanvas = GameObject.Find("UiCanvasMainMenu").transform;
 
             // Maps each build screen's name to the screen that Back returns to, so the back order
             // is BuildMode4 → 3 → 3.5 → 2 → 1.5 → 1. Keys must match the Menu GameObject names
             // exactly, because BackToLastMenu looks them up by CurrentMenu.name. Dictionary.Add
             // throws on a duplicate key.
-            previusMenu.Add("BuildMode1.5", buildMode1.Find("BuildMode1").GetComponent<Menu>());
-            previusMenu.Add("BuildMode2", buildMode1.Find("BuildMode1.5").GetComponent<Menu>());
-            previusMenu.Add("BuildMode3", buildMode1.Find("BuildMode3.5").GetComponent<Menu>());
-            previusMenu.Add("BuildMode3.5", buildMode1.Find("BuildMode2").GetComponent<Menu>());
-            previusMenu.Add("BuildMode4", buildMode1.Find("BuildMode3").GetComponent<Menu>());
+            previusMenu.Add("BuildMode1.5", uiCanvas.Find("BuildMode1").GetComponent<Menu>());
+            previusMenu.Add("BuildMode2", uiCanvas.Find("BuildMode1.5").GetComponent<Menu>());
+            previusMenu.Add("BuildMode3", uiCanvas.Find("BuildMode3.5").GetComponent<Menu>());
+            previusMenu.Add("BuildMode3.5", uiCanvas.Find("BuildMode2").GetComponent<Menu>());
+            previusMenu.Add("BuildMode4", uiCanvas.Find("BuildMode3").GetComponent<Menu>());
         }
 
         /// <summary>
@@ -176,13 +176,13 @@ namespace ShoeDesigner
             audioMenagerScript = camera.GetComponent<AudioMenager>();
             languageManagerScript = camera.GetComponent<LanguageManager>();
             modelMenagerScript = camera.GetComponent<ModelMenagerSD>();
-            Transform buildMode1 = GameObject.Find("UiCanvasMainMenu").transform;
+            Transform uiCanvas = GameObject.Find("UiCanvasMainMenu").transform;
             // When continuing the last save, the inspector-assigned start screen is hidden and the
             // game jumps straight to BuildMode2.
             if (GlobalVariablesMain.useLastSave == true)
             {
                 CurrentMenu.gameObject.SetActive(false);
-                CurrentMenu = buildMode1.Find("BuildMode2").GetComponent<Menu>();
+                CurrentMenu = uiCanvas.Find("BuildMode2").GetComponent<Menu>();
                 CurrentMenu.gameObject.SetActive(true);
             }
 
@@ -659,21 +659,21 @@ namespace ShoeDesigner
 
             List<string> keyList = new List<string>(previusMenu.Keys);
 
-            bool bufferMenuKey = false;
+            bool hasFixedBackMenu = false;
 
             //PARANOID check for backing to menu
             foreach (string menuKey in keyList)
             {
                 if (menuKey == currentMenuName)
                 {
-                    bufferMenuKey = true;
+                    hasFixedBackMenu = true;
                     previusMenu_menu = previusMenu[menuKey];
                 }
             }
 
             // A fixed mapping for the current screen takes priority over LastMenu. If neither
             // applies, Back does nothing.
-            if (bufferMenuKey == true)
+            if (hasFixedBackMenu == true)
                 ShowMenu(previusMenu_menu);
             else
             {
