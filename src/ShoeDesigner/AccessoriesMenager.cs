@@ -102,7 +102,7 @@ namespace ShoeDesigner
                     newMat.specularColor = item.material.GetColor("_SpecColor");
                 }
 
-                newMat.material = item.material.name;
+                newMat.materialName = item.material.name;
                 materialsForTintStartValues.Add(newMat);
             }
             rhineStonesSprites = new Dictionary<string, Sprite>();
@@ -318,20 +318,20 @@ namespace ShoeDesigner
                 if (lastSelectedAccess != null)
                 {
                     Transform copyOfAccTr = lastSelectedAccess.transform;
-                    Vector3 center = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.center;
-                    float colliderX = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.size.x;
-                    float colliderY = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.size.y;
-                    Vector3 rightPoint = center;
-                    Vector3 leftPoint = center;
-                    Vector3 upPoint = center;
-                    Vector3 downPoint = center;
+                    Vector3 pieceCenter = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.center;
+                    float boundsWidth = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.size.x;
+                    float boundsHeight = lastSelectedAccess.transform.GetChild(0).GetComponent<Renderer>().bounds.size.y;
+                    Vector3 rightPoint = pieceCenter;
+                    Vector3 leftPoint = pieceCenter;
+                    Vector3 upPoint = pieceCenter;
+                    Vector3 downPoint = pieceCenter;
                     // scale is 30 times the local x scale, truncated to an int. Example: a scale
                     // of 0.5 gives 15.
-                    int scale = (int)((float)30 * lastSelectedAccess.transform.localScale.x);
-                    rightPoint.x = center.x + colliderX;
-                    leftPoint.x = center.x - colliderX;
-                    upPoint.y = center.y + colliderY;
-                    downPoint.y = center.y - colliderY;
+                    int scale = (int)(30 * lastSelectedAccess.transform.localScale.x);
+                    rightPoint.x = pieceCenter.x + boundsWidth;
+                    leftPoint.x = pieceCenter.x - boundsWidth;
+                    upPoint.y = pieceCenter.y + boundsHeight;
+                    downPoint.y = pieceCenter.y - boundsHeight;
                     RaycastHit copyHit = new RaycastHit();
 
                     bool canSet = false;
@@ -551,8 +551,8 @@ namespace ShoeDesigner
                 lastSelectedAccess.GetComponent<AccessoriesDescription>().idOfRhinestoneColor = col.id;
                 lastSelectedAccess.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetColor("_BaseColor", col.color);
             }
-            UnityEngine.UI.Image tex = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
-            tex.color = col.color;
+            UnityEngine.UI.Image selectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
+            selectedImage.color = col.color;
         }
         /// <summary>
         /// Restores the tinted materials to the colours captured in Initialize, immediately and
@@ -585,7 +585,7 @@ namespace ShoeDesigner
                 // Initialize ran falls back to default, which is transparent black.
                 foreach (MaterialNameAndColors mainCol in materialsForTintStartValues)
                 {
-                    if (item.material.name == mainCol.material)
+                    if (item.material.name == mainCol.materialName)
                     {
                         matCol = mainCol;
                         break;
@@ -672,7 +672,7 @@ namespace ShoeDesigner
                     MaterialNameAndColors matCol = new MaterialNameAndColors();
                     foreach (MaterialNameAndColors mainCol in materialsForTintStartValues)
                     {
-                        if (item.material.name == mainCol.material)
+                        if (item.material.name == mainCol.materialName)
                         {
                             matCol = mainCol;
                             break;
@@ -751,7 +751,7 @@ namespace ShoeDesigner
             if (Mathf.Abs(camera.fieldOfView - FOV) > 0.1f)
             {
                 float oldFov = camera.fieldOfView;
-                camera.fieldOfView = new Vector3(Mathf.Lerp(camera.fieldOfView, FOV, Time.deltaTime * 4), 0, 0).x;
+                camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, FOV, Time.deltaTime * 4);
                 if (oldFov > camera.fieldOfView)
                 {
                     zoomIN = true;
@@ -1100,7 +1100,7 @@ namespace ShoeDesigner
         /// </summary>
         public bool CanSetAccessories(RaycastHit hit)
         {
-            int colliderIndex = hit.triangleIndex;
+            int triangleIndex = hit.triangleIndex;
             MeshCollider collider = hit.collider as MeshCollider;
 
             if (collider == null || collider.sharedMesh == null)
@@ -1111,9 +1111,9 @@ namespace ShoeDesigner
             int subMeshIndex = -1;
             // triangleIndex counts triangles across the whole mesh. Its three vertex indices sit
             // at positions index*3, index*3+1 and index*3+2 of the flat triangle array.
-            int vertexIndex1 = mesh.triangles[colliderIndex * 3];
-            int vertexIndex2 = mesh.triangles[colliderIndex * 3 + 1];
-            int vertexIndex3 = mesh.triangles[colliderIndex * 3 + 2];
+            int vertexIndex1 = mesh.triangles[triangleIndex * 3];
+            int vertexIndex2 = mesh.triangles[triangleIndex * 3 + 1];
+            int vertexIndex3 = mesh.triangles[triangleIndex * 3 + 2];
 
             // Each sub-mesh is searched for the same vertex triple in the same order. The index of
             // that sub-mesh is also the index into the renderer's sharedMaterials.
@@ -1218,9 +1218,9 @@ namespace ShoeDesigner
                 {
                     rotationHolderTransform = GameObject.Find("ShoeStandScene").transform.Find("RotationHolder");
                 }
-                GameObject decorationsHolder = rotationHolderTransform.Find("Decorations").Find(acc.name).gameObject;
+                GameObject template = rotationHolderTransform.Find("Decorations").Find(acc.name).gameObject;
                 GameObject decorationsCreatedAccHolder = rotationHolderTransform.Find("Decorations").Find("Created").gameObject;
-                access = Instantiate(decorationsHolder);
+                access = Instantiate(template);
                 access.GetComponent<AccessoriesDescription>().idOfAccessoires = id;
                 access.GetComponent<AccessoriesDescription>().name = acc.name;
                 access.GetComponent<AccessoriesDescription>().typeOfAccessories = typeOfAccessories;
@@ -1247,7 +1247,7 @@ namespace ShoeDesigner
                     access.transform.GetChild(0).GetComponent<Renderer>().material = diamondMaterial;
                     access.transform.GetChild(0).GetComponent<Renderer>().material.SetColor("_BaseColor", currentColor);
                 }
-                access.name = decorationsHolder.name;
+                access.name = template.name;
                 // The suffix is the highest existing "n" for this template plus one, or 0 when
                 // none exist. Example: with Bow_0 and Bow_2 present, the new piece is Bow_3. Names
                 // must keep exactly one "_" followed by an integer, or int.Parse throws.
@@ -1255,12 +1255,12 @@ namespace ShoeDesigner
                 foreach (Transform item in decorationsCreatedAccHolder.transform)
                 {
                     string[] accSplited = item.name.Split('_');
-                    if (accSplited[0] == decorationsHolder.name)
+                    if (accSplited[0] == template.name)
                     {
-                        int id2 = int.Parse(accSplited[1]);
-                        if (maxId < id2)
+                        int suffix = int.Parse(accSplited[1]);
+                        if (maxId < suffix)
                         {
-                            maxId = id2;
+                            maxId = suffix;
                         }
                     }
                 }
@@ -1304,8 +1304,8 @@ namespace ShoeDesigner
             {
                 lastColorSelected = null;
                 typeOfAccessories = string.Empty;
-                UnityEngine.UI.Image tex = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
-                tex.color = GlobalVariablesSD.listOfColorsForAceesories[0].color;
+                UnityEngine.UI.Image selectedImage = GameObject.Find("UiCanvasMainMenu").transform.Find("BuildMode3.5").Find("ModulsButton1").Find("Selected").GetComponent<UnityEngine.UI.Image>();
+                selectedImage.color = GlobalVariablesSD.listOfColorsForAceesories[0].color;
             }
             refreshedColors = false;
             if (refresh || typeOfAccessories != tyoeAcc)
@@ -1532,7 +1532,7 @@ namespace ShoeDesigner
         /// parts that exist only on the old piece are removed. Decorations on parts shared by both
         /// pieces stay where they are.
         /// </summary>
-        public void RemoveAccessoriesForBShoe(BackShoe bShoe, BackShoe newBShoe, FrontShoe fShoe)
+        public void RemoveAccessoriesForBShoe(BackShoe oldBShoe, BackShoe newBShoe, FrontShoe fShoe)
         {
             if (GlobalVariablesSD.currentShoe.accessories.Count != 0)
             {
@@ -1546,9 +1546,9 @@ namespace ShoeDesigner
                     string partOfName = newBShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Back" + item;
                     FirstList.Add(partOfName);
                 }
-                foreach (string item in bShoe.listPart)
+                foreach (string item in oldBShoe.listPart)
                 {
-                    string partOfName = bShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Back" + item;
+                    string partOfName = oldBShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Back" + item;
                     SecondList.Add(partOfName);
                 }
                 if (newBShoe.middleRight)
@@ -1561,14 +1561,14 @@ namespace ShoeDesigner
                     string partOfName = newBShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideLeft" + fShoe.middleName;
                     FirstList.Add(partOfName);
                 }
-                if (bShoe.middleRight)
+                if (oldBShoe.middleRight)
                 {
-                    string partOfName = bShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideRight" + fShoe.middleName;
+                    string partOfName = oldBShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideRight" + fShoe.middleName;
                     SecondList.Add(partOfName);
                 }
-                if (bShoe.middleLeft)
+                if (oldBShoe.middleLeft)
                 {
-                    string partOfName = bShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideLeft" + fShoe.middleName;
+                    string partOfName = oldBShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideLeft" + fShoe.middleName;
                     SecondList.Add(partOfName);
                 }
                 List<string> newList = RemoveSameElements(FirstList, SecondList);

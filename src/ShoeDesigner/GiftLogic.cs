@@ -152,8 +152,8 @@ public class GiftLogic : MonoBehaviour {
 
 	public void DisableVisitPage(){
 		if(PlayerPrefs.HasKey("visitedPage")){
-			GameObject facebookButton = GameObject.Find("UiCanvasMainMenu").transform.Find("InAppAndroid").Find("Background").Find("MenuHolder").Find("MenuGrid").Find("VisitPageButton").gameObject;         
-			facebookButton.SetActive(false);
+			GameObject visitPageButton = GameObject.Find("UiCanvasMainMenu").transform.Find("InAppAndroid").Find("Background").Find("MenuHolder").Find("MenuGrid").Find("VisitPageButton").gameObject;         
+			visitPageButton.SetActive(false);
 			CloseInAPP();
 		} 
 	}

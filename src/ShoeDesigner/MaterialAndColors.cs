@@ -18,7 +18,7 @@ namespace ShoeDesigner
     /// </summary>
     public class MaterialNameAndColors
     {
-        public string material;
+        public string materialName;
         public Color mainColor;
         public Color specularColor;
     }

@@ -232,8 +232,8 @@ namespace ShoeDesigner
             // does nothing.
             if (SceneManager.GetActiveScene().name != "Main scene")
             {
-                RotationOfModel controlForRotartionOfo = GameObject.Find("RotationHolder").GetComponent<RotationOfModel>();
-                controlForRotartionOfo.disableRotationOfModel = disable;
+                RotationOfModel rotationOfModel = GameObject.Find("RotationHolder").GetComponent<RotationOfModel>();
+                rotationOfModel.disableRotationOfModel = disable;
             }
         }
 
@@ -469,13 +469,13 @@ namespace ShoeDesigner
             GameObject image = GameObject.Find("UiCanvasMainMenu").gameObject.transform.Find("BuildMode4").Find("SharePicture").Find("Photo").Find("Image1").gameObject;
             if (image != null)
             {
-                Image renderer = image.GetComponent<Image>();
-                if (renderer.sprite != null)
+                Image photoImage = image.GetComponent<Image>();
+                if (photoImage.sprite != null)
                 {
                     // The old sprite, its full-screen texture and the last square capture are
                     // destroyed before a new capture, so repeated shares do not pile up textures.
-                    Destroy(renderer.sprite.texture);
-                    Destroy(renderer.sprite);
+                    Destroy(photoImage.sprite.texture);
+                    Destroy(photoImage.sprite);
                     Destroy(texForShare);
                 }
 
@@ -492,7 +492,7 @@ namespace ShoeDesigner
                 int newHeight = texForShare.height - (int)(texForShare.height * 0.2f);
                 int x = (width - newHeight) / 2;
                 sprite = Sprite.Create(texForShare, new Rect(x, (int)(texForShare.height * 0.15f), newHeight, newHeight), new Vector2(0, 0));
-                renderer.sprite = sprite;
+                photoImage.sprite = sprite;
 
 
                 byte[] bytes = texForShare.EncodeToPNG();
@@ -776,7 +776,7 @@ namespace ShoeDesigner
             foreach (SaveItemSD item in GlobalVariablesSD.listSaveItemSD)
             {
                 Debug.Log("LOAD ITEM " + item.indexName);
-                GameObject loadItem = GameObject.Instantiate(emptyLoadButton) as GameObject;
+                GameObject loadItem = GameObject.Instantiate(emptyLoadButton);
                 loadItem.SetActive(true);
                 loadItem.GetComponent<ScrollItem>().SetSaveItem(item);
                 loadItem.name = "Button_" + item.indexName;
@@ -903,7 +903,7 @@ namespace ShoeDesigner
             {
                 foreach (BackShoe bShoe in GlobalVariablesSD.dicBackShoes[GlobalVariablesSD.currentShoe.typeOfShoes])
                 {
-                    GameObject item = (GameObject)GameObject.Instantiate(emptyButton);
+                    GameObject item = GameObject.Instantiate(emptyButton);
                     item.SetActive(true);
                     item.GetComponent<ScrollBarDisableRotOfModel>().DisableImages();
                     item.GetComponent<ScrollItem>().SetBackShoe(bShoe);
@@ -920,7 +920,7 @@ namespace ShoeDesigner
             {
                 foreach (BackSole bSole in GlobalVariablesSD.listBackSoles)
                 {
-                    GameObject item = (GameObject)GameObject.Instantiate(emptyButton);
+                    GameObject item = GameObject.Instantiate(emptyButton);
                     item.SetActive(true);
                     item.GetComponent<ScrollBarDisableRotOfModel>().DisableImages();
                     item.GetComponent<ScrollItem>().SetBackSole(bSole);
@@ -936,7 +936,7 @@ namespace ShoeDesigner
             {
                 foreach (FrontShoe fShoe in GlobalVariablesSD.dicFrontShoes[GlobalVariablesSD.currentShoe.typeOfShoes])
                 {
-                    GameObject item = (GameObject)GameObject.Instantiate(emptyButton);
+                    GameObject item = GameObject.Instantiate(emptyButton);
                     item.SetActive(true);
                     item.GetComponent<ScrollBarDisableRotOfModel>().DisableImages();
                     item.GetComponent<ScrollItem>().SetFrontShoe(fShoe);
@@ -955,7 +955,7 @@ namespace ShoeDesigner
                 {
                     foreach (FrontSole fSole in GlobalVariablesSD.listFrontSoles)
                     {
-                        GameObject item = (GameObject)GameObject.Instantiate(emptyButton);
+                        GameObject item = GameObject.Instantiate(emptyButton);
                         item.SetActive(true);
                         item.GetComponent<ScrollBarDisableRotOfModel>().DisableImages();
                         item.GetComponent<ScrollItem>().SetFrontSole(fSole);
@@ -971,7 +971,7 @@ namespace ShoeDesigner
                 {
                     foreach (FrontSole fSole in GlobalVariablesSD.listTypeOfPlatform)
                     {
-                        GameObject item = (GameObject)GameObject.Instantiate(emptyButton);
+                        GameObject item = GameObject.Instantiate(emptyButton);
                         item.SetActive(true);
                         item.GetComponent<ScrollBarDisableRotOfModel>().DisableImages();
                         item.GetComponent<ScrollItem>().SetFrontSole(fSole);
@@ -985,9 +985,9 @@ namespace ShoeDesigner
                 }
             }
             // Scrolls the list back to its start on every rebuild.
-            Vector3 posiz = emptyButton.transform.parent.localPosition;
-            posiz.x = 0;
-            emptyButton.transform.parent.localPosition = posiz;
+            Vector3 newPos = emptyButton.transform.parent.localPosition;
+            newPos.x = 0;
+            emptyButton.transform.parent.localPosition = newPos;
             RefreshSelectionOfModel();
         }
         private void SetNative(int i)
@@ -1176,9 +1176,9 @@ namespace ShoeDesigner
 
                 if ((GlobalVariablesSD.currentShoe.backShoe != null) && (GlobalVariablesSD.currentShoe.backShoe.middleRight))
                 {
-                    string sideMiddleL = fShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideRight" + fShoe.middleName;
-                    ShowDisableModel(fShoe.groupName, "Middle", sideMiddleL + "-Inside", true);
-                    ShowDisableModel(fShoe.groupName, "Middle", sideMiddleL + "-Out", true);
+                    string sideMiddleR = fShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "SideRight" + fShoe.middleName;
+                    ShowDisableModel(fShoe.groupName, "Middle", sideMiddleR + "-Inside", true);
+                    ShowDisableModel(fShoe.groupName, "Middle", sideMiddleR + "-Out", true);
 
                     foreach (string itemMiddle in fShoe.listPartMiddle)
                     {
@@ -1210,12 +1210,12 @@ namespace ShoeDesigner
                     {
                         string objName = fShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "Front" + typeOfShoePart;
                         Vector3 r;
-                        Transform bShoeTransform = ShowDisableModel(fShoe.groupName, "Front", objName, true);
-                        r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                        Transform pieceTransform = ShowDisableModel(fShoe.groupName, "Front", objName, true);
+                        r = pieceTransform.GetComponent<Renderer>().bounds.center;
 
                         if (!fShoe.hasAccessory || !fShoe.hasMetal)
                         {
-                            foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                            foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                             {
                                 if (mat != null)
                                 {
@@ -1246,17 +1246,17 @@ namespace ShoeDesigner
                     accessoriesMenagerScript.center.transform.position = new Vector3(-4000f, 0.5f, -11.6f);
 
                 }
-                bool randomized = false;
+                bool reloadShadow = false;
                 // The shadow is reloaded only on the first front upper or when the pointy flag
                 // changes, because only that affects the front part of the shadow.
                 if ((GlobalVariablesSD.currentShoe.frontShoe == null) || (GlobalVariablesSD.currentShoe.frontShoe.pointy != fShoe.pointy))
                 {
-                    randomized = true;
+                    reloadShadow = true;
                 }
 
                 GlobalVariablesSD.currentShoe.frontShoe = fShoe;
 
-                if (randomized)
+                if (reloadShadow)
                 {
                     SetShadow();
                 }
@@ -1287,12 +1287,12 @@ namespace ShoeDesigner
                     // Boot piece names have no "Front" or "Back" infix.
                     string objName = fShoe.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + typeOfShoePart;
                     Vector3 r;
-                    Transform bShoeTransform = ShowDisableModel(fShoe.groupName, "Front", objName, true);
-                    r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                    Transform pieceTransform = ShowDisableModel(fShoe.groupName, "Front", objName, true);
+                    r = pieceTransform.GetComponent<Renderer>().bounds.center;
 
                     if (!fShoe.hasAccessory || !fShoe.hasMetal)
                     {
-                        foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                        foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                         {
                             if (mat != null)
                             {
@@ -1349,15 +1349,15 @@ namespace ShoeDesigner
                 accessoriesMenagerScript.centarOfFrontShoe.transform.position = frontVector;
             }
 
-            bool randomized = false;
+            bool reloadShadow = false;
             if ((GlobalVariablesSD.currentShoe.frontShoe == null) || (GlobalVariablesSD.currentShoe.frontShoe.pointy != fShoe.pointy))
             {
-                randomized = true;
+                reloadShadow = true;
             }
 
             GlobalVariablesSD.currentShoe.frontShoe = fShoe;
 
-            if (randomized)
+            if (reloadShadow)
             {
                 SetShadow();
             }
@@ -1447,12 +1447,12 @@ namespace ShoeDesigner
                         }
 
                         Vector3 r;
-                        Transform bShoeTransform = ShowDisableModel(bSole.groupName, "Back", objName, true);
-                        r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                        Transform pieceTransform = ShowDisableModel(bSole.groupName, "Back", objName, true);
+                        r = pieceTransform.GetComponent<Renderer>().bounds.center;
 
                         if (!bSole.hasAccessory || !bSole.hasMetal)
                         {
-                            foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                            foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                             {
                                 if (mat.name.Contains("Metal"))
                                 {
@@ -1531,11 +1531,11 @@ namespace ShoeDesigner
                             objName = fSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "FrontPointy" + typeOfShoePart;
                         }
                         Vector3 r;
-                        Transform bShoeTransform = ShowDisableModel(fSole.groupName, "Front", objName, true);
-                        r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                        Transform pieceTransform = ShowDisableModel(fSole.groupName, "Front", objName, true);
+                        r = pieceTransform.GetComponent<Renderer>().bounds.center;
                         if (!fSole.hasAccessory || !fSole.hasMetal)
                         {
-                            foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                            foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                             {
                                 if (mat.name.Contains("Metal"))
                                 {
@@ -1562,11 +1562,11 @@ namespace ShoeDesigner
                         }
 
                         Vector3 r;
-                        Transform bShoeTransform = ShowDisableModel(fSole.groupName, "Back", objName, true);
-                        r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                        Transform pieceTransform = ShowDisableModel(fSole.groupName, "Back", objName, true);
+                        r = pieceTransform.GetComponent<Renderer>().bounds.center;
                         if (!fSole.hasAccessory || !fSole.hasMetal)
                         {
-                            foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                            foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                             {
                                 if (mat.name.Contains("Metal"))
                                 {
@@ -1592,11 +1592,11 @@ namespace ShoeDesigner
                             objName = fSole.objectName + GlobalVariablesSD.currentShoe.heightOfHeels + "FrontPointy" + typeOfShoePart;
                         }
                         Vector3 r;
-                        Transform bShoeTransform = ShowDisableModel(fSole.groupName, "Front", objName, true);
-                        r = bShoeTransform.GetComponent<Renderer>().bounds.center;
+                        Transform pieceTransform = ShowDisableModel(fSole.groupName, "Front", objName, true);
+                        r = pieceTransform.GetComponent<Renderer>().bounds.center;
                         if (!fSole.hasAccessory || !fSole.hasMetal)
                         {
-                            foreach (Material mat in bShoeTransform.GetComponent<Renderer>().sharedMaterials)
+                            foreach (Material mat in pieceTransform.GetComponent<Renderer>().sharedMaterials)
                             {
                                 if (mat.name.Contains("Metal"))
                                 {

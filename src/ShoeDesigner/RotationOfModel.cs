@@ -136,7 +136,7 @@ namespace ShoeDesigner
 
         public void ResetRotaionOfCamera()
         {
-            mainCamera.transform.parent.transform.eulerAngles = rotaionOfCamera;
+            mainCamera.transform.parent.eulerAngles = rotaionOfCamera;
         }
 
         public void RotateModel(float speed)

@@ -376,14 +376,13 @@ namespace ShoeDesigner
         /// </summary>
         public static bool BuyItem(int idOfItem, int priceOfItem, string typeOfItem)
         {
-            int price = priceOfItem;
 
 
             updated = false;
-            if (SaveMenager.isEnoughMoney(price))
+            if (SaveMenager.isEnoughMoney(priceOfItem))
             {
 
-                SaveMenager.SpentMoney(price);
+                SaveMenager.SpentMoney(priceOfItem);
                 if (PlayerPrefs.HasKey(myUser + "_" + typeOfItem))
                 {
 

@@ -389,33 +389,33 @@ namespace ShoeDesigner
                     // Each side holder is moved to the visual root's local position, so the copies
                     // sit where the originals are.
                     shoeLeft.localPosition = new Vector3(shVisual.localPosition.x, shVisual.localPosition.y, shVisual.localPosition.z);
-                    GameObject g = GameObject.Instantiate(oneRef) as GameObject;
+                    GameObject leftCopy = GameObject.Instantiate(oneRef);
                     // The copies drop collider, animation and rotation-scroll components, so only
                     // the originals carry them.
-                    Object.Destroy(g.GetComponent<MeshCollider>());
-                    Object.Destroy(g.GetComponent<Animation>());
-                    Object.Destroy(g.GetComponent<ScrollBarDisableRotOfModel>());
-                    g.name = oneRef.name;
-                    g.transform.position = shoeLeft.position;
-                    g.transform.rotation = shoeLeft.rotation;
+                    Object.Destroy(leftCopy.GetComponent<MeshCollider>());
+                    Object.Destroy(leftCopy.GetComponent<Animation>());
+                    Object.Destroy(leftCopy.GetComponent<ScrollBarDisableRotOfModel>());
+                    leftCopy.name = oneRef.name;
+                    leftCopy.transform.position = shoeLeft.position;
+                    leftCopy.transform.rotation = shoeLeft.rotation;
                     // SetParent keeps the world scale by default. The local scale is reset to one
                     // after parenting so the copy matches its holder.
-                    g.transform.SetParent(shoeLeft);
-                    g.transform.localScale = Vector3.one;
-                    refToLeftShoeModels.Add(g);
+                    leftCopy.transform.SetParent(shoeLeft);
+                    leftCopy.transform.localScale = Vector3.one;
+                    refToLeftShoeModels.Add(leftCopy);
                     ///right
                     shoeRight.localPosition = new Vector3(shVisual.localPosition.x, shVisual.localPosition.y, shVisual.localPosition.z);
-                    GameObject k = GameObject.Instantiate(oneRef) as GameObject;
-                    Object.Destroy(k.GetComponent<MeshCollider>());
-                    Object.Destroy(k.GetComponent<Animation>());
-                    Object.Destroy(k.GetComponent<ScrollBarDisableRotOfModel>());
+                    GameObject rightCopy = GameObject.Instantiate(oneRef);
+                    Object.Destroy(rightCopy.GetComponent<MeshCollider>());
+                    Object.Destroy(rightCopy.GetComponent<Animation>());
+                    Object.Destroy(rightCopy.GetComponent<ScrollBarDisableRotOfModel>());
 
-                    k.name = oneRef.name;
-                    k.transform.position = shoeRight.position;
-                    k.transform.rotation = shoeRight.rotation;
-                    k.transform.SetParent(shoeRight);
-                    refToRightShoeModels.Add(k);
-                    k.transform.localScale = Vector3.one;
+                    rightCopy.name = oneRef.name;
+                    rightCopy.transform.position = shoeRight.position;
+                    rightCopy.transform.rotation = shoeRight.rotation;
+                    rightCopy.transform.SetParent(shoeRight);
+                    refToRightShoeModels.Add(rightCopy);
+                    rightCopy.transform.localScale = Vector3.one;
 
                 }
             }
@@ -430,30 +430,30 @@ namespace ShoeDesigner
                 foreach (var item in keys)
                 {
 
-                    Transform acceLeft = null;
-                    Transform acceRight = null;
+                    Transform accessLeftHolder = null;
+                    Transform accessRightHolder = null;
                     if (SceneManager.GetActiveScene().name == "Main scene")
                     {
 
-                        acceLeft = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesLeftCopy/AccessLeft").transform;
-                        acceRight = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesRightCopy/AccessRight").transform;
+                        accessLeftHolder = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesLeftCopy/AccessLeft").transform;
+                        accessRightHolder = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesRightCopy/AccessRight").transform;
                     }
                     else
                     {
 
-                        acceLeft = GameObject.Find("AccessLeft").transform;
-                        acceRight = GameObject.Find("AccessRight").transform;
+                        accessLeftHolder = GameObject.Find("AccessLeft").transform;
+                        accessRightHolder = GameObject.Find("AccessRight").transform;
                     }
                     // Only the height follows the shoes root. X and Z are pinned to 0 in the
                     // holder.
-                    acceLeft.localPosition = new Vector3(0, shoes.localPosition.y, 0);
+                    accessLeftHolder.localPosition = new Vector3(0, shoes.localPosition.y, 0);
                     // Child 0 of each accessory key is the visible mesh that gets copied. Every
                     // key needs at least one child.
-                    GameObject accLeft = GameObject.Instantiate(item.transform.GetChild(0).gameObject) as GameObject;
+                    GameObject accLeft = GameObject.Instantiate(item.transform.GetChild(0).gameObject);
                     Object.Destroy(accLeft.transform.GetComponent<MeshCollider>());
                     Object.Destroy(accLeft.transform.GetComponent<Animation>());
                     accLeft.name = item.name;
-                    accLeft.transform.SetParent(acceLeft);
+                    accLeft.transform.SetParent(accessLeftHolder);
                     // Local transform values are copied after parenting, so the copy keeps the
                     // accessory's pose relative to its new holder.
                     accLeft.transform.localPosition = item.transform.localPosition;
@@ -464,12 +464,12 @@ namespace ShoeDesigner
 
                     //right
 
-                    acceRight.localPosition = new Vector3(0, shoes.localPosition.y, 0);
-                    GameObject accRight = GameObject.Instantiate(item.transform.GetChild(0).gameObject) as GameObject;
+                    accessRightHolder.localPosition = new Vector3(0, shoes.localPosition.y, 0);
+                    GameObject accRight = GameObject.Instantiate(item.transform.GetChild(0).gameObject);
                     Object.Destroy(accRight.transform.GetComponent<MeshCollider>());
                     Object.Destroy(accRight.transform.GetComponent<Animation>());
                     accRight.name = item.name;
-                    accRight.transform.SetParent(acceRight);
+                    accRight.transform.SetParent(accessRightHolder);
                     accRight.transform.localPosition = item.transform.localPosition;
                     accRight.transform.localRotation =  item.transform.localRotation;
                     accRight.transform.localScale = item.transform.localScale;
@@ -483,41 +483,41 @@ namespace ShoeDesigner
             // mirrored only once, until DeleteRefToRightLeft resets the flag.
             if (!scaleZ)
             {
-                GameObject sh = null;
+                GameObject shadow = null;
                 Transform sLeft = null;
                 Transform sRigth = null;
                 if (SceneManager.GetActiveScene().name == "Main scene")
                 {
-                    sh = GameObject.Find("3dScene/Shoes/RotationHolder/Shadow").gameObject;
+                    shadow = GameObject.Find("3dScene/Shoes/RotationHolder/Shadow").gameObject;
                     sLeft = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesLeftCopy").transform;
                     sRigth = GameObject.Find("3dScene/Shoes/RotationHolder/ShoesRightCopy").transform;
                 }
                 else
                 {
-                    sh = GameObject.Find("Shadow").gameObject;
+                    shadow = GameObject.Find("Shadow").gameObject;
                     sLeft = GameObject.Find("ShoesLeftCopy").transform;
                     sRigth = GameObject.Find("ShoesRightCopy").transform;
                 }
-                GameObject shLeft = GameObject.Instantiate(sh) as GameObject;
+                GameObject shLeft = GameObject.Instantiate(shadow);
                 shLeft.name = "ShadowLeft";
                 shLeft.transform.SetParent(sLeft);
-                shLeft.transform.localScale = sh.transform.localScale;
-                shLeft.transform.localPosition = sh.transform.localPosition;
-                shLeft.transform.localRotation = sh.transform.localRotation;
+                shLeft.transform.localScale = shadow.transform.localScale;
+                shLeft.transform.localPosition = shadow.transform.localPosition;
+                shLeft.transform.localRotation = shadow.transform.localRotation;
 
-                GameObject shRight = GameObject.Instantiate(sh) as GameObject;
+                GameObject shRight = GameObject.Instantiate(shadow);
                 shRight.name = "ShadowRight";
                 shRight.transform.SetParent(sRigth);
-                shRight.transform.localScale = sh.transform.localScale;
-                shRight.transform.localPosition = sh.transform.localPosition;
-                shRight.transform.localRotation = sh.transform.localRotation;
+                shRight.transform.localScale = shadow.transform.localScale;
+                shRight.transform.localPosition = shadow.transform.localPosition;
+                shRight.transform.localRotation = shadow.transform.localRotation;
                 // The shared shadow is hidden, and each side shows its own copy instead, so
                 // shadows follow the separated pair.
-                sh.GetComponent<Renderer>().enabled = false;
+                shadow.GetComponent<Renderer>().enabled = false;
                 shRight.GetComponent<Renderer>().enabled = true;
                 shLeft.GetComponent<Renderer>().enabled = true;
-                shRight.gameObject.SetActive(true);
-                shLeft.gameObject.SetActive(true);
+                shRight.SetActive(true);
+                shLeft.SetActive(true);
 
                 // A Z scale of -1 mirrors the left holder, turning a right-shaped copy into a left
                 // shoe. This lookup is by name only, so it can match any object named
@@ -592,16 +592,16 @@ namespace ShoeDesigner
         /// </summary>
         public void ShowReferentOfOriginalModels(bool show)
         {
-            List<GameObject> accL = new List<GameObject>();
+            List<GameObject> accessoryMeshes = new List<GameObject>();
             List<GameObject> keys = new List<GameObject>(accessories.Keys);
             foreach (var item in keys)
             {
-                accL.Add(item.transform.GetChild(0).gameObject);
+                accessoryMeshes.Add(item.transform.GetChild(0).gameObject);
             }
-            ShowRefModels(accL, show);
+            ShowRefModels(accessoryMeshes, show);
 
-            List<GameObject> listA = new List<GameObject>(refToOriginalModels);
-            ShowRefModels(listA, show);
+            List<GameObject> originalModels = new List<GameObject>(refToOriginalModels);
+            ShowRefModels(originalModels, show);
 
             ShowLeftRightShoe(!show);
 
@@ -759,11 +759,6 @@ namespace ShoeDesigner
         {
 
             List<int> listOfCombinations = new List<int>();
-            List<int> listOfColors = new List<int>();
-            foreach (var item in GlobalVariablesSD.listOfColors)
-            {
-                listOfColors.Add(item.id);
-            }
             foreach (var item in GlobalVariablesSD.listOfColorCombinations)
             {
                 listOfCombinations.Add(item.id);
@@ -773,10 +768,6 @@ namespace ShoeDesigner
             shininess = Random.Range(0, 1f);
 
             idOfCombination = listOfCombinations[Random.Range(0, listOfCombinations.Count)];
-
-            List<bool> listOfBool = new List<bool>();
-            listOfBool.Add(true);
-            listOfBool.Add(false);
 
             diffuseTextureTileX = Random.Range(1, 30);
             diffuseTextureTileY = Random.Range(1, 30);
@@ -792,8 +783,7 @@ namespace ShoeDesigner
         {
             if (mat != null)
             {
-                MaterialColorCombination comb = new MaterialColorCombination();
-                comb = GlobalVariablesSD.dicOfColorCombinations[idOfCombination];
+                MaterialColorCombination comb = GlobalVariablesSD.dicOfColorCombinations[idOfCombination];
 
                 // Works on a copy of the ids, so reversing the order never changes the shared
                 // global combination.
