@@ -256,8 +256,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 
             if (texture != null)
             {
-                Sprite sp = new Sprite();
-                sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+                Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 imageObj.GetComponent<Image>().enabled = true;
                 imageObj.GetComponent<Image>().sprite = sp;
             }
@@ -350,8 +349,7 @@ public class LazyLoadManager : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 
         if(texture != null && imageObj != null)
         {
-            Sprite sp = new Sprite();
-            sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             imageObj.GetComponent<Image>().enabled = true;
             imageObj.GetComponent<Image>().sprite = sp;
         }

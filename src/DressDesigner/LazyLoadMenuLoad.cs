@@ -146,8 +146,7 @@ public class LazyLoadMenuLoad : MonoBehaviour
             }
             if (texture != null)
             {
-                Sprite mySprite = new Sprite();
-                mySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+                Sprite mySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 rotateAnimation.Stop("RotateZGUI0-360");
                 loadingObj.GetComponent<Image>().enabled = false;
                 imageObj.GetComponent<Image>().enabled = true;

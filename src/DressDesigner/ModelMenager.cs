@@ -221,31 +221,29 @@ namespace DressDesigner {
             int height = Screen.height;
 
             if (isFaceHolder) {
-                GameObject imageAndroid = GameObject.Find("Canvas").gameObject.transform.Find("SharePicture").Find("Holder").Find("ImageForFaceTwitter").gameObject;
-                UnityEngine.UI.Image img = imageAndroid.GetComponent<UnityEngine.UI.Image>();
+                GameObject previewObject = GameObject.Find("Canvas").gameObject.transform.Find("SharePicture").Find("Holder").Find("ImageForFaceTwitter").gameObject;
+                UnityEngine.UI.Image img = previewObject.GetComponent<UnityEngine.UI.Image>();
                 // The old preview sprite is destroyed before a new one is made from the current
                 // texture, so repeated shares do not leave orphaned sprites.
                 if (img.sprite != null) {
                     Destroy(img.sprite);
                 }
 
-                Sprite sprite = new Sprite();
                 int progressBarContainerHeight = texForShareFace.height - (int)(texForShareFace.height * 0.4f);
                 int delta = (width - progressBarContainerHeight) / 2;
-                sprite = Sprite.Create(texForShareFace, new Rect(0, 0, texForShareFace.width, texForShareFace.height), new Vector2(0, 0));
+                Sprite sprite = Sprite.Create(texForShareFace, new Rect(0, 0, texForShareFace.width, texForShareFace.height), new Vector2(0, 0));
 
                 img.sprite = sprite;
             } else {
-                GameObject imageAndroid = GameObject.Find("Canvas").gameObject.transform.Find("SharePicture").Find("Holder").Find("ImageForInstagram").gameObject;
-                UnityEngine.UI.Image img = imageAndroid.GetComponent<UnityEngine.UI.Image>();
+                GameObject previewObject = GameObject.Find("Canvas").gameObject.transform.Find("SharePicture").Find("Holder").Find("ImageForInstagram").gameObject;
+                UnityEngine.UI.Image img = previewObject.GetComponent<UnityEngine.UI.Image>();
                 if (img.sprite != null) {
                     Destroy(img.sprite);
                 }
 
-                Sprite sprite = new Sprite();
                 int progressBarContainerHeight = texForShareInstagram.height - (int)(texForShareInstagram.height * 0.4f);
                 int delta = (width - progressBarContainerHeight) / 2;
-                sprite = Sprite.Create(texForShareInstagram, new Rect(0, 0, texForShareInstagram.width, texForShareInstagram.height), new Vector2(0, 0));
+                Sprite sprite = Sprite.Create(texForShareInstagram, new Rect(0, 0, texForShareInstagram.width, texForShareInstagram.height), new Vector2(0, 0));
 
                 img.sprite = sprite;
             }
@@ -255,9 +253,9 @@ namespace DressDesigner {
             try {
                 // The Java-side SaveToSD method is reached through the current Unity activity; any
                 // failure, including on non-Android platforms, is only logged.
-                using (AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
-                    using (AndroidJavaObject call = player.GetStatic<AndroidJavaObject>("currentActivity")) {
-                        call.Call("SaveToSD", Application.persistentDataPath + "/SaveForShareFacebookTwiter.png", "Image saved");
+                using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
+                    using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
+                        currentActivity.Call("SaveToSD", Application.persistentDataPath + "/SaveForShareFacebookTwiter.png", "Image saved");
                     }
                 }
             } catch (Exception) {

@@ -486,12 +486,11 @@ namespace ShoeDesigner
                 texForShare.Apply();
 
 
-                Sprite sprite = new Sprite();
                 // The preview sprite is a square of 80% of the screen height, starting 15% up. For
                 // example, at 1920x1080 the side is 864, x = 528 and y = 162.
                 int newHeight = texForShare.height - (int)(texForShare.height * 0.2f);
                 int x = (width - newHeight) / 2;
-                sprite = Sprite.Create(texForShare, new Rect(x, (int)(texForShare.height * 0.15f), newHeight, newHeight), new Vector2(0, 0));
+                Sprite sprite = Sprite.Create(texForShare, new Rect(x, (int)(texForShare.height * 0.15f), newHeight, newHeight), new Vector2(0, 0));
                 photoImage.sprite = sprite;
 
 
