@@ -35,8 +35,7 @@ public class HUDFPS : MonoBehaviour
                 // This is the mean of the per-frame rates; for example frames of 20 and 40 fps
                 // give 30.
                 float fps = accum / frames;
-                string format = System.String.Format("{0:F2} ", fps);
-                fpsText.text = format;
+                fpsText.text = System.String.Format("{0:F2} ", fps);
 
                 // Below 15 is red, 15 to 25 is yellow, and 25 or above is green.
                 if (fps < 15)

@@ -184,15 +184,15 @@ public class LanguageManager : MonoBehaviour
             isMusic = bool.Parse(PlayerPrefs.GetString("music"));
         }
 
-        GameObject soundImageObj2 = GameObject.Find("Canvas").transform.Find("GameSettings").Find("SettingPanel").Find("MusicBtn").Find("Sound").gameObject;
+        GameObject musicImageObj = GameObject.Find("Canvas").transform.Find("GameSettings").Find("SettingPanel").Find("MusicBtn").Find("Sound").gameObject;
 
         if (isMusic)
         {
-            soundImageObj2.GetComponent<Image>().sprite = enabledMusic;
+            musicImageObj.GetComponent<Image>().sprite = enabledMusic;
         }
         else
         {
-            soundImageObj2.GetComponent<Image>().sprite = disabledMusic;
+            musicImageObj.GetComponent<Image>().sprite = disabledMusic;
         }
     }
 
@@ -237,11 +237,11 @@ public class LanguageManager : MonoBehaviour
         if (asset == null)
             return;
 
-        XElement xmlParser = XElement.Parse(asset.ToString());
+        XElement root = XElement.Parse(asset.ToString());
 
         // Entries are read by position among the "xml" child elements, so every language file must
         // keep the same order.
-        IEnumerable<XElement> elements = xmlParser.Elements("xml");
+        IEnumerable<XElement> elements = root.Elements("xml");
 
         // A short file throws ArgumentOutOfRangeException partway through; fields assigned before
         // that keep the new text and the rest keep the old.
@@ -308,8 +308,7 @@ public class LanguageManager : MonoBehaviour
 
             foreach (string s in listOfMessages.ToArray())
             {
-                string fix = ArabicFixer.Fix(s, false, false);
-                listOfMessages[brojac] = fix;
+                listOfMessages[brojac] = ArabicFixer.Fix(s, false, false);
                 brojac++;
             }
         }

@@ -85,10 +85,10 @@ public class LanguageManagerLoad : MonoBehaviour
 		if (asset == null)
 			return;
 		
-		XElement xmlParser = XElement.Parse(asset.ToString());
+		XElement root = XElement.Parse(asset.ToString());
 		
 		// Uses the same language files as LanguageManager; the loading text is element 13.
-		IEnumerable<XElement> elements = xmlParser.Elements("xml");
+		IEnumerable<XElement> elements = root.Elements("xml");
 		
 		// A file with fewer than 14 entries keeps the default "Loading".
 		try

@@ -221,11 +221,11 @@ namespace DressDesigner
         /// </summary>
         public bool ReturnToModelLastPosition() 
         {
-            bool zbor = true;
+            bool arrived = true;
 
             if (stopMove == true)
             {
-                zbor = false;
+                arrived = false;
 
                 if (historyOfPosition.Count >= 1)
                 {
@@ -243,21 +243,21 @@ namespace DressDesigner
                     }
                     else
                     {
-                        zbor = true;
+                        arrived = true;
                     }
                 }
             }
 
-            return zbor;
+            return arrived;
         }
 
         public bool ReturnToModelLastScale()
         {
-            bool zbor = true;
+            bool arrived = true;
 
             if (stopMove == true)
             {
-                zbor = false;
+                arrived = false;
 
                 if (historyOfScale.Count >= 1)
                 {
@@ -271,7 +271,7 @@ namespace DressDesigner
                     }
                     else
                     {
-                        zbor = true;
+                        arrived = true;
                         // Ending the scale return is what restores the description's material and
                         // clears stopMove, which stops every return method.
                         refToModel.transform.Find("Model").GetComponent<MeshRenderer>().sharedMaterial = refToModel.transform.Find("Model").GetComponent<DescriptionForAccessories>().currentMaterial;
@@ -280,16 +280,16 @@ namespace DressDesigner
                 }
             }
 
-            return zbor;
+            return arrived;
         }
 
         public bool ReturnToModelLastRot() 
         {
-            bool zbor = true;
+            bool arrived = true;
 
             if (stopMove == true)
             {
-                zbor = false;
+                arrived = false;
 
                 if (historyOfRotationZ.Count >= 1)
                 {
@@ -299,31 +299,31 @@ namespace DressDesigner
                     // Compared and lerped as angles, so 359 and 1 count as 2 apart.
                     if (Mathf.Abs(Mathf.DeltaAngle(currentZ, tempRot)) > 0.02f)
                     {
-                        var tempFloat = Mathf.LerpAngle(currentZ, tempRot, Time.deltaTime * 10);
+                        var stepZ = Mathf.LerpAngle(currentZ, tempRot, Time.deltaTime * 10);
                         Vector3 tempVector;
                         tempVector.x = 0;
                         tempVector.y = 0;
-                        tempVector.z = tempFloat;
+                        tempVector.z = stepZ;
                         refToModel.transform.Find("Model").localEulerAngles = tempVector;
                         rotationZ = tempVector.z;
                     }
                     else
                     {
-                        zbor = true;
+                        arrived = true;
                     }
                 }
             }
 
-            return zbor;
+            return arrived;
         }
 
         public bool ReturnToModelLastGlobalRot()
         {
-            bool zbor = true;
+            bool arrived = true;
 
             if (stopMove == true)
             {
-                zbor = false;
+                arrived = false;
 
                 if (historyOfRotationForLerping.Count >= 1)
                 {
@@ -332,18 +332,18 @@ namespace DressDesigner
                     // Back when both are the same rotation: q and -q count alike, so |dot| near 1.
                     if (Mathf.Abs(Quaternion.Dot(refToModel.transform.localRotation, tempRot)) < 0.99995f)
                     {
-                        Quaternion tempFloat = Quaternion.Lerp(refToModel.transform.localRotation, tempRot, Time.deltaTime * 10);
-                        refToModel.transform.localRotation = tempFloat;
-                        rotationForLerping = tempFloat;
+                        Quaternion stepRotation = Quaternion.Lerp(refToModel.transform.localRotation, tempRot, Time.deltaTime * 10);
+                        refToModel.transform.localRotation = stepRotation;
+                        rotationForLerping = stepRotation;
                     }
                     else
                     {
-                        zbor = true;
+                        arrived = true;
                     }
                 }
             }
 
-            return zbor;
+            return arrived;
         }
 
         public void SetMaterial()

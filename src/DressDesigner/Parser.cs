@@ -295,24 +295,24 @@ namespace DressDesigner
             e = root.Element("DressTops");
             if (e != null) dress.SetDressTop(LoadPart(GlobalVariables.dicOfDressTops, e));
 
-            foreach (XElement a in root.Elements("accessory"))
+            foreach (XElement accElement in root.Elements("accessory"))
             {
-                bool isRhinestone = bool.Parse(a.Attribute("isRhinestone").Value);
+                bool isRhinestone = bool.Parse(accElement.Attribute("isRhinestone").Value);
                 Accessories acc = new Accessories();
                 if (isRhinestone)
                 {
-                    acc.SetValues(GlobalVariables.dicOfRhinestones[a.Attribute("id").Value]);
+                    acc.SetValues(GlobalVariables.dicOfRhinestones[accElement.Attribute("id").Value]);
                 }
                 else
                 {
-                    acc.SetValues(GlobalVariables.dicOfRibbons[a.Attribute("id").Value]);
+                    acc.SetValues(GlobalVariables.dicOfRibbons[accElement.Attribute("id").Value]);
                 }
-                acc.refToDressMat = ParsePattern(a, isRhinestone);
-                acc.rotationZ = GetFloat(a, "rotationZ");
-                acc.scale = GetFloat(a, "scale");
-                acc.placedOnDressPart = a.Attribute("part").Value;
-                acc.localEulerAngles = GetVector(a, "localEulerAngles");
-                acc.position = GetVector(a, "position");
+                acc.refToDressMat = ParsePattern(accElement, isRhinestone);
+                acc.rotationZ = GetFloat(accElement, "rotationZ");
+                acc.scale = GetFloat(accElement, "scale");
+                acc.placedOnDressPart = accElement.Attribute("part").Value;
+                acc.localEulerAngles = GetVector(accElement, "localEulerAngles");
+                acc.position = GetVector(accElement, "position");
 
                 dress.currentAccesoriesForPlaceing = acc;
                 GlobalVariables.typeOfDressPart = acc.placedOnDressPart;

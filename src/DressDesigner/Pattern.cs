@@ -87,13 +87,13 @@ namespace DressDesigner
             if (nameOfChannelMap != p.nameOfChannelMap)
                 return false;
 
-            if ((object)color1 != (object)p.color1)
+            if (color1 != p.color1)
                 return false;
 
-            if ((object)color2 != (object)p.color2)
+            if (color2 != p.color2)
                 return false;
 
-            if ((object)color3 != (object)p.color3)
+            if (color3 != p.color3)
                 return false;
 
             if (detailMap.id != p.detailMap.id)

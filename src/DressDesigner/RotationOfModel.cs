@@ -36,7 +36,7 @@ namespace DressDesigner
         public bool disableBothRotations;
         public bool disableRotateForAcc;
 
-        GameObject tmpObj;
+        GameObject draggedObject;
 
         void Awake()
         {
@@ -105,8 +105,7 @@ namespace DressDesigner
                 if (Input.GetMouseButtonDown(0))
                 {
                     lastPositionOfMouse = pressPositionOfMouse = Input.mousePosition;
-                    GameObject clickedOnObject = Parser.RaycastFunction(Input.mousePosition, 1 << 12, mainCamera);
-                    clickedItem = clickedOnObject;
+                    clickedItem = Parser.RaycastFunction(Input.mousePosition, 1 << 12, mainCamera);
                 }
 
                 if (Input.GetMouseButtonUp(0))
@@ -162,7 +161,7 @@ namespace DressDesigner
             {
                 // Clearing the grabbed object on release makes the next drag raycast again for
                 // shoes or model.
-                tmpObj = null;
+                draggedObject = null;
             }
         }
 
@@ -249,11 +248,11 @@ namespace DressDesigner
             {
                 // This overload already sets the target and starts the coroutine, so the lines
                 // below repeat it and a second coroutine runs alongside toward the same angle.
-                SetAngleForRotation((float)GlobalVariables.angelsForRotation[typeOfDressPart]);
+                SetAngleForRotation(GlobalVariables.angelsForRotation[typeOfDressPart]);
 
                 Quaternion toModel;
                 toModel = new Quaternion();
-                toModel.eulerAngles = new Vector3(0.0f, (float)GlobalVariables.angelsForRotation[typeOfDressPart], 0.0f);
+                toModel.eulerAngles = new Vector3(0.0f, GlobalVariables.angelsForRotation[typeOfDressPart], 0.0f);
                 angleOfModel = toModel;
                 StartCoroutine(RotateModelHolder());
             }
@@ -290,7 +289,7 @@ namespace DressDesigner
 
         public void RotateModel()
         {
-            if(tmpObj == null)
+            if(draggedObject == null)
             {
                 // Shoes are tried first, so when both are under the pointer the shoes turn, not
                 // the model.
@@ -299,20 +298,20 @@ namespace DressDesigner
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit, 500, whatMask))
                 {
-                    tmpObj = hit.collider.gameObject;
+                    draggedObject = hit.collider.gameObject;
                 }
 
-                if(tmpObj == null)
+                if(draggedObject == null)
                 {
                     whatMask = 1 << LayerMask.NameToLayer("RotationHolder");
                     if (Physics.Raycast(ray, out hit, 500, whatMask))
                     {
-                        tmpObj = hit.collider.gameObject;
+                        draggedObject = hit.collider.gameObject;
                     }
                 }
             }
 
-            if(tmpObj != null)
+            if(draggedObject != null)
             {
                 rotateToFocusAcc = false;
                 float angleMultiple;
@@ -328,11 +327,11 @@ namespace DressDesigner
                 // pixel turns about 0.13 degrees at aspect 1.
                 float maxChangeAngle = (Quaternion.Euler(0.0f, 10.0f, 0.0f)).y;
 
-                Vector3 tmp = tmpObj.transform.localEulerAngles;
+                Vector3 tmp = draggedObject.transform.localEulerAngles;
                 tmp.x = 0.0f;
                 tmp.y -= angleMultiple * maxChangeAngle * 0.75f;
                 tmp.z = 0.0f;
-                tmpObj.transform.localEulerAngles = tmp;
+                draggedObject.transform.localEulerAngles = tmp;
             }
 
         }

@@ -23,12 +23,12 @@ public class SliderMenager : MonoBehaviour {
 		Transform holder = holders.GetChild(0);
 		RectTransform hand = (RectTransform)this.transform.Find("Handle Slide Area").Find("Handle");
 		for (int i = 0; i <= numOfHolders; i++){
-			GameObject H = Instantiate(holder.gameObject) as GameObject;
-			H.SetActive(true);
-			RectTransform rectNew = (RectTransform)H.transform;
-			H.name = "Holder_"+ i.ToString();
-			H.transform.SetParent(holders);
-			H.transform.localScale = new Vector3(1f,1f,1f);
+			GameObject marker = Instantiate(holder.gameObject);
+			marker.SetActive(true);
+			RectTransform rectNew = (RectTransform)marker.transform;
+			marker.name = "Holder_"+ i.ToString();
+			marker.transform.SetParent(holders);
+			marker.transform.localScale = new Vector3(1f,1f,1f);
 			float p  = 1f/numOfHolders;
 			float s;
 			if ((slider.direction == Slider.Direction.BottomToTop) || (slider.direction == Slider.Direction.TopToBottom)) {
