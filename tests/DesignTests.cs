@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Designing, saving, loading and the trip to the shoe designer (jobs D2-D6, D12-D15).</summary>
+    /// <summary>Designing, saving, loading and the trip to the shoe designer.</summary>
     public class DesignTests
     {
         const string Scripts = "call ScriptsHolder ";
@@ -134,7 +134,7 @@ namespace Tests
             Assert.True(Game.Find("Canvas/EditMaterialDress/Holder/ButtonsHolder/Color3").activeSelf);
 
             string[] slots = { "RedColor", "GreenColor", "BlueColor" };
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < slots.Length; i++)
             {
                 Strip(slots[i]);
                 Pick(i + 1);

@@ -20,7 +20,7 @@ namespace Tests
 
         static Shoe Current { get { return GlobalVariablesSD.currentShoe; } }
 
-        /// <summary>From the Player's start: a new design in the dress designer, then its shoe button (D15).</summary>
+        /// <summary>From the Player's start: a new design in the dress designer, then its shoe button.</summary>
         static void ToShoes(Action beforeStart = null)
         {
             Game.Start(120, beforeStart);

@@ -33,11 +33,11 @@ namespace Player
             fps.tag = "DebugMode";
             fps.AddComponent<HUDFPS>();
 
-            GameObject mainMenu = M("MainMenu", canvas);
+            GameObject mainMenu = MenuUi("MainMenu", canvas);
             Text load = Btn("LoadBtn", mainMenu, "LOAD"), logIn1 = Btn("LogInBtn", mainMenu, "LOG IN");
             Text removeAds = Btn("RemoveAds", mainMenu, "REMOVE ADS"), restore = Btn("Restore", mainMenu, "RESTORE");
 
-            GameObject select = M("SelectModels", canvas);
+            GameObject select = MenuUi("SelectModels", canvas);
             Ui("EditAccessoriesBtn", select, typeof(Button));
             GameObject addEdit = Ui("AddAccessoriesEditMaterial", select, typeof(Animator));
             Ui("EditMaterial", addEdit, typeof(Button));
@@ -48,7 +48,7 @@ namespace Player
             Img("Image", map);
             foreach (string c in DressCategories) Img("Selected", Ui(c, map, typeof(Image), typeof(Button))).enabled = false;
 
-            GameObject editAcc = M("EditAccessories", canvas);
+            GameObject editAcc = MenuUi("EditAccessories", canvas);
             GameObject controls = Ui("Controls", editAcc, typeof(Animator));
             GameObject tools = Ui("EditAccessories", controls);
             Ui("EditMaterial", tools, typeof(Button));
@@ -66,13 +66,13 @@ namespace Player
             Ui("PreviousAccessories", move, typeof(Button));
             GameObject finishChanging = Ui("FinishChangingBtn", controls, typeof(Button));
 
-            GameObject choose = Ui("ChooseTypeOfAccessories", M("AddAccessories", canvas));
+            GameObject choose = Ui("ChooseTypeOfAccessories", MenuUi("AddAccessories", canvas));
             Mark("Rhinestones", choose);
             Mark("Ribbons", choose);
-            foreach (string s in new[] { "ChangeAccessories", "ChangeColorOfAccessories", "TutorialPattern" }) M(s, canvas);
-            GameObject copy = M("CopyMenu", canvas);
+            foreach (string s in new[] { "ChangeAccessories", "ChangeColorOfAccessories", "TutorialPattern" }) MenuUi(s, canvas);
+            GameObject copy = MenuUi("CopyMenu", canvas);
             foreach (string c in DressCategories) Ui("Selected", Ui(c, copy, typeof(Button))).SetActive(false);
-            Menu textShare = M("TextShare", canvas).GetComponent<Menu>();
+            Menu textShare = MenuUi("TextShare", canvas).GetComponent<Menu>();
 
             GameObject bottom = Ui("BottomMenu", Ui("OtherPartsOfMenu", canvas));
             Ui("ShareDesignBtn", Ui("ShareDesignHolder", bottom), typeof(Button));
@@ -85,7 +85,7 @@ namespace Player
             Ui("Back", back);
 
             Ui("Loading", canvas, typeof(Animator));
-            GameObject alert = Ui("Panel", M("Alert", canvas));
+            GameObject alert = Ui("Panel", MenuUi("Alert", canvas));
             Img("FacebookImage", alert);
             Label("Message", Ui("Image", alert), "");
             Text ok = Btn("OK", alert, "OK");
@@ -95,7 +95,7 @@ namespace Player
             GameObject nextLevel = Ui("LoadingLevelNext", canvas);
             EditMaterial("EditMaterialDress", canvas);
             EditMaterial("EditMaterialAccessories", canvas);
-            GameObject share = M("SharePicture", canvas);
+            GameObject share = MenuUi("SharePicture", canvas);
             Text shareText = Label("Title", share, "SHARE");
             GameObject shareHolder = Ui("Holder", share);
             Img("ImageForFaceTwitter", shareHolder);
@@ -105,7 +105,7 @@ namespace Player
             GameObject scrollItem = ThumbnailScroll(canvas);
             Text loadTitle = LoadList(canvas);
 
-            GameObject settings = M("GameSettings", canvas);
+            GameObject settings = MenuUi("GameSettings", canvas);
 
             DressDesigner.MaterialMenager materials = holder.GetComponent<DressDesigner.MaterialMenager>();
             materials.animCurve = AnimationCurve.Linear(0f, 0f, 0.2f, 1f);
@@ -167,12 +167,12 @@ namespace Player
                 {
                     // Prefab templates: AccessoriesMenager instantiates and activates a copy; taps select it on layer 12.
                     GameObject prefab = Obj(Last(e, "model"), accessories);
-                    GameObject m = Obj("Model", prefab, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(DescriptionForAccessories), typeof(Animator));
-                    m.layer = 12;
+                    GameObject accessoryModel = Obj("Model", prefab, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(DescriptionForAccessories), typeof(Animator));
+                    accessoryModel.layer = 12;
                     prefab.SetActive(false);
-                    m.GetComponent<MeshFilter>().sharedMesh = m.GetComponent<MeshCollider>().sharedMesh = small;
-                    m.GetComponent<MeshCollider>().isTrigger = true;
-                    m.GetComponent<MeshRenderer>().sharedMaterial = Mat(type == "Ribbons" ? "Ribbon" : "RhinestoneShader");
+                    accessoryModel.GetComponent<MeshFilter>().sharedMesh = accessoryModel.GetComponent<MeshCollider>().sharedMesh = small;
+                    accessoryModel.GetComponent<MeshCollider>().isTrigger = true;
+                    accessoryModel.GetComponent<MeshRenderer>().sharedMaterial = Mat(type == "Ribbons" ? "Ribbon" : "RhinestoneShader");
                     Obj(Last(e, "thumb"), thumbs, typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = small;
                 }
 
@@ -214,7 +214,7 @@ namespace Player
             GameObject scripts = rotation.GetComponent<SD.MaterialMenager>() != null ? rotation : GameObject.Find("SceneCamera");
             SD.MaterialMenager materials = scripts.GetComponent<SD.MaterialMenager>();
             string[] zoneNames = { "Accessory", "Heel", "Inside", "InSole", "Metal", "Outline", "Outside", "Sole" };
-            for (int i = 0; i < 8; i++) zones[i] = zones[i] ?? Mat(zoneNames[i]);
+            for (int i = 0; i < zones.Length; i++) zones[i] = zones[i] ?? Mat(zoneNames[i]);
             materials.accessoryWinMat = zones[0]; materials.heelWinMat = zones[1]; materials.insideWinMat = zones[2]; materials.inSoleWinMat = zones[3];
             materials.metalWinMat = zones[4]; materials.outlineWinMat = zones[5]; materials.outsideWinMat = zones[6]; materials.soleWinMat = zones[7];
 
@@ -236,12 +236,12 @@ namespace Player
                 shoes.Descendants("backSole").Elements("part").Select(p => new XElement(p))));
             foreach (string height in new[] { "HighHeels", "MediumHeels", "KittenHeels" })
             {
-                GameObject h = Obj(height, model);
+                GameObject heightHolder = Obj(height, model);
                 foreach (XElement e in pieces)
                 {
                     string group = e.Attribute("groupName").Value + height + "Group", name = e.Attribute("objectName").Value;
-                    Transform g = h.transform.Find(group) ?? Obj(group, h).transform;
-                    foreach (string position in new[] { "Front", "Back", "Middle" }) if (g.Find(position) == null) Obj(position, g.gameObject);
+                    Transform groupHolder = heightHolder.transform.Find(group) ?? Obj(group, heightHolder).transform;
+                    foreach (string position in new[] { "Front", "Back", "Middle" }) if (groupHolder.Find(position) == null) Obj(position, groupHolder.gameObject);
                     string[] forms = kinds[e.Name.LocalName];
                     List<string[]> names = new List<string[]>();
                     foreach (XElement part in e.Elements("part"))
@@ -252,7 +252,7 @@ namespace Player
                             foreach (string end in new[] { "-Inside", "-Out" }) names.Add(new[] { "Middle", name + height + side + e.Attribute("middleName").Value + end });
                     foreach (string[] n in names)
                     {
-                        Transform parent = g.Find(n[0]);
+                        Transform parent = groupHolder.Find(n[0]);
                         if (parent.Find(n[1]) != null) continue;
                         GameObject piece = Obj(n[1], parent.gameObject, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(Animation));
                         piece.layer = pieceLayer;
@@ -305,7 +305,7 @@ namespace Player
         /// <summary>The thumbnail strip: ScrollMenu/ScrollRect/Viewport/Content with the inactive item template.</summary>
         static GameObject ThumbnailScroll(GameObject canvas)
         {
-            GameObject rect = Ui("ScrollRect", M("ScrollMenu", canvas), typeof(ScrollRect));
+            GameObject rect = Ui("ScrollRect", MenuUi("ScrollMenu", canvas), typeof(ScrollRect));
             GameObject view = Ui("Viewport", rect);
             // The content grows with its items, so the ScrollRect reports a change and the thumbnails load.
             GameObject content = Ui("Content", view, typeof(HorizontalLayoutGroup), typeof(ContentSizeFitter));
@@ -336,7 +336,7 @@ namespace Player
         /// <summary>The saved designs list: Load/Panel/Holder/ScrollRect/Content with the inactive row template.</summary>
         static Text LoadList(GameObject canvas)
         {
-            GameObject panel = Ui("Panel", M("Load", canvas));
+            GameObject panel = Ui("Panel", MenuUi("Load", canvas));
             Text title = Label("Title", panel, "Load Dress Design");
             GameObject rect = Ui("ScrollRect", Ui("Holder", panel), typeof(ScrollRect), typeof(LazyLoadMenuLoad));
             GameObject content = Ui("Content", rect, typeof(VerticalLayoutGroup), typeof(ContentSizeFitter));
@@ -365,7 +365,7 @@ namespace Player
         /// <summary>EditMaterialDress / EditMaterialAccessories: the tile slider and the five material slot buttons.</summary>
         static void EditMaterial(string name, GameObject canvas)
         {
-            GameObject holder = Ui("Holder", M(name, canvas));
+            GameObject holder = Ui("Holder", MenuUi(name, canvas));
             GameObject slider = Ui("Slider", holder, typeof(Slider));
             Slider s = slider.GetComponent<Slider>();
             s.maxValue = 6f;

@@ -87,7 +87,7 @@ namespace Player
             PointerEventData data = new PointerEventData(EventSystem.current);
             ScrollRect scroll = null;
             for (Transform t = target.transform; t != null && scroll == null; t = t.parent) scroll = t.GetComponent<ScrollRect>();
-            Vector2 start = new Vector2(x1, y1), from = start, content = Vector2.zero, p = start;
+            Vector2 start = new Vector2(x1, y1), from = start, contentStart = Vector2.zero, p = start;
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             for (int i = 0; i <= steps; i++)
             {
@@ -96,11 +96,11 @@ namespace Player
                 {
                     data.dragging = true;
                     from = p;
-                    if (scroll != null) content = scroll.content.anchoredPosition;
+                    if (scroll != null) contentStart = scroll.content.anchoredPosition;
                     Send<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
                 }
                 if (data.dragging && scroll != null)
-                    scroll.content.anchoredPosition = content + new Vector2(scroll.horizontal ? p.x - from.x : 0f, scroll.vertical ? p.y - from.y : 0f);
+                    scroll.content.anchoredPosition = contentStart + new Vector2(scroll.horizontal ? p.x - from.x : 0f, scroll.vertical ? p.y - from.y : 0f);
                 EngineHost.SetMouse(p, true);
                 EngineHost.RunFrames(1);
             }
@@ -202,9 +202,9 @@ namespace Player
 
         static void PrintOpenMenus()
         {
-            Console.WriteLine("[" + SceneManagerName() + "] open menus: " + string.Join(", ", OpenMenus()));
+            Console.WriteLine("[" + ActiveSceneName() + "] open menus: " + string.Join(", ", OpenMenus()));
         }
 
-        static string SceneManagerName() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+        static string ActiveSceneName() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
     }
 }

@@ -46,7 +46,7 @@ namespace Player
         }
 
         /// <summary>A menu: Menu.IsOpen drives its Animator's "IsOpen".</summary>
-        public static GameObject M(string name, GameObject parent) { return Ui(name, parent, typeof(Animator), typeof(Menu)); }
+        public static GameObject MenuUi(string name, GameObject parent) { return Ui(name, parent, typeof(Animator), typeof(Menu)); }
 
         public static Image Img(string name, GameObject parent) { return Ui(name, parent, typeof(Image)).GetComponent<Image>(); }
 

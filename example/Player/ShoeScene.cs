@@ -38,17 +38,17 @@ namespace Player
             Obj("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem), typeof(EventTest));
             GameObject canvas = Ui("UiCanvasMainMenu", null, typeof(Canvas), typeof(Animator));
             Ui("Background", canvas, typeof(Image));
-            GameObject mainMenu = M("MainMenu", canvas);
+            GameObject mainMenu = MenuUi("MainMenu", canvas);
             Text load = Btn("LoadBtn", mainMenu, "LOAD"), restore = Btn("Restore", mainMenu, "RESTORE"), removeAds = Btn("RemoveAds", mainMenu, "REMOVE ADS");
             Text unlockAll = Btn("UnlockAll", mainMenu, "UNLOCK ALL");
-            foreach (string s in new[] { "BuildMode1", "BuildMode1.5", "InAppIOS" }) M(s, canvas);
+            foreach (string s in new[] { "BuildMode1", "BuildMode1.5", "InAppIOS" }) MenuUi(s, canvas);
 
-            GameObject build2 = M("BuildMode2", canvas);
+            GameObject build2 = MenuUi("BuildMode2", canvas);
             foreach (string p in new[] { "FrontShoe", "BackShoe", "FrontSole", "BackSole" }) Img("Image", Ui("Mask", Ui("Circle", Ui(p, build2, typeof(Button)))));
             GameObject partButton = Item("ButtonEmpty", Ui("Scroll", Ui("ScrollHolder", build2, typeof(Animator)), typeof(HorizontalLayoutGroup)), "Image", "Selected");
             partButton.AddComponent<ScrollBarDisableRotOfModel>();
 
-            GameObject build3 = M("BuildMode3", canvas);
+            GameObject build3 = MenuUi("BuildMode3", canvas);
             foreach (var group in new[] { new[] { "HolderColorButtons1", "AccessoryButton", "HeelButton", "InsideButton" },
                 new[] { "HolderColorButtons2", "MetalButton", "SoleButton", "InSoleButton", "OutsideButton" } })
             {
@@ -79,7 +79,7 @@ namespace Player
             Label("TypeOfShoe", build3, "");
             Label("GroupName", build3, "");
 
-            GameObject build35 = M("BuildMode3.5", canvas);
+            GameObject build35 = MenuUi("BuildMode3.5", canvas);
             GameObject controls = Ui("Controls", build35, typeof(Animator));
             Slider rotate = Ui("RotateSlider", controls, typeof(Slider)).GetComponent<Slider>(), scale = Ui("ScaleSlider", controls, typeof(Slider)).GetComponent<Slider>();
             rotate.value = 0.5f;
@@ -91,7 +91,7 @@ namespace Player
             // The rhinestones' colour button; its OnClick is AccessoriesMenager.RefreshColors.
             GameObject accessoryColors = Ui("ColorButton", build35, typeof(Button));
 
-            GameObject build4 = M("BuildMode4", canvas);
+            GameObject build4 = MenuUi("BuildMode4", canvas);
             GameObject share = Ui("SharePicture", build4, typeof(Animator));
             Text shareText = Label("Title", share, "SHARE");
             Img("Image1", Ui("Photo", share));
@@ -101,16 +101,16 @@ namespace Player
             GameObject money = Ui("HolderMoneyAndroid", Ui("Panel1", Ui("Panel", canvas)), typeof(Button));
             Label("Text", Ui("Image", money), "");
             Ui("Button", money, typeof(Button));
-            GameObject alert = Ui("Panel", Ui("Panel", M("Alert", canvas)));
+            GameObject alert = Ui("Panel", Ui("Panel", MenuUi("Alert", canvas)));
             Text ok = Btn("ButtonOK", alert, "OK");
             Ui("ButtonCLOSE", alert, typeof(Button));
             Label("Message", alert, "");
             Img("Image", alert);
-            GameObject offers = Ui("MenuGrid", Ui("MenuHolder", Ui("Background", M("InAppAndroid", canvas))));
+            GameObject offers = Ui("MenuGrid", Ui("MenuHolder", Ui("Background", MenuUi("InAppAndroid", canvas))));
             Text logIn1 = Btn("FacebookLoginButton", offers, "LOG IN");
             Btn("VisitPageButton", offers, "VISIT PAGE");
             Btn("DownloadButton", offers, "DOWNLOAD");
-            GameObject loadList = Ui("Panel", Ui("Panel", Ui("Image", Ui("LoadHolder", Ui("VerticalGrid", Ui("GRID", M("Load", canvas)))))), typeof(VerticalLayoutGroup));
+            GameObject loadList = Ui("Panel", Ui("Panel", Ui("Image", Ui("LoadHolder", Ui("VerticalGrid", Ui("GRID", MenuUi("Load", canvas)))))), typeof(VerticalLayoutGroup));
             GameObject row = Ui("LoadButtonEmpty", loadList, typeof(Button), typeof(ScrollItem));
             Label("Text", row, "LOAD");
             row.SetActive(false);
