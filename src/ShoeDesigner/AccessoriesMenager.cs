@@ -957,8 +957,8 @@ namespace ShoeDesigner
                         ChangeAccesoriesPosition(hit);
                         lastPosition = Input.mousePosition;
                     }
-                    // While the pointer is over the shoe during a drag, model rotation is
-                    // re-enabled. It is switched off again on release.
+                    // While the pointer is over the shoe during a drag, model rotation is held
+                    // (disableRotationOfModel false stops it). It is allowed again on release.
                     if (DisableRotation(Input.mousePosition))
                     {
                         rotationOfModelScript.disableRotationOfModel = false;

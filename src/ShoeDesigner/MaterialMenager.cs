@@ -910,47 +910,47 @@ namespace ShoeDesigner
                 accessoriesMenagerScript.idOfAccessories = -1;
                 accessoriesMenagerScript.playedTutorial = false;
 				
-                SubstanceMaterial tempKeepMyMaterialsCreaps = new SubstanceMaterial();
+                SubstanceMaterial defaultMaterial = new SubstanceMaterial();
                 if (GlobalVariablesSD.currentShoe != null)
                 {
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForMetal[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -5;
-                    tempKeepMyMaterialsCreaps.materialName = "Metal";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForMetal[0];
+                    defaultMaterial.idOfCombination = -5;
+                    defaultMaterial.materialName = "Metal";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
                     // Accessory, Inside, InSole, Heel and Outside share the first "other parts"
                     // entry; only the pair id and the part name change between them.
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForOtherParts[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -1;
-                    tempKeepMyMaterialsCreaps.materialName = "Accessory";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForOtherParts[0];
+                    defaultMaterial.idOfCombination = -1;
+                    defaultMaterial.materialName = "Accessory";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -3;
-                    tempKeepMyMaterialsCreaps.materialName = "Inside";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -3;
+                    defaultMaterial.materialName = "Inside";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -4;
-                    tempKeepMyMaterialsCreaps.materialName = "InSole";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -4;
+                    defaultMaterial.materialName = "InSole";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -2;
-                    tempKeepMyMaterialsCreaps.materialName = "Heel";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -2;
+                    defaultMaterial.materialName = "Heel";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -7;
-                    tempKeepMyMaterialsCreaps.materialName = "Outside";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -7;
+                    defaultMaterial.materialName = "Outside";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
 
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForSole[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -8;
-                    tempKeepMyMaterialsCreaps.materialName = "Sole";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForSole[0];
+                    defaultMaterial.idOfCombination = -8;
+                    defaultMaterial.materialName = "Sole";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
                     // Outline reuses the sole entry, with the Outside colour pair (-7).
-                    tempKeepMyMaterialsCreaps.idOfCombination = -7;
-                    tempKeepMyMaterialsCreaps.materialName = "Outline";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -7;
+                    defaultMaterial.materialName = "Outline";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
 
  
                     UpdateMaterialsWinAndroid(string.Empty);
@@ -961,49 +961,49 @@ namespace ShoeDesigner
 
                 if (GlobalVariablesSD.currentShoe != null)
                 {
-                    SubstanceMaterial tempKeepMyMaterialsCreaps = new SubstanceMaterial();
+                    SubstanceMaterial defaultMaterial = new SubstanceMaterial();
 
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForMetal[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -5;
-                    tempKeepMyMaterialsCreaps.materialName = "Metal";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForMetal[0];
+                    defaultMaterial.idOfCombination = -5;
+                    defaultMaterial.materialName = "Metal";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Metal");
 
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForOtherParts[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -1;
-                    tempKeepMyMaterialsCreaps.materialName = "Accessory";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForOtherParts[0];
+                    defaultMaterial.idOfCombination = -1;
+                    defaultMaterial.materialName = "Accessory";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Accessory");
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -3;
-                    tempKeepMyMaterialsCreaps.materialName = "Inside";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -3;
+                    defaultMaterial.materialName = "Inside";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Inside");
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -4;
-                    tempKeepMyMaterialsCreaps.materialName = "InSole";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -4;
+                    defaultMaterial.materialName = "InSole";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("InSole");
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -2;
-                    tempKeepMyMaterialsCreaps.materialName = "Heel";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -2;
+                    defaultMaterial.materialName = "Heel";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Heel");
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -7;
-                    tempKeepMyMaterialsCreaps.materialName = "Outside";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -7;
+                    defaultMaterial.materialName = "Outside";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Outside");
 
-                    tempKeepMyMaterialsCreaps = GlobalVariablesSD.listOfMaterialsForSole[0];
-                    tempKeepMyMaterialsCreaps.idOfCombination = -8;
-                    tempKeepMyMaterialsCreaps.materialName = "Sole";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial = GlobalVariablesSD.listOfMaterialsForSole[0];
+                    defaultMaterial.idOfCombination = -8;
+                    defaultMaterial.materialName = "Sole";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Sole");
 
-                    tempKeepMyMaterialsCreaps.idOfCombination = -7;
-                    tempKeepMyMaterialsCreaps.materialName = "Outline";
-                    GlobalVariablesSD.currentShoe.SetMaterial(tempKeepMyMaterialsCreaps);
+                    defaultMaterial.idOfCombination = -7;
+                    defaultMaterial.materialName = "Outline";
+                    GlobalVariablesSD.currentShoe.SetMaterial(defaultMaterial);
                     UpdateMaterialsWinAndroid("Outline");
                 }
                 firstBake = true;
